@@ -1093,8 +1093,7 @@ namespace BribeRia.SenseSDK {
         }
 
         private void OnParentLostFocus(object sender, System.EventArgs e) {
-            // A textbox item keeps its focus when the parent form loses focus.
-            if ((_focusedItem != null) && (!(_focusedItem.Item is SensePanelTextboxItem))) {
+            if (_focusedItem != null) {
                 _focusedItem.Item.OnLostFocus(_mouseDownPosition.X, _mouseDownPosition.Y);
             }
         }

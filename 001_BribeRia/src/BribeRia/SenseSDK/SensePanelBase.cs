@@ -5,7 +5,7 @@ using System.Threading;
 
 using BribeRia.SenseSDK;
 using BribeRia.SenseSDK.DrawingCE;
-using BribeRia.SenseSDK.DrawingCE.SenseAPIs;
+using static BribeRia.SenseSDK.DrawingCE.SenseAPIs;
 
 namespace BribeRia.SenseSDK
 {

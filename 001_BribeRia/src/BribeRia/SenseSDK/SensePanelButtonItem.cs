@@ -4,7 +4,7 @@ using System.Drawing;
 using System.Threading;
 using System.Windows.Forms;
 using BribeRia.SenseSDK.DrawingCE;
-using BribeRia.SenseSDK.DrawingCE.SenseAPIs;
+using static BribeRia.SenseSDK.DrawingCE.SenseAPIs;
 
 namespace BribeRia.SenseSDK
 {
@@ -66,10 +66,7 @@ namespace BribeRia.SenseSDK
 		/// <param name="Name">Name of the 'SensePanelButtonItem'.</param>
 		public SensePanelButtonItem(string Name)
 		{
-			if (SenseUILibrary.IsLoaded == false)
-			{
-				SenseUILibrary.Initialize();
-			}
+			ModuleInitialization.Initializer.Initialize();
 
 			_enabled = true;
 			// Default heights: 96 pixels on VGA and 48 on QVGA.

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
-using SenseListControl;
+using static BribeRia.SenseSDK.SenseListControl;
 using BribeRia.SenseSDK.DrawingCE;
 using static BribeRia.SenseSDK.DrawingCE.SenseAPIs;
 
@@ -140,12 +140,12 @@ namespace BribeRia.SenseSDK
         /// The parent list is found through the delegate's target object. The result is null when
         /// no handler is attached or when the handler is not a method of a SenseListControl.
         /// </summary>
-        private SenseListControl.SenseListControl _requestParent()
+        private SenseListControl _requestParent()
         {
-            SenseListControl.SenseListControl senseControl = null;
+            SenseListControl senseControl = null;
             if (RequestParent != null)
             {
-                senseControl = RequestParent.Target as SenseListControl.SenseListControl;
+                senseControl = RequestParent.Target as SenseListControl;
             }
             return senseControl;
         }

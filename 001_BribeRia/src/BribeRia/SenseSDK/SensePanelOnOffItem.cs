@@ -1,4 +1,3 @@
-using SenseSDK.Common;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -6,8 +5,7 @@ using System.Threading;
 using System.Windows.Forms;
 using Microsoft.Drawing;
 using BribeRia.SenseSDK.DrawingCE;
-using BribeRia.SenseSDK.DrawingCE.SenseAPIs;
-using BribeRia.SenseSDK.Win32;
+using static BribeRia.SenseSDK.DrawingCE.SenseAPIs;
 
 namespace BribeRia.SenseSDK
 {
@@ -88,10 +86,7 @@ namespace BribeRia.SenseSDK
 		public SensePanelOnOffItem(string Name)
 		{
 			// Loads the drawing library on first use so every later draw call finds it ready.
-			if (SenseUILibrary.IsLoaded == false)
-			{
-				SenseUILibrary.Initialize();
-			}
+			ModuleInitialization.Initializer.Initialize();
 
 			_buttonAnimation = true;
 			_enabled = true;

@@ -6,7 +6,7 @@ using System.Collections.Generic;
 using Microsoft.Drawing;
 using BribeRia.SenseSDK;
 using BribeRia.SenseSDK.DrawingCE;
-using BribeRia.SenseSDK.DrawingCE.SenseAPIs;
+using static BribeRia.SenseSDK.DrawingCE.SenseAPIs;
 
 namespace BribeRia.SenseSDK
 {
@@ -53,7 +53,7 @@ namespace BribeRia.SenseSDK
     #region CONSTRUCTORS
     public SensePanelTimeItem()
     {
-      SenseSplash.Increment();
+      ModuleInitialization.Initializer.Initialize();
       _buttonAnimation = true;
       _enabled = true;
       // Row height and width follow the screen class: 75 by 480 on VGA, 39 by 240 otherwise.
@@ -77,7 +77,7 @@ namespace BribeRia.SenseSDK
 
     public SensePanelTimeItem(string Name)
     {
-      SenseSplash.Increment();
+      ModuleInitialization.Initializer.Initialize();
       _buttonAnimation = true;
       _enabled = true;
       _height = Resolution.ScreenIsVGA ? 75 : 39;

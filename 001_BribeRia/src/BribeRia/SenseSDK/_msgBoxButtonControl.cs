@@ -2,7 +2,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using Microsoft.Drawing;
 using BribeRia.SenseSDK.DrawingCE;
-using BribeRia.SenseSDK.DrawingCE.SenseAPIs;
+using static BribeRia.SenseSDK.DrawingCE.SenseAPIs;
 
 namespace BribeRia.SenseSDK
 {
@@ -21,7 +21,7 @@ namespace BribeRia.SenseSDK
 
     public _msgBoxButtonControl()
     {
-      SenseSplash.Increment();
+      ModuleInitialization.Initializer.Initialize();
 
       // Enabled is read during construction, so the disabled image is chosen only if the control
       // starts disabled. Later Enabled changes do not swap the image.

@@ -41,8 +41,7 @@ namespace BribeRia.SenseSDK
         public _timeControl()
         {
             #region requireDLL
-            // Fetching the instance is done only for its side effect; the local is never used.
-            DLLLocator d = DLLLocator.Instance;
+            ModuleInitialization.Initializer.Initialize();
             #endregion
 
             _selectedTime = new Time(System.DateTime.Now);
@@ -54,7 +53,7 @@ namespace BribeRia.SenseSDK
         public _timeControl(Time Value)
         {
             #region requireDLL
-            DLLLocator d = DLLLocator.Instance;
+            ModuleInitialization.Initializer.Initialize();
             #endregion
 
             _selectedTime = Value;

@@ -15,10 +15,10 @@ namespace Microsoft.Drawing
 		public static bool Fill(Graphics gr, Rectangle rc, Color startColor, Color endColor, FillDirection fillDir) 
 		{
 			TRIVERTEX[] v = new TRIVERTEX[2];
-			v[0] = new TRIVERTEX(rc.X, rc.Y, startColor);
+			v[0] = new TRIVERTEX(rc.X, rc.Y, startColor.R, startColor.G, startColor.B, 0);
 			// The two vertices are opposite corners, start at the top-left and end at the
 			// bottom-right. The direction is set by fillDir.
-			v[1] = new TRIVERTEX(rc.Right, rc.Bottom, endColor);
+			v[1] = new TRIVERTEX(rc.Right, rc.Bottom, endColor.R, endColor.G, endColor.B, 0);
 
 			GRADIENT_RECT[] m = new GRADIENT_RECT[] {new GRADIENT_RECT(0,1)};
 

@@ -77,10 +77,10 @@ namespace BribeRia.SenseSDK.DrawingCE
                 _listCtrl.BeginUpdate();
                 foreach (SenseAPIs.SenseMenu.MenuItem mi in menuItems)
                 {
-                    SenseMenuItem item = new SenseMenuItem(mi.Name);
+                    SensePanelItem item = new SensePanelItem(mi.Name);
                     item.ButtonAnimation = true;
                     item.Enabled = mi.Enabled;
-                    item.OnClick += new SenseMenuItem.ClickEventHandler(OnMenuItemClick);
+                    item.OnClick += new SensePanelItem.ClickEventHandler(OnMenuItemClick);
                     item.PrimaryText = mi.Caption;
                     item.ShowSeparator = mi.ShowSeparator;
                     _listCtrl.AddItem(item);
@@ -122,7 +122,7 @@ namespace BribeRia.SenseSDK.DrawingCE
         private static void OnMenuItemClick(object Sender)
         {
             // Returns the item's Name, not its Caption.
-            _mnuItemString = (Sender as SenseMenuItem).Name;
+            _mnuItemString = (Sender as SensePanelItem).Name;
             _dr = DialogResult.OK;
             _f.Close();
         }

@@ -1,0 +1,85 @@
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+using Microsoft.Drawing;
+
+namespace BribeRia.SenseSDK.DrawingCE
+{
+    /// <summary>
+    /// Full screen form that shows the form behind it darkened and lets OnRender draw over it.
+    /// Its mouse events are raised as the Sense events.
+    /// </summary>
+    public class ITranslucentForm : Form
+    {
+        public delegate void OnRenderEventHandler(Graphics g);
+        public delegate void OnMouseClickEventHandler(object sender);
+        public delegate void OnMouseDownEventHandler(object sender, int x, int y);
+        public delegate void OnMouseUpEventHandler(object sender, int x, int y);
+        public delegate void OnResizeEventHandler(object sender);
+
+        public event OnRenderEventHandler OnRender;
+        public event OnMouseClickEventHandler OnSenseClick;
+        public event OnMouseDownEventHandler OnSenseMouseDown;
+        public event OnMouseUpEventHandler OnSenseMouseUp;
+        public event OnResizeEventHandler OnSenseResize;
+
+        private Bitmap _background;
+        private Point _backgroundLocation;
+
+        protected override void OnLoad(EventArgs e)
+        {
+            // The form behind is the active one until this form is shown.
+            Form behind = Form.ActiveForm;
+            if (behind != null && behind != this)
+            {
+                using (Bitmap snapshot = PlatformAPIs.GetSnapshot(behind))
+                    _background = PlatformAPIs.Darken(snapshot, 50);
+                _backgroundLocation = behind.PointToScreen(Point.Empty);
+            }
+            base.OnLoad(e);
+        }
+
+        protected override void OnPaintBackground(PaintEventArgs e)
+        {
+            e.Graphics.Clear(Color.Black);
+            if (_background != null)
+                e.Graphics.DrawImage(_background, PointToClient(_backgroundLocation));
+        }
+
+        protected override void OnPaint(PaintEventArgs e)
+        {
+            if (OnRender != null) OnRender(e.Graphics);
+            base.OnPaint(e);
+        }
+
+        protected override void OnClick(EventArgs e)
+        {
+            if (OnSenseClick != null) OnSenseClick(this);
+            base.OnClick(e);
+        }
+
+        protected override void OnMouseDown(MouseEventArgs e)
+        {
+            if (OnSenseMouseDown != null) OnSenseMouseDown(this, e.X, e.Y);
+            base.OnMouseDown(e);
+        }
+
+        protected override void OnMouseUp(MouseEventArgs e)
+        {
+            if (OnSenseMouseUp != null) OnSenseMouseUp(this, e.X, e.Y);
+            base.OnMouseUp(e);
+        }
+
+        protected override void OnResize(EventArgs e)
+        {
+            if (OnSenseResize != null) OnSenseResize(this);
+            base.OnResize(e);
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && _background != null) { _background.Dispose(); _background = null; }
+            base.Dispose(disposing);
+        }
+    }
+}
