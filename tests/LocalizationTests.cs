@@ -2,8 +2,6 @@ using System.Globalization;
 using BribeRia.SenseSDK.Localization;
 using Xunit;
 
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
 namespace Tests
 {
 	public class LocalizationTests

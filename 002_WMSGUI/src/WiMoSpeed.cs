@@ -22,7 +22,7 @@ namespace WMS_GUI
 		    IntPtr lpvSrc,
 		    uint cbSize,
 		    uint fdwProtect);
-		[DllImport("Coredll.dll")]
+		[DllImport("Coredll.dll", SetLastError = true)]
 		public static extern IntPtr LoadKernelLibrary(string lpszFileName);
 		[DllImport("kernel32")]
 		public static extern int GetProcAddress(int hwnd, string procedureName);
@@ -53,7 +53,7 @@ namespace WMS_GUI
 			// The native library is loaded from the executable's own folder before any
 			// WiMoSpeed.dll entry point is called. A failed load stops the program only when a
 			// nonzero Win32 error is reported. A failure with error 0 falls through.
-			IntPtr h=LoadKernelLibrary(System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase)
+			IntPtr h=LoadKernelLibrary(System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location)
 			                           + "\\WiMoSpeed.dll");
 			if (h==IntPtr.Zero) {
 				int rc=Marshal.GetLastWin32Error();
@@ -283,7 +283,7 @@ namespace WMS_GUI
 		private void LinkErzeugen(int lwert, int div) {
 			string path, linktext;
 			
-			string pfad = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase);
+			string pfad = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location);
 			// The file name carries the resulting MHz, truncated. For example, 55/1 gives
 			// WiMoSpeed_528.lnk and 30/0 gives WiMoSpeed_576.lnk. A second link for the same speed
 			// overwrites the first.

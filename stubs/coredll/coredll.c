@@ -165,14 +165,14 @@ int DestroyWindow(void *hwnd)
 
 #define ERROR_FILE_NOT_FOUND 2
 #define ERROR_BAD_EXE_FORMAT 193
-/* The name arrives as UTF-16 with backslashes; "dir\x.dll" loads dir/libx.so. */
-void *LoadKernelLibrary(const uint16_t *name)
+/* The name arrives as a narrow string with backslashes; "dir\x.dll" loads dir/libx.so. */
+void *LoadKernelLibrary(const char *name)
 {
 	char path[4096], *base, *dot;
 	size_t n = 0;
 	void *h;
 	while (name[n] && n < sizeof path - 8) {
-		path[n] = name[n] == '\\' ? '/' : (char)name[n];
+		path[n] = name[n] == '\\' ? '/' : name[n];
 		n++;
 	}
 	path[n] = 0;

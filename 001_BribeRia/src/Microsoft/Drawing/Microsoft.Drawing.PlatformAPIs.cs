@@ -70,7 +70,11 @@ namespace Microsoft.Drawing
 			Bitmap destBitmap = new Bitmap(srcRect.Width, srcRect.Height);
 			Graphics destGraph = Graphics.FromImage(destBitmap);
 
-			BitBlt(destGraph.GetHdc(), 0, 0, srcRect.Width, srcRect.Height, srcGraph.GetHdc(), srcRect.Left, srcRect.Top, TernaryRasterOperations.SRCCOPY);
+			IntPtr hdcDest = destGraph.GetHdc(), hdcSrc = srcGraph.GetHdc();
+			BitBlt(hdcDest, 0, 0, srcRect.Width, srcRect.Height, hdcSrc, srcRect.Left, srcRect.Top, TernaryRasterOperations.SRCCOPY);
+			// Both device contexts are released before the Graphics objects are disposed.
+			destGraph.ReleaseHdc(hdcDest);
+			srcGraph.ReleaseHdc(hdcSrc);
 
 			destGraph.Dispose();
 
@@ -89,7 +93,11 @@ namespace Microsoft.Drawing
 			Bitmap destBitmap = new Bitmap(srcRect.Width, srcRect.Height);
 			Graphics destGraph = Graphics.FromImage(destBitmap);
 
-			BitBlt(destGraph.GetHdc(), 0, 0, srcRect.Width, srcRect.Height, srcGraph.GetHdc(), srcRect.Left, srcRect.Top, TernaryRasterOperations.SRCCOPY);
+			IntPtr hdcDest = destGraph.GetHdc(), hdcSrc = srcGraph.GetHdc();
+			BitBlt(hdcDest, 0, 0, srcRect.Width, srcRect.Height, hdcSrc, srcRect.Left, srcRect.Top, TernaryRasterOperations.SRCCOPY);
+			// Both device contexts are released before the Graphics objects are disposed.
+			destGraph.ReleaseHdc(hdcDest);
+			srcGraph.ReleaseHdc(hdcSrc);
 
 			destGraph.Dispose();
 			

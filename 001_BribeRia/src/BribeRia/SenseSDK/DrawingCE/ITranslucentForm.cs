@@ -24,18 +24,30 @@ namespace BribeRia.SenseSDK.DrawingCE
         public event OnResizeEventHandler OnSenseResize;
 
         private Bitmap _background;
-        private Point _backgroundLocation;
+
+        /// <summary>
+        /// The forms behind it are taken now, before it is shown.
+        /// </summary>
+        public ITranslucentForm()
+        {
+            Rectangle screen = Screen.PrimaryScreen.Bounds;
+            using (Bitmap behind = new Bitmap(screen.Width, screen.Height))
+            {
+                using (Graphics g = Graphics.FromImage(behind))
+                {
+                    g.Clear(Color.Black);
+                    foreach (Form f in Application.OpenForms)
+                        if (f.Visible)
+                            using (Bitmap snapshot = PlatformAPIs.GetSnapshot(f))
+                                g.DrawImage(snapshot, f.PointToScreen(Point.Empty));
+                }
+                _background = PlatformAPIs.Darken(behind, 50);
+            }
+        }
 
         protected override void OnLoad(EventArgs e)
         {
-            // The form behind is the active one until this form is shown.
-            Form behind = Form.ActiveForm;
-            if (behind != null && behind != this)
-            {
-                using (Bitmap snapshot = PlatformAPIs.GetSnapshot(behind))
-                    _background = PlatformAPIs.Darken(snapshot, 50);
-                _backgroundLocation = behind.PointToScreen(Point.Empty);
-            }
+            Bounds = Screen.PrimaryScreen.Bounds;
             base.OnLoad(e);
         }
 
@@ -43,7 +55,7 @@ namespace BribeRia.SenseSDK.DrawingCE
         {
             e.Graphics.Clear(Color.Black);
             if (_background != null)
-                e.Graphics.DrawImage(_background, PointToClient(_backgroundLocation));
+                e.Graphics.DrawImage(_background, PointToClient(Point.Empty));
         }
 
         protected override void OnPaint(PaintEventArgs e)

@@ -1,0 +1,88 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using BribeRia.SenseSDK;
+using BribeRia.SenseSDK.DrawingCE;
+
+namespace Tests
+{
+	/// <summary>
+	/// Drives the program's controls as Windows Forms does: private fields and protected event
+	/// methods are reached through reflection, and modal dialogs are answered from a timer that
+	/// runs inside their message loop.
+	/// </summary>
+	static class Ui
+	{
+		const BindingFlags Any = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
+
+		public static T Get<T>(object o, string field)
+		{
+			for (Type t = o.GetType(); t != null; t = t.BaseType) {
+				FieldInfo f = t.GetField(field, Any);
+				if (f != null) return (T)f.GetValue(o);
+			}
+			throw new MissingFieldException(field);
+		}
+
+		public static object Call(object o, string method, params object[] args)
+		{
+			for (Type t = o.GetType(); t != null; t = t.BaseType) {
+				MethodInfo m = t.GetMethods(Any).FirstOrDefault(x => x.Name == method && x.GetParameters().Length == args.Length);
+				if (m != null) {
+					try { return m.Invoke(o, args); }
+					catch (TargetInvocationException e) { throw e.InnerException; }
+				}
+			}
+			throw new MissingMethodException(method);
+		}
+
+		public static void Down(Control c, int x, int y) { Call(c, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, x, y, 0)); }
+		public static void Up(Control c, int x, int y) { Call(c, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, x, y, 0)); }
+		public static void Tap(Control c, int x, int y) { Down(c, x, y); Up(c, x, y); }
+
+		/// <summary>Scrolls the item into view and taps it where the list drew it.</summary>
+		public static void TapItem(SenseListControl list, SenseListControl.ISenseListItem item, int dx = 10)
+		{
+			list.ScrollIntoView(item);
+			list.Refresh();
+			var r = item.ClientRectangle;
+			Tap(list, r.X + dx, r.Y + r.Height / 2);
+		}
+
+		/// <summary>Shows the form and lets it lay out and paint.</summary>
+		public static void Show(Form f)
+		{
+			f.Show();
+			Application.DoEvents();
+		}
+
+		/// <summary>
+		/// Runs answer on the next translucent dialog that opens, from inside its message loop,
+		/// then closes anything left open. Returns a flag that tells whether the dialog was seen.
+		/// </summary>
+		public static Func<ITranslucentForm> OnDialog(Action<ITranslucentForm> answer)
+		{
+			ITranslucentForm seen = null;
+			var t = new Timer { Interval = 100 };
+			t.Tick += (s, e) => {
+				var d = Application.OpenForms.OfType<ITranslucentForm>().FirstOrDefault(x => x.Visible);
+				if (d == null) return;
+				t.Stop();
+				seen = d;
+				Application.DoEvents();
+				answer(d);
+				if (!d.IsDisposed && d.Visible) d.Close();
+			};
+			t.Start();
+			return () => seen;
+		}
+
+		public static Control Button(Form dialog, string text)
+		{
+			return dialog.Controls.Cast<Control>().First(c => c.GetType().Name == "_msgBoxButtonControl" && c.Text == text);
+		}
+
+		public static void Click(Control c) { Call(c, "OnClick", EventArgs.Empty); }
+	}
+}
