@@ -37,8 +37,17 @@ namespace Tests
 			throw new MissingMethodException(method);
 		}
 
-		public static void Down(Control c, int x, int y) { Call(c, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, x, y, 0)); }
-		public static void Up(Control c, int x, int y) { Call(c, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, x, y, 0)); }
+		/// <summary>Sends the control the button messages of a left tap, as the message loop does.</summary>
+		public static void Down(Control c, int x, int y) { Send(c, 0x201, 1, x, y); }
+		public static void Up(Control c, int x, int y) { Send(c, 0x202, 0, x, y); }
+		public static void Move(Control c, int x, int y) { Send(c, 0x200, 1, x, y); }
+
+		static void Send(Control c, int msg, int buttons, int x, int y)
+		{
+			Message m = Message.Create(c.Handle, msg, (IntPtr)buttons, (IntPtr)((y << 16) | (x & 0xffff)));
+			Call(c, "WndProc", m);
+		}
+
 		public static void Tap(Control c, int x, int y) { Down(c, x, y); Up(c, x, y); }
 
 		/// <summary>Scrolls the item into view and taps it where the list drew it.</summary>

@@ -297,6 +297,9 @@ namespace BribeRia.SenseSDK
 
             public DropDown()
             {
+                // The handle, and with it the list, exists from construction on, so items can be
+                // added before the dropdown is first shown.
+                CreateHandle();
             }
 
             public void AddListItem(SenseListControl.ISenseListItem item)

@@ -1,0 +1,203 @@
+using System;
+using System.ComponentModel;
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
+using BribeRia.SenseSDK;
+using Xunit;
+
+namespace Tests
+{
+	/// <summary>
+	/// The library's standalone controls (L1, L15-L25), each on a caller's form, tapped through
+	/// the form's message handling.
+	/// </summary>
+	public class ControlTests : IDisposable
+	{
+		readonly Form _form = new Form { ClientSize = new Size(480, 600) };
+
+		public void Dispose() { _form.Dispose(); }
+
+		T Host<T>(T c, int w, int h) where T : Control
+		{
+			_form.Controls.Add(c);
+			c.Location = new Point(10, 10);
+			c.Size = new Size(w, h);
+			Ui.Show(_form);
+			return c;
+		}
+
+		/// <summary>What the control paints, into a white bitmap as Windows Forms hands it a Graphics.</summary>
+		static Bitmap Painted(Control c)
+		{
+			var b = new Bitmap(c.Width, c.Height);
+			using (Graphics g = Graphics.FromImage(b)) {
+				g.Clear(Color.White);
+				var e = new PaintEventArgs(g, c.ClientRectangle);
+				Ui.Call(c, "OnPaintBackground", e);
+				Ui.Call(c, "OnPaint", e);
+			}
+			return b;
+		}
+
+		static bool Differs(Bitmap a, Bitmap b)
+		{
+			for (int y = 0; y < a.Height; y++)
+				for (int x = 0; x < a.Width; x++)
+					if (a.GetPixel(x, y) != b.GetPixel(x, y)) return true;
+			return false;
+		}
+
+		static int Inked(Bitmap b)
+		{
+			int n = 0;
+			for (int y = 0; y < b.Height; y++)
+				for (int x = 0; x < b.Width; x++)
+					if (b.GetPixel(x, y).ToArgb() != Color.White.ToArgb()) n++;
+			return n;
+		}
+
+		[Fact]
+		public void L1_HeaderPaintsItsBackgroundAndText()
+		{
+			var h = Host(new SenseHeaderControl(), 480, 50);
+			using (Bitmap blank = Painted(h)) {
+				Assert.True(Inked(blank) > 0);
+				h.Text = "Title";
+				using (Bitmap b = Painted(h)) Assert.True(Differs(blank, b));
+			}
+		}
+
+		[Fact]
+		public void L15_ButtonRaisesClick()
+		{
+			var b = Host(new SenseButtonControl { Text = "Go" }, 200, 57);
+			int clicks = 0;
+			b.Click += (s, e) => clicks++;
+			Ui.Tap(b, 20, 20);
+			Assert.Equal(1, clicks);
+		}
+
+		[Fact]
+		public void L16_CheckboxTogglesAndReportsItsStatus()
+		{
+			var c = Host(new SenseCheckboxControl { Text = "Check" }, 300, 40);
+			ItemStatus seen = ItemStatus.Off;
+			c.OnStatusChanged += (s, st) => seen = st;
+			Ui.Tap(c, 10, 10);
+			Assert.Equal(ItemStatus.On, seen);
+			Ui.Tap(c, 10, 10);
+			Assert.Equal(ItemStatus.Off, c.Status);
+		}
+
+		[Fact]
+		public void L16_ReleaseOutsideDoesNotToggle()
+		{
+			var c = Host(new SenseCheckboxControl(), 300, 40);
+			Ui.Down(c, 10, 10);
+			Ui.Up(c, 400, 10);
+			Assert.Equal(ItemStatus.Off, c.Status);
+		}
+
+		[Fact]
+		public void L17_ComboDropsDownAndSelectsTheTappedItem()
+		{
+			var c = Host(new SenseComboControl(), 300, 57);
+			c.Items.Add(new SenseComboControl.Item("one", 1));
+			c.Items.Add(new SenseComboControl.Item("two", 2));
+			object value = null; int index = -1;
+			c.OnSelectedValueChanged += (s, v) => value = v;
+			c.OnSelectedIndexChanged += (s, i) => index = i;
+			Ui.Tap(c, 20, 20);
+			Control dropdown = _form.Controls[0] == c ? _form.Controls[1] : _form.Controls[0];
+			Assert.True(dropdown.Visible);
+			var list = (SenseListControl)dropdown.Controls[0];
+			list.Refresh();
+			Ui.TapItem(list, list[1]);
+			Assert.Equal(2, value);
+			Assert.Equal(1, index);
+			Assert.Equal("two", c.SelectedText);
+			Assert.DoesNotContain(dropdown, _form.Controls.Cast<Control>());
+		}
+
+		[Fact]
+		public void L18_LabelPaintsItsText()
+		{
+			var l = Host(new SenseLabelControl(), 200, 30);
+			using (Bitmap b = Painted(l)) Assert.Equal(0, Inked(b));
+			l.Text = "Label";
+			using (Bitmap b = Painted(l)) Assert.True(Inked(b) > 0);
+		}
+
+		[Fact]
+		public void L19_NumericStepsWithinItsBoundsAndWraps()
+		{
+			var n = Host(new SenseNumericControl { Minimum = 1, Maximum = 3, Value = 3 }, 94, 68);
+			int seen = 0;
+			n.OnValueChanged += (s, v) => seen = v;
+			Ui.Tap(n, 50, 5);
+			Assert.Equal(1, seen);
+			Ui.Tap(n, 50, 60);
+			Assert.Equal(3, n.Value);
+			n.Value = 200;
+			Assert.Equal(3, n.Value);
+		}
+
+		[Fact]
+		public void L20_NumericFSControlStepsAndWraps()
+		{
+			var n = Host(new SenseNumericFSControl { Minimum = 0, Maximum = 5, Value = 0 }, 186, 168);
+			int seen = -1;
+			n.OnValueChanged += (s, v) => seen = v;
+			Ui.Tap(n, 50, 160);
+			Assert.Equal(5, seen);
+			Ui.Tap(n, 50, 5);
+			Assert.Equal(0, n.Value);
+		}
+
+		[Fact]
+		public void L21_OnOffToggles()
+		{
+			var o = Host(new SenseOnOffControl(), 96, 68);
+			ItemStatus seen = ItemStatus.Off;
+			o.OnStatusChanged += (s, st) => seen = st;
+			Ui.Tap(o, 10, 10);
+			Assert.Equal(ItemStatus.On, seen);
+		}
+
+		[Fact]
+		public void L22_RadioControlRefusesWithoutALicence()
+		{
+			Assert.Throws<LicenseException>(() => new SenseRadioControl());
+		}
+
+		[Fact]
+		public void L23_TextboxTakesAndReportsText()
+		{
+			var t = Host(new SenseTextboxControl(), 300, 50);
+			string seen = null;
+			t.TextChanged += (s, e) => seen = t.Text;
+			t.Text = "hello";
+			Assert.Equal("hello", t.Text);
+			Assert.Equal("hello", seen);
+			Assert.Equal(5, t.TextLength);
+		}
+
+		[Fact]
+		public void L24_TimeControlRefusesWithoutALicence()
+		{
+			Assert.Throws<LicenseException>(() => new SenseTimeFSControl());
+		}
+
+		[Fact]
+		public void L25_TrackbarTakesTheTappedPosition()
+		{
+			var t = Host(new SenseTrackbarControl(), 200, 32);
+			int seen = -1;
+			t.OnValueChanged += (s, v) => seen = v;
+			Ui.Tap(t, 150, 10);
+			Assert.Equal(seen, t.Value);
+			Assert.InRange(t.Value, 60, 90);
+		}
+	}
+}
