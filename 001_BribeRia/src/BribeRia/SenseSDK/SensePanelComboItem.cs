@@ -974,6 +974,8 @@ namespace BribeRia.SenseSDK
             public DropDown()
             {
                 _maxListHeight = -1;
+                // The handle, and with it the list, exists from construction on.
+                CreateHandle();
             }
 
             /// <summary>

@@ -1663,10 +1663,12 @@ namespace BribeRia.SenseSDK.DrawingCE
                     r1 = new Rectangle(r.Width - s.Width, r.Bottom - 5, r.Width, r.Bottom);
                     i.Draw(hdc, ref r1, IntPtr.Zero);
                     // Middle
+                    g.ReleaseHdc(hdc);
                     using (Brush brush = new SolidBrush(Color.White))
                     {
                         g.FillRectangle(brush, new Rectangle(r.X + s.Width, r.Bottom - 5, r.Width - (s.Width*2) - r.X, 5));
                     }
+                    hdc = g.GetHdc();
                 }
                 // Draw Left Image
                 Microsoft.Drawing.IImage iimg = Sense.SenseImage.GetIImageFromResource(String.Format("combo_left{0}", p ? "_pressed" : !e ? "_disabled" : f ? "_focused" : ""));

@@ -784,9 +784,12 @@ namespace BribeRia.SenseSDK.DrawingCE {
 							rr = new Rectangle(r.Width - size.Width, r.Bottom - 5, r.Width, r.Bottom);
 							iimage.Draw(hdc, ref rr, IntPtr.Zero);
 
+							// The Graphics draws only while its HDC is released.
+							g.ReleaseHdc(hdc);
 							using (Brush b = new SolidBrush(System.Drawing.Color.White)) {
 								g.FillRectangle(b, new Rectangle(r.X + size.Width, r.Bottom - 5, r.Width - (size.Width * 2) - r.X, 5));
 							}
+							hdc = g.GetHdc();
 						}
 
 						iimage = SenseAPIs.SenseImage.GetIImageFromResource(
@@ -938,9 +941,11 @@ namespace BribeRia.SenseSDK.DrawingCE {
 						h = r.Bottom - left_size.Height;
 						Rectangle rr = r;
 						rr.Inflate(-left_size.Width, -left_size.Height);
+						g.ReleaseHdc(hdc);
 						using (Brush b = new SolidBrush(System.Drawing.Color.White)) {
 							g.FillRectangle(b, rr);
 						}
+						hdc = g.GetHdc();
 
 						MSD.IImage left_mid = SenseAPIs.SenseImage.GetIImageFromResource("inputbox_left_mid");
 						rl = new Rectangle(r.X, y, x, h);

@@ -1,0 +1,221 @@
+using System;
+using System.ComponentModel;
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
+using BribeRia.SenseSDK;
+using BribeRia.SenseSDK.DrawingCE;
+using Xunit;
+
+namespace Tests
+{
+	/// <summary>
+	/// The panel items (L2-L14), each in a SenseListControl on a caller's form, tapped through the
+	/// list as the form's message loop drives it.
+	/// </summary>
+	public class PanelTests : IDisposable
+	{
+		readonly Form _form = new Form { ClientSize = new Size(480, 600) };
+		readonly SenseListControl _list = new SenseListControl { Dock = DockStyle.Fill };
+
+		public PanelTests()
+		{
+			_form.Controls.Add(_list);
+		}
+
+		public void Dispose() { _form.Dispose(); }
+
+		T Add<T>(T item) where T : SenseListControl.ISenseListItem
+		{
+			_list.AddItem(item);
+			Ui.Show(_form);
+			_list.Refresh();
+			return item;
+		}
+
+		/// <summary>Taps at x inside the item, halfway down, or at y from its top.</summary>
+		void Tap(SenseListControl.ISenseListItem item, int x, int y = -1)
+		{
+			_list.ScrollIntoView(item);
+			_list.Refresh();
+			Rectangle r = item.ClientRectangle;
+			Ui.Tap(_list, x, r.Y + (y < 0 ? r.Height / 2 : y));
+		}
+
+		[Fact]
+		public void L2_ListAddsScrollsAndFocuses()
+		{
+			SenseListControl.ISenseListItem focused = null;
+			_list.OnItemFocused += i => focused = i;
+			for (int i = 0; i < 20; i++) Add(new SensePanelItem("row" + i) { PrimaryText = "row " + i });
+			Assert.Equal(20, _list.Count);
+			Assert.Same(_list["row3"], _list[3]);
+			Ui.Down(_list, 100, 500);
+			for (int y = 480; y >= 100; y -= 20) Ui.Move(_list, 100, y);
+			Ui.Up(_list, 100, 100);
+			Assert.True(_list.TopIndex > 0);
+			_list.FocusedItem = _list["row10"];
+			Assert.Equal(10, _list.TopIndex);
+			Assert.Same(_list["row10"], _list.FocusedItem);
+		}
+
+		[Fact]
+		public void L2_DuplicateNamesAreRefusedAndBlankNamesNumbered()
+		{
+			Add(new SensePanelItem("same"));
+			var blank = Add(new SensePanelItem());
+			Assert.Equal("SenseListItem00", blank.Name);
+			Assert.True(_list.ItemExists("same"));
+			_list.RemoveItem("same");
+			Assert.False(_list.ItemExists("same"));
+			Assert.Equal(1, _list.Count);
+		}
+
+		[Fact]
+		public void L3_ItemRaisesClick()
+		{
+			var item = Add(new SensePanelItem("a") { PrimaryText = "Item", SecondaryText = "text" });
+			int clicks = 0;
+			item.OnClick += s => clicks++;
+			Tap(item, 100);
+			Assert.Equal(1, clicks);
+		}
+
+		[Fact]
+		public void L4_DividerTakesItsRowAndNoClicks()
+		{
+			var d = Add(new SensePanelDividerItem("d", "Divider"));
+			Tap(d, 100);
+			Assert.Equal(d.Height, d.ClientRectangle.Height);
+			Assert.True(d.Height > 0);
+		}
+
+		[Fact]
+		public void L5_ButtonItemClicksOnlyOnItsButton()
+		{
+			var b = Add(new SensePanelButtonItem("b") { Text = "Press" });
+			int clicks = 0;
+			b.OnClick += s => clicks++;
+			Tap(b, 100);
+			Assert.Equal(1, clicks);
+			Tap(b, 100, 1);
+			Assert.Equal(1, clicks);
+		}
+
+		[Fact]
+		public void L6_NumericItemArrowsAndDialog()
+		{
+			var n = Add(new SensePanelNumericItem("n") { Minimum = 0, Maximum = 10, Value = 10, AutoShowDialog = true, AutoShowDialogText = "Pick" });
+			int seen = -1;
+			n.OnValueChanged += (s, v) => seen = v;
+			Rectangle r = n.ClientRectangle;
+			Tap(n, r.Right - 20, 2);
+			Assert.Equal(0, seen);
+			Func<ITranslucentForm> dialog = Ui.OnDialog(d => {
+				Ui.Tap(d.Controls.OfType<SenseNumericFSControl>().Single(), 5, 5);
+				Ui.Click(Ui.Button(d, "OK"));
+			});
+			Tap(n, 10);
+			Assert.NotNull(dialog());
+			Assert.Equal(1, n.Value);
+			n.Value = 99;
+			Assert.Equal(10, n.Value);
+		}
+
+		[Fact]
+		public void L7_CheckboxItemToggles()
+		{
+			var c = Add(new SensePanelCheckboxItem("c") { PrimaryText = "Check" });
+			ItemStatus seen = ItemStatus.Off;
+			c.OnStatusChanged += (s, st) => seen = st;
+			Tap(c, 450);
+			Assert.Equal(ItemStatus.On, seen);
+			Tap(c, 450);
+			Assert.Equal(ItemStatus.Off, c.Status);
+		}
+
+		[Fact]
+		public void L8_OnOffItemToggles()
+		{
+			var o = Add(new SensePanelOnOffItem("o") { PrimaryText = "Switch" });
+			ItemStatus seen = ItemStatus.Off;
+			o.OnStatusChanged += (s, st) => seen = st;
+			Tap(o, 440);
+			Assert.Equal(ItemStatus.On, seen);
+		}
+
+		[Fact]
+		public void L9_RadioItemRefusesWithoutALicence()
+		{
+			Assert.Throws<LicenseException>(() => new SensePanelRadioItem("r"));
+		}
+
+		[Fact]
+		public void L10_ComboItemDropsDownAndSelects()
+		{
+			var c = Add(new SensePanelComboItem("c"));
+			c.Items.Add(new SensePanelComboItem.Item("one", 1));
+			c.Items.Add(new SensePanelComboItem.Item("two", 2));
+			object value = null;
+			c.OnSelectedValueChanged += (s, v) => value = v;
+			Tap(c, 100);
+			Control dropdown = _list.Controls.Cast<Control>().Single();
+			Assert.True(dropdown.Visible);
+			var entries = (SenseListControl)dropdown.Controls[0];
+			entries.Refresh();
+			Ui.TapItem(entries, entries[1]);
+			Assert.Equal(2, value);
+			Assert.Equal(1, c.SelectedIndex);
+			Assert.False(dropdown.Visible);
+		}
+
+		[Fact]
+		public void L11_DateItemTakesTheDateFromTheCalendarBox()
+		{
+			var d = Add(new SensePanelDateTimeItem("d") { DisplayStyle = SensePanelDateTimeItem.Style.Date, DateTime = new DateTime(2020, 5, 17, 8, 30, 0) });
+			DateTime seen = DateTime.MinValue;
+			d.OnDateTimeChanged += (s, v) => seen = v;
+			Func<ITranslucentForm> dialog = Ui.OnDialog(f => Ui.Click(Ui.Button(f, "Set")));
+			Tap(d, 240);
+			Assert.NotNull(dialog());
+			Assert.Equal(new DateTime(2020, 5, 17, 8, 30, 0), seen);
+		}
+
+		[Fact]
+		public void L11_TimePartRefusesWithoutALicence()
+		{
+			var d = Add(new SensePanelDateTimeItem("t") { DisplayStyle = SensePanelDateTimeItem.Style.Time });
+			Assert.Throws<LicenseException>(() => Tap(d, 240));
+		}
+
+		[Fact]
+		public void L12_TimeItemRefusesWithoutALicence()
+		{
+			Assert.Throws<LicenseException>(() => new SensePanelTimeItem("t"));
+		}
+
+		[Fact]
+		public void L13_TrackbarItemTakesTheTappedValue()
+		{
+			var t = Add(new SensePanelTrackbarItem("t") { Text = "Level" });
+			int seen = -1;
+			t.OnValueChanged += (s, v) => seen = v;
+			Rectangle r = t.ClientRectangle;
+			Tap(t, 400, r.Height * 3 / 4);
+			Assert.Equal(seen, t.Value);
+			Assert.InRange(t.Value, 70, 100);
+		}
+
+		[Fact]
+		public void L14_MoreItemShowsItsChildrenAndComesBack()
+		{
+			var more = Add(new SensePanelMoreItem("m") { PrimaryText = "More" });
+			more.Children.Add(new SensePanelItem("child") { PrimaryText = "Child" });
+			Tap(more, 460);
+			Assert.Same(more, _list.ParentFocusedItem);
+			Assert.Equal("child", _list[0].Name);
+			_list.ShowParent();
+			Assert.Equal("m", _list[0].Name);
+		}
+	}
+}
