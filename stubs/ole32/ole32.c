@@ -23,6 +23,7 @@ int GdipDisposeImage(void *image);
 int GdipCreateFromHDC(void *hdc, void **graphics);
 int GdipDeleteGraphics(void *graphics);
 int GdipDrawImageRectI(void *graphics, void *image, int x, int y, int w, int h);
+int GdipSetInterpolationMode(void *graphics, int mode);
 
 static const GUID IID_IUnknown = { 0, 0, 0, { 0xC0, 0, 0, 0, 0, 0, 0, 0x46 } };
 static const GUID CLSID_ImagingFactory = { 0x327abda8, 0x072b, 0x11d3, { 0x9d, 0x7b, 0, 0, 0xf8, 0x1e, 0xf3, 0x2e } };
@@ -78,6 +79,7 @@ static HRESULT img_draw(Image *self, void *hdc, const int32_t *rect, void *src, 
 	(void)src;
 	if (GdipCreateFromHDC(hdc, &g) != 0)
 		return E_FAIL;
+	GdipSetInterpolationMode(g, 5); /* nearest neighbour: stretched skins keep their edges */
 	GdipDrawImageRectI(g, self->img, rect[0], rect[1], rect[2] - rect[0], rect[3] - rect[1]);
 	GdipDeleteGraphics(g);
 	*ret = 0;

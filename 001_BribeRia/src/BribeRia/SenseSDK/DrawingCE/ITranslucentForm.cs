@@ -53,15 +53,34 @@ namespace BribeRia.SenseSDK.DrawingCE
 
         protected override void OnPaintBackground(PaintEventArgs e)
         {
-            e.Graphics.Clear(Color.Black);
-            if (_background != null)
-                e.Graphics.DrawImage(_background, PointToClient(Point.Empty));
         }
 
+        /// <summary>
+        /// The darkened background and what OnRender draws are put together off screen and
+        /// shown at once.
+        /// </summary>
         protected override void OnPaint(PaintEventArgs e)
         {
-            if (OnRender != null) OnRender(e.Graphics);
+            using (Bitmap frame = new Bitmap(ClientSize.Width, ClientSize.Height))
+            {
+                using (Graphics g = Graphics.FromImage(frame))
+                {
+                    g.Clear(Color.Black);
+                    g.DrawImage(_background, PointToClient(Point.Empty));
+                    if (OnRender != null) OnRender(g);
+                }
+                e.Graphics.DrawImage(frame, 0, 0);
+            }
             base.OnPaint(e);
+        }
+
+        /// <summary>
+        /// OnRender places the controls on it, so a change of their layout repaints it whole.
+        /// </summary>
+        protected override void OnLayout(LayoutEventArgs e)
+        {
+            base.OnLayout(e);
+            Invalidate();
         }
 
         protected override void OnClick(EventArgs e)
@@ -90,7 +109,7 @@ namespace BribeRia.SenseSDK.DrawingCE
 
         protected override void Dispose(bool disposing)
         {
-            if (disposing && _background != null) { _background.Dispose(); _background = null; }
+            if (disposing) _background.Dispose();
             base.Dispose(disposing);
         }
     }
