@@ -70,6 +70,31 @@ namespace Tests
 			});
 		}
 
+		/// <summary>The time box's wheel, which the licence check keeps from showing.</summary>
+		[Fact]
+		public void L26_TimeBoxWheelScrollsAndSettlesOnARow()
+		{
+			Type wheelType = typeof(SenseListControl).Assembly.GetType("BribeRia.SenseSDK._scrollControl");
+			Type rowType = typeof(SenseListControl).Assembly.GetType("BribeRia.SenseSDK._scrollPanelItem");
+			var wheel = (SenseListControl)Activator.CreateInstance(wheelType, true);
+			for (int i = 0; i < 14; i++) {
+				object row = Activator.CreateInstance(rowType, true);
+				rowType.GetProperty("Text").SetValue(row, i.ToString("00"));
+				Ui.Call(wheel, "AddItem", row);
+			}
+			wheel.Bounds = new Rectangle(0, 0, 132, 215);
+			_caller.Controls.Add(wheel);
+			wheel.Refresh();
+			int seen = -1;
+			wheel.MouseUp += (s, e) => seen = wheel.TopIndex;
+			Ui.Down(wheel, 50, 200);
+			for (int y = 190; y >= 90; y -= 10) Ui.Move(wheel, 50, y);
+			Ui.Up(wheel, 50, 90);
+			Assert.True(seen > 0);
+			Assert.Equal(seen, wheel.TopIndex);
+			Assert.Equal(0, Ui.Get<int>(wheel, "_top"));
+		}
+
 		[Fact]
 		public void L26_AboutBoxClosesOnATap()
 		{
