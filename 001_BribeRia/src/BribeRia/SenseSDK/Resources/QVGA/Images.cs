@@ -23,11 +23,3 @@ namespace BribeRia.SenseSDK.Resources.QVGA
 		}
 	}
 }
-
-namespace BribeRia.SenseSDK.Resources.VGA
-{
-	public class Images : QVGA.Images
-	{
-		protected override string Set { get { return "VGA"; } }
-	}
-}
