@@ -33,14 +33,7 @@ namespace Tests
 			return item;
 		}
 
-		/// <summary>Taps at x inside the item, halfway down, or at y from its top.</summary>
-		void Tap(SenseListControl.ISenseListItem item, int x, int y = -1)
-		{
-			_list.ScrollIntoView(item);
-			_list.Refresh();
-			Rectangle r = item.ClientRectangle;
-			Ui.Tap(_list, x, r.Y + (y < 0 ? r.Height / 2 : y));
-		}
+		void Tap(SenseListControl.ISenseListItem item, int x, int y = -1) { Ui.TapItem(_list, item, x, y); }
 
 		[Fact]
 		public void L2_ListAddsScrollsAndFocuses()

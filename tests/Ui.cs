@@ -50,13 +50,16 @@ namespace Tests
 
 		public static void Tap(Control c, int x, int y) { Down(c, x, y); Up(c, x, y); }
 
-		/// <summary>Scrolls the item into view and taps it where the list drew it.</summary>
-		public static void TapItem(SenseListControl list, SenseListControl.ISenseListItem item, int dx = 10)
+		/// <summary>
+		/// Scrolls the item into view and taps it where the list drew it: dx from its left, and
+		/// halfway down or dy from its top.
+		/// </summary>
+		public static void TapItem(SenseListControl list, SenseListControl.ISenseListItem item, int dx = 10, int dy = -1)
 		{
 			list.ScrollIntoView(item);
 			list.Refresh();
 			var r = item.ClientRectangle;
-			Tap(list, r.X + dx, r.Y + r.Height / 2);
+			Tap(list, r.X + dx, r.Y + (dy < 0 ? r.Height / 2 : dy));
 		}
 
 		/// <summary>Shows the form and lets it lay out and paint.</summary>
@@ -68,7 +71,8 @@ namespace Tests
 
 		/// <summary>
 		/// Runs answer on the next translucent dialog that opens, from inside its message loop,
-		/// then closes anything left open. Returns a flag that tells whether the dialog was seen.
+		/// then closes anything left open. Returns a function that gives the dialog it answered,
+		/// or null while none has opened.
 		/// </summary>
 		public static Func<ITranslucentForm> OnDialog(Action<ITranslucentForm> answer)
 		{

@@ -14,7 +14,6 @@ typedef struct _cairo cairo_t;
 typedef struct _cairo_surface cairo_surface_t;
 cairo_surface_t *cairo_get_target(cairo_t *cr);
 void cairo_surface_flush(cairo_surface_t *s);
-void cairo_surface_mark_dirty(cairo_surface_t *s);
 void cairo_save(cairo_t *cr);
 void cairo_restore(cairo_t *cr);
 void cairo_identity_matrix(cairo_t *cr);
@@ -114,20 +113,20 @@ int GradientFill(void *hdc, const TRIVERTEX *v, uint32_t nv, const GRADIENT_RECT
 /* Screen size from the X display, through libX11 as loaded by Windows Forms. */
 int GetSystemMetrics(int index)
 {
-	static void *display;
-	void *x11 = dlopen("libX11.so.6", RTLD_LAZY);
-	void *(*open_display)(const char *);
+	static void *x11, *display;
 	int (*width)(void *, int), (*height)(void *, int), (*screen)(void *);
-	if (!x11 || (index != SM_CXSCREEN && index != SM_CYSCREEN))
+	if (index != SM_CXSCREEN && index != SM_CYSCREEN)
 		return 0;
-	open_display = (void *(*)(const char *))dlsym(x11, "XOpenDisplay");
+	if (!display) {
+		x11 = dlopen("libX11.so.6", RTLD_LAZY);
+		if (x11)
+			display = ((void *(*)(const char *))dlsym(x11, "XOpenDisplay"))(NULL);
+		if (!display)
+			return 0;
+	}
 	width = (int (*)(void *, int))dlsym(x11, "XDisplayWidth");
 	height = (int (*)(void *, int))dlsym(x11, "XDisplayHeight");
 	screen = (int (*)(void *))dlsym(x11, "XDefaultScreen");
-	if (!display)
-		display = open_display(NULL);
-	if (!display)
-		return 0;
 	return index == SM_CXSCREEN ? width(display, screen(display)) : height(display, screen(display));
 }
 
