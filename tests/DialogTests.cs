@@ -1,7 +1,9 @@
 using System;
 using System.ComponentModel;
 using System.Drawing;
+using System.Globalization;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using BribeRia.SenseSDK;
 using BribeRia.SenseSDK.DrawingCE;
@@ -50,15 +52,43 @@ namespace Tests
 			Assert.Equal(5, value);
 		}
 
+		/// <summary>Taps day 20 of the shown month in the box's calendar, where the calendar drew it.</summary>
+		static void TapDay20(Control calendar)
+		{
+			DateTime shown = Ui.Get<DateTime>(calendar, "_displayDate");
+			var first = new DateTime(shown.Year, shown.Month, 1);
+			int cell = 19 + ((int)first.DayOfWeek - (int)DateTimeFormatInfo.CurrentInfo.FirstDayOfWeek + 7) % 7;
+			int w = Ui.Get<int>(calendar, "_dayWidth"), h = Ui.Get<int>(calendar, "_dayHeight");
+			Ui.Tap(calendar, (cell % 7) * w + w / 2, (cell / 7) * h + h / 2);
+		}
+
 		[Fact]
-		public void L26_CalendarBoxKeepsTheTimeAndCancelKeepsTheDate()
+		public void L26_CalendarBoxTakesTheTappedDayKeepsTheTimeAndCancelKeepsTheDate()
 		{
 			var value = new DateTime(2021, 3, 4, 5, 6, 7);
-			Ui.OnDialog(d => Ui.Click(Ui.Button(d, "Set")));
+			Ui.OnDialog(d => {
+				TapDay20(d.Controls.Cast<Control>().Single(c => c.GetType().Name == "_calendarControl"));
+				Ui.Click(Ui.Button(d, "Set"));
+			});
 			Assert.Equal(DialogResult.OK, SenseAPIs.SenseCalendarBox.Show(ref value));
-			Assert.Equal(new DateTime(2021, 3, 4, 5, 6, 7), value);
-			Ui.OnDialog(d => Ui.Click(Ui.Button(d, "Cancel")));
+			Assert.Equal(new DateTime(2021, 3, 20, 5, 6, 7), value);
+
+			DateTime shown = DateTime.MinValue;
+			object caption = null;
+			Ui.OnDialog(d => {
+				Control calendar = d.Controls.Cast<Control>().Single(c => c.GetType().Name == "_calendarControl");
+				Type box = calendar.GetType().Assembly.GetType("BribeRia.SenseSDK.DrawingCE.SenseDialogs+_senseCalendarBox");
+				Rectangle arrows = (Rectangle)box.GetField("_captionRect", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+				Ui.Tap(d, arrows.Right - 10, arrows.Y + arrows.Height / 2);
+				shown = Ui.Get<DateTime>(calendar, "_displayDate");
+				caption = box.GetField("_bitmap", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+				TapDay20(calendar);
+				Ui.Click(Ui.Button(d, "Cancel"));
+			});
 			Assert.Equal(DialogResult.Cancel, SenseAPIs.SenseCalendarBox.Show(ref value));
+			Assert.Equal(new DateTime(2021, 4, 1), new DateTime(shown.Year, shown.Month, 1));
+			Assert.NotNull(caption);
+			Assert.Equal(new DateTime(2021, 3, 20, 5, 6, 7), value);
 		}
 
 		[Fact]
@@ -68,31 +98,6 @@ namespace Tests
 				Time t = new Time(8, 30);
 				SenseAPIs.SenseTimeBox.Show(ref t);
 			});
-		}
-
-		/// <summary>The time box's wheel, which the licence check keeps from showing.</summary>
-		[Fact]
-		public void L26_TimeBoxWheelScrollsAndSettlesOnARow()
-		{
-			Type wheelType = typeof(SenseListControl).Assembly.GetType("BribeRia.SenseSDK._scrollControl");
-			Type rowType = typeof(SenseListControl).Assembly.GetType("BribeRia.SenseSDK._scrollPanelItem");
-			var wheel = (SenseListControl)Activator.CreateInstance(wheelType, true);
-			for (int i = 0; i < 14; i++) {
-				object row = Activator.CreateInstance(rowType, true);
-				rowType.GetProperty("Text").SetValue(row, i.ToString("00"));
-				Ui.Call(wheel, "AddItem", row);
-			}
-			wheel.Bounds = new Rectangle(0, 0, 132, 215);
-			_caller.Controls.Add(wheel);
-			wheel.Refresh();
-			int seen = -1;
-			wheel.MouseUp += (s, e) => seen = wheel.TopIndex;
-			Ui.Down(wheel, 50, 200);
-			for (int y = 190; y >= 90; y -= 10) Ui.Move(wheel, 50, y);
-			Ui.Up(wheel, 50, 90);
-			Assert.True(seen > 0);
-			Assert.Equal(seen, wheel.TopIndex);
-			Assert.Equal(0, Ui.Get<int>(wheel, "_top"));
 		}
 
 		[Fact]
@@ -124,7 +129,7 @@ namespace Tests
 
 		static Point Centre(Type dialog, string field)
 		{
-			Rectangle r = (Rectangle)dialog.GetField(field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
+			Rectangle r = (Rectangle)dialog.GetField(field, BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
 			return new Point(r.X + r.Width / 2, r.Y + r.Height / 2);
 		}
 

@@ -481,7 +481,7 @@ namespace BribeRia.SenseSDK.DrawingCE {
                     using (Image img = SenseAPIs.SenseImage.GetImageFromResource(String.Format("datebox_top{0}", _isLandscape ? "_l" : ""))) {
                         // The skin is drawn at a negative offset so that the part of it under r
                         // lines up with where r sits on the screen.
-                        _graphics.DrawImage(img, -_bufferDim, -(_bufferDim + _top), new Rectangle(0, 0, img.Width, img.Height), GraphicsUnit.World);
+                        _graphics.DrawImage(img, -_bufferDim, -(_bufferDim + _top), new Rectangle(0, 0, img.Width, img.Height), GraphicsUnit.Pixel);
                     }
 
                     SenseDialogs._drawMonthArrows(_graphics,
@@ -994,7 +994,7 @@ namespace BribeRia.SenseSDK.DrawingCE {
                 if (_bitmap == null) {
                     _createBufferGraphics(r);
                     using (Image img = SenseAPIs.SenseImage.GetImageFromResource("msgbox_top")) {
-                        _graphics.DrawImage(img, -_bufferDim, -(_bufferDim + _top), new Rectangle(0, 0, img.Width, img.Height), GraphicsUnit.World);
+                        _graphics.DrawImage(img, -_bufferDim, -(_bufferDim + _top), new Rectangle(0, 0, img.Width, img.Height), GraphicsUnit.Pixel);
                     }
 
                     SenseAPIs.SenseFont.MessageBox.Draw.CaptionText(
