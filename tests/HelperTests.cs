@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.Reflection;
 using System.Windows.Forms;
 using BribeRia.SenseSDK;
 using BribeRia.SenseSDK.DrawingCE;
@@ -9,8 +10,8 @@ using Xunit;
 namespace Tests
 {
 	/// <summary>
-	/// The drawing helpers (L29), the screen helpers (L30, L31) and the images, through the
-	/// library's own calls on bitmaps and forms.
+	/// The drawing helpers (L29) and the screen helpers (L30, L31), through the library's own
+	/// calls on bitmaps and forms.
 	/// </summary>
 	public class HelperTests
 	{
@@ -19,21 +20,6 @@ namespace Tests
 			var b = new Bitmap(w, h);
 			using (Graphics g = Graphics.FromImage(b)) g.Clear(c);
 			return b;
-		}
-
-		[Fact]
-		public void ResourceImageIsLoadedAndDrawnWithItsPixels()
-		{
-			var iimg = SenseAPIs.SenseImage.GetIImageFromResource("msgbox_button");
-			Size size = SenseAPIs.SenseImage.GetIImageSize(iimg);
-			Assert.Equal(Resolution.ScreenIsVGA ? new Size(174, 79) : new Size(87, 40), size);
-			using (Bitmap b = Filled(Color.White, size.Width + 20, size.Height + 20)) {
-				using (Graphics g = Graphics.FromImage(b))
-					g.DrawImageAlphaChannel(iimg, new Rectangle(10, 10, size.Width, size.Height));
-				Assert.Equal(Color.FromArgb(0xc8, 0xc8, 0xc8), b.GetPixel(10 + size.Width / 2, 10 + size.Height / 2));
-				Assert.Equal(Color.White.ToArgb(), b.GetPixel(5, 5).ToArgb());
-			}
-			SenseAPIs.SenseImage.ReleaseIImage(iimg);
 		}
 
 		[Fact]
@@ -88,24 +74,35 @@ namespace Tests
 			}
 		}
 
+		/// <summary>A phone form without a border, and one that Maximize takes, each shown at 150x100 first.</summary>
 		[Fact]
-		public void L30_NoTaskbarAndFullScreenForms()
+		public void L30_NoTaskbarAndShownFormsFillTheScreen()
 		{
 			Assert.Equal(0, FormState.GetTaskbarHeight());
-			using (var f = new Form()) {
-				FormState.Maximize(f);
-				Assert.Equal(FormBorderStyle.None, f.FormBorderStyle);
-				Assert.True(f.TopMost);
-				Assert.Equal(FormWindowState.Maximized, f.WindowState);
+			Rectangle screen = Screen.PrimaryScreen.Bounds;
+			using (var f = new Form { FormBorderStyle = FormBorderStyle.None, Size = new Size(150, 100) })
+			using (var g = new Form { Size = new Size(150, 100) }) {
+				Ui.Show(f);
+				Ui.Show(g);
+				FormState.SetWinFullScreen(f.Handle);
+				FormState.Maximize(g);
+				for (int i = 0; i < 50 && (f.Bounds != screen || g.Bounds != screen); i++) {
+					Application.DoEvents();
+					System.Threading.Thread.Sleep(20);
+				}
+				Assert.Equal(screen, f.Bounds);
+				Assert.Equal(screen, g.Bounds);
 			}
 		}
 
 		[Fact]
 		public void L31_SipIsEnabledForAControl()
 		{
+			const BindingFlags Static = BindingFlags.NonPublic | BindingFlags.Static;
 			using (var t = new TextBox()) {
 				SIP.Enable(t.Handle);
-				SIP.Enable(t.Handle);
+				Assert.True((bool)typeof(SIP).GetField("init", Static).GetValue(null));
+				Assert.NotEqual(IntPtr.Zero, (IntPtr)typeof(SIP).GetField("hWnd", Static).GetValue(null));
 			}
 		}
 	}

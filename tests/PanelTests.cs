@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.Linq;
@@ -35,14 +36,26 @@ namespace Tests
 
 		void Tap(SenseListControl.ISenseListItem item, int x, int y = -1) { Ui.TapItem(_list, item, x, y); }
 
+		/// <summary>What the item draws where the list placed it.</summary>
+		static Bitmap Rendered(SenseListControl.ISenseListItem item)
+		{
+			Rectangle r = item.ClientRectangle;
+			var b = new Bitmap(r.Right, r.Bottom);
+			using (Graphics g = Graphics.FromImage(b)) item.OnRender(g);
+			return b;
+		}
+
 		[Fact]
 		public void L2_ListAddsScrollsAndFocuses()
 		{
-			SenseListControl.ISenseListItem focused = null;
-			_list.OnItemFocused += i => focused = i;
+			var focused = new List<SenseListControl.ISenseListItem>();
+			_list.OnItemFocused += i => focused.Add(i);
 			for (int i = 0; i < 20; i++) Add(new SensePanelItem("row" + i) { PrimaryText = "row " + i });
 			Assert.Equal(20, _list.Count);
 			Assert.Same(_list["row3"], _list[3]);
+			Rectangle r = _list["row2"].ClientRectangle;
+			Ui.Tap(_list, 100, r.Y + 10);
+			Assert.Equal(new[] { _list["row2"] }, focused);
 			Ui.Down(_list, 100, 500);
 			for (int y = 480; y >= 100; y -= 20) Ui.Move(_list, 100, y);
 			Ui.Up(_list, 100, 100);
@@ -56,6 +69,9 @@ namespace Tests
 		public void L2_DuplicateNamesAreRefusedAndBlankNamesNumbered()
 		{
 			Add(new SensePanelItem("same"));
+			var said = new List<string>();
+			using (Ui.CloseEach(said)) Add(new SensePanelItem("same"));
+			Assert.Equal(new[] { "All list items must have a unique name!" }, said);
 			var blank = Add(new SensePanelItem());
 			Assert.Equal("SenseListItem00", blank.Name);
 			Assert.True(_list.ItemExists("same"));
@@ -75,12 +91,18 @@ namespace Tests
 		}
 
 		[Fact]
-		public void L4_DividerTakesItsRowAndNoClicks()
+		public void L4_DividerDrawsItsCaptionAndTakesNoClick()
 		{
+			var above = Add(new SensePanelItem("a") { PrimaryText = "Above" });
 			var d = Add(new SensePanelDividerItem("d", "Divider"));
+			int clicks = 0;
+			above.OnClick += s => clicks++;
 			Tap(d, 100);
-			Assert.Equal(d.Height, d.ClientRectangle.Height);
-			Assert.True(d.Height > 0);
+			Assert.Equal(0, clicks);
+			using (Bitmap captioned = Rendered(d)) {
+				d.Text = "";
+				using (Bitmap blank = Rendered(d)) Assert.True(Ui.Differs(captioned, blank));
+			}
 		}
 
 		[Fact]
@@ -111,6 +133,11 @@ namespace Tests
 			Tap(n, 10);
 			Assert.NotNull(dialog());
 			Assert.Equal(1, n.Value);
+			using (Bitmap before = Rendered(n)) {
+				Ui.OnDialog(d => Ui.Click(Ui.Button(d, "Cancel")));
+				Tap(n, 10);
+				using (Bitmap after = Rendered(n)) Assert.False(Ui.Differs(before, after));
+			}
 			n.Value = 99;
 			Assert.Equal(10, n.Value);
 		}
@@ -144,16 +171,18 @@ namespace Tests
 		}
 
 		[Fact]
-		public void L10_ComboItemDropsDownAndSelects()
+		public void L10_ComboItemDropsDownOnScreenAndSelects()
 		{
-			var c = Add(new SensePanelComboItem("c"));
+			var c = new SensePanelComboItem("c");
 			c.Items.Add(new SensePanelComboItem.Item("one", 1));
 			c.Items.Add(new SensePanelComboItem.Item("two", 2));
+			Add(c);
 			object value = null;
 			c.OnSelectedValueChanged += (s, v) => value = v;
 			Tap(c, 100);
 			Control dropdown = _list.Controls.Cast<Control>().Single();
 			Assert.True(dropdown.Visible);
+			Assert.Equal(_list.PointToScreen(dropdown.Location), dropdown.PointToScreen(Point.Empty));
 			var entries = (SenseListControl)dropdown.Controls[0];
 			entries.Refresh();
 			Ui.TapItem(entries, entries[1]);

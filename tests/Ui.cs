@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Drawing;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -89,6 +91,33 @@ namespace Tests
 			};
 			t.Start();
 			return () => seen;
+		}
+
+		/// <summary>
+		/// From now on closes each form that opens over those open now, from inside its message
+		/// loop, and adds what it said: a message box its text, another form its type name.
+		/// Disposing the timer stops it.
+		/// </summary>
+		public static Timer CloseEach(List<string> said)
+		{
+			List<Form> open = Application.OpenForms.Cast<Form>().ToList();
+			var t = new Timer { Interval = 100 };
+			t.Tick += (s, e) => {
+				foreach (Form f in Application.OpenForms.Cast<Form>().Except(open).ToList()) {
+					said.Add(f.GetType().Name == "MessageBoxForm" ? Get<string>(f, "msgbox_text") : f.GetType().Name);
+					f.Close();
+				}
+			};
+			t.Start();
+			return t;
+		}
+
+		public static bool Differs(Bitmap a, Bitmap b)
+		{
+			for (int y = 0; y < a.Height; y++)
+				for (int x = 0; x < a.Width; x++)
+					if (a.GetPixel(x, y) != b.GetPixel(x, y)) return true;
+			return false;
 		}
 
 		public static Control Button(Form dialog, string text)

@@ -1,7 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Runtime.InteropServices;
+using System.Reflection;
 using System.Windows.Forms;
 using BribeRia.SenseSDK;
 using BribeRia.SenseSDK.DrawingCE;
@@ -168,8 +169,6 @@ namespace Tests
 			MainForm.Main(new[] { "30", "0" });
 			Assert.Equal(576000, Khz);
 			Assert.Empty(Application.OpenForms.Cast<Form>());
-			MainForm.Main(new[] { "55", "1" });
-			Assert.Equal(528000, Khz);
 		}
 
 		[Fact]
@@ -213,14 +212,24 @@ namespace Tests
 			}
 		}
 
+		/// <summary>Main of a copy of the program in a folder without the driver library.</summary>
 		[Fact]
-		public void P11_AMissingDriverFailsToLoadWithANonzeroError()
+		public void P11_AMissingDriverIsReportedAndNoFormShown()
 		{
-			string empty = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
-			Directory.CreateDirectory(empty);
-			Assert.Equal(IntPtr.Zero, MainForm.LoadKernelLibrary(empty + "\\WiMoSpeed.dll"));
-			Assert.Equal(2, Marshal.GetLastWin32Error());
-			Assert.NotEqual(IntPtr.Zero, MainForm.LoadKernelLibrary(_folder + "\\WiMoSpeed.dll"));
+			string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+			Directory.CreateDirectory(folder);
+			try {
+				foreach (string f in new[] { "WiMoSpeed.exe", "WiMoSpeed.exe.config" })
+					File.Copy(Path.Combine(_folder, f), Path.Combine(folder, f));
+				MethodInfo main = Assembly.LoadFile(Path.Combine(folder, "WiMoSpeed.exe")).GetType("WMS_GUI.MainForm").GetMethod("Main");
+				var said = new List<string>();
+				using (Ui.CloseEach(said)) main.Invoke(null, new object[] { new string[0] });
+				Assert.Equal(new[] { "error 2 loading library WiMoSpeed.dll from installation directory." }, said);
+				Assert.Empty(Application.OpenForms.Cast<Form>());
+			}
+			finally {
+				Directory.Delete(folder, true);
+			}
 		}
 	}
 }

@@ -1,8 +1,8 @@
 /* Stand-in for the Windows CE calls that the project imports from coredll.dll. An HDC here is
  * the libgdiplus graphics that Mono's Graphics.GetHdc hands out; the blits read and write the
  * cairo surfaces behind it. There is no taskbar and no shell window manager: FindWindow finds
- * nothing, and the window calls succeed without effect. LoadKernelLibrary loads the library
- * lib<name>.so that stands beside the asked-for <name>.dll. */
+ * nothing; SetWindowPos places a form's window on the X display that Windows Forms uses.
+ * LoadKernelLibrary loads the library lib<name>.so that stands beside the asked-for <name>.dll. */
 #include <stdint.h>
 #include <stdlib.h>
 #include <string.h>
@@ -108,29 +108,39 @@ int GradientFill(void *hdc, const TRIVERTEX *v, uint32_t nv, const GRADIENT_RECT
 	return 1;
 }
 
-#define SM_CXSCREEN 0
-#define SM_CYSCREEN 1
-/* Screen size from the X display, through libX11 as loaded by Windows Forms. */
-int GetSystemMetrics(int index)
+typedef struct _XDisplay Display;
+typedef unsigned long Window;
+Display *XOpenDisplay(const char *name);
+int XDefaultScreen(Display *d);
+int XDisplayWidth(Display *d, int screen);
+int XDisplayHeight(Display *d, int screen);
+int XQueryTree(Display *d, Window w, Window *root, Window *parent, Window **children, unsigned int *n);
+int XFree(void *data);
+int XMoveResizeWindow(Display *d, Window w, int x, int y, unsigned int width, unsigned int height);
+int XRaiseWindow(Display *d, Window w);
+int XMapWindow(Display *d, Window w);
+int XFlush(Display *d);
+
+/* The X display that Windows Forms shows its windows on, opened once. */
+static Display *display(void)
 {
-	static void *x11, *display;
-	int (*width)(void *, int), (*height)(void *, int), (*screen)(void *);
-	if (index != SM_CXSCREEN && index != SM_CYSCREEN)
-		return 0;
-	if (!display) {
-		x11 = dlopen("libX11.so.6", RTLD_LAZY);
-		if (x11)
-			display = ((void *(*)(const char *))dlsym(x11, "XOpenDisplay"))(NULL);
-		if (!display)
-			return 0;
-	}
-	width = (int (*)(void *, int))dlsym(x11, "XDisplayWidth");
-	height = (int (*)(void *, int))dlsym(x11, "XDisplayHeight");
-	screen = (int (*)(void *))dlsym(x11, "XDefaultScreen");
-	return index == SM_CXSCREEN ? width(display, screen(display)) : height(display, screen(display));
+	static Display *d;
+	if (!d)
+		d = XOpenDisplay(NULL);
+	return d;
 }
 
-void *FindWindow(const uint16_t *className, const uint16_t *windowName)
+#define SM_CXSCREEN 0
+#define SM_CYSCREEN 1
+int GetSystemMetrics(int index)
+{
+	Display *d = display();
+	if (!d || (index != SM_CXSCREEN && index != SM_CYSCREEN))
+		return 0;
+	return index == SM_CXSCREEN ? XDisplayWidth(d, XDefaultScreen(d)) : XDisplayHeight(d, XDefaultScreen(d));
+}
+
+void *FindWindow(const char *className, const char *windowName)
 {
 	(void)className; (void)windowName;
 	return NULL;
@@ -142,24 +152,40 @@ int GetWindowRect(void *hwnd, int32_t *rect)
 	return 0;
 }
 
+#define SWP_SHOWWINDOW 0x40
+/* A form's handle is an X window inside a top-level window, a child of the root, whose bounds
+ * Windows Forms follows: that one is placed, sized and raised (HWND_TOP), and mapped when asked. */
 int SetWindowPos(void *hwnd, int after, int x, int y, int cx, int cy, uint32_t flags)
 {
-	(void)hwnd; (void)after; (void)x; (void)y; (void)cx; (void)cy; (void)flags;
+	Display *d = display();
+	Window w = (Window)hwnd, root, parent, *children;
+	unsigned int n;
+	(void)after;
+	if (!d || cx <= 0 || cy <= 0)
+		return 0;
+	for (;;) {
+		if (!XQueryTree(d, w, &root, &parent, &children, &n))
+			return 0;
+		if (children)
+			XFree(children);
+		if (parent == root)
+			break;
+		w = parent;
+	}
+	XMoveResizeWindow(d, w, x, y, (unsigned int)cx, (unsigned int)cy);
+	XRaiseWindow(d, w);
+	if (flags & SWP_SHOWWINDOW)
+		XMapWindow(d, w);
+	XFlush(d);
 	return 1;
 }
 
-void *CreateWindowEx(uint32_t exStyle, const uint16_t *className, const uint16_t *windowName, uint32_t style,
+void *CreateWindowEx(uint32_t exStyle, const char *className, const char *windowName, uint32_t style,
 	int x, int y, int w, int h, void *parent, void *menu, void *instance, void *param)
 {
 	(void)exStyle; (void)className; (void)windowName; (void)style; (void)x; (void)y; (void)w; (void)h;
 	(void)parent; (void)menu; (void)instance; (void)param;
 	return malloc(1);
-}
-
-int DestroyWindow(void *hwnd)
-{
-	free(hwnd);
-	return 1;
 }
 
 #define ERROR_FILE_NOT_FOUND 2

@@ -958,7 +958,7 @@ namespace BribeRia.SenseSDK {
                         _cancelScroll = handled;
                         if (!itemEx.Equals(_focusedItem)) {
                             itemEx.Item.OnGotFocus(e.X, e.Y);
-                            _focusedItem = itemEx;
+                            _itemFocused(e.X, e.Y);
                         }
                     }
                 }

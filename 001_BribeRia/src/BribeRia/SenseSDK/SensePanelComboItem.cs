@@ -948,9 +948,8 @@ namespace BribeRia.SenseSDK
 
         #region DropDown Class
         /// <summary>
-        /// A hosted control with a SenseListControl inside. Its list is only created when the
-        /// handle is created. Calls that reach _slc, such as AddListItem, Count and BeginUpdate,
-        /// need the handle to exist first.
+        /// A hosted control with a SenseListControl inside, created with it, so calls that reach
+        /// _slc, such as AddListItem, Count and BeginUpdate, work before it has a window.
         /// </summary>
         internal class DropDown : Control
         {
@@ -974,8 +973,12 @@ namespace BribeRia.SenseSDK
             public DropDown()
             {
                 _maxListHeight = -1;
-                // The handle, and with it the list, exists from construction on.
-                CreateHandle();
+                // The list exists from construction on, before the drop-down has a window.
+                _slc = new SenseListControl();
+                // Marked as a secondary scroll list, and the scroll indicator is off until
+                // SetMaxListHeight finds the content too tall.
+                _slc.IsSecondaryScrollType = true;
+                _slc.ShowScrollIndicator = false;
             }
 
             /// <summary>
@@ -1139,20 +1142,8 @@ namespace BribeRia.SenseSDK
                 return _maxListHeight;
             }
 
-            protected override void OnHandleCreated(EventArgs e)
-            {
-                base.OnHandleCreated(e);
-
-                _slc = new SenseListControl();
-                // Marked as a secondary scroll list, and the scroll indicator is off until
-                // SetMaxListHeight finds the content too tall.
-                _slc.IsSecondaryScrollType = true;
-                _slc.ShowScrollIndicator = false;
-            }
-            
             /// <summary>
-            /// Removes and disposes the inner list. _slc is null from here until a new handle is
-            /// created.
+            /// Removes and disposes the inner list with the window; _slc is null from here on.
             /// </summary>
             protected override void OnHandleDestroyed(EventArgs e)
             {

@@ -925,9 +925,10 @@ namespace BribeRia.SenseSDK
                                 if (SenseAPIs.SenseNumericBox.Show(_autoShowDialogText, _min, _max, ref num).Equals(DialogResult.OK))
                                 {
                                     _value = num;
-                                    _destroyBufferGraphics();
                                     _notifyValueChanged(_value);
                                 }
+                                // The row was drawn pressed while the dialog was open.
+                                _destroyBufferGraphics();
                             }
                             else
                             {

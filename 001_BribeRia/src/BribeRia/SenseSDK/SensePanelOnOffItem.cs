@@ -85,7 +85,6 @@ namespace BribeRia.SenseSDK
 		/// <param name="Name">Name of the 'SensePanelOnOffItem'.</param>
 		public SensePanelOnOffItem(string Name)
 		{
-			// Loads the drawing library on first use so every later draw call finds it ready.
 			ModuleInitialization.Initializer.Initialize();
 
 			_buttonAnimation = true;

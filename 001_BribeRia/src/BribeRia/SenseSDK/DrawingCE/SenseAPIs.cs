@@ -7,9 +7,9 @@ using System.IO;
 using System.Windows.Forms;
 using System.Runtime.InteropServices;
 
-using MSD = Microsoft.Drawing;
-
 namespace BribeRia.SenseSDK.DrawingCE {
+	using MS = Microsoft.Drawing;
+
 	public sealed partial class SenseAPIs {
 		private static bool _isControlDesignerHosted(Control ctrl) {
 			if (ctrl != null) {
@@ -667,20 +667,20 @@ namespace BribeRia.SenseSDK.DrawingCE {
 				return null;
 			}
 			[CLSCompliant(false)]
-			public static MSD.IImage GetIImageFromResource(string resource) {
-				MSD.IImage iimg = null;
+			public static MS.IImage GetIImageFromResource(string resource) {
+				MS.IImage iimg = null;
 				try {
 					if (Resolution.ScreenIsVGA) {
 						using (MemoryStream ms = ResourceFactory.GetVGAImaging().GetIImageFromResource(
 							resource))
-							MSD.ImagingFactory.GetImaging().CreateImageFromBuffer(ms.GetBuffer(),
-								(uint)ms.Length, MSD.BufferDisposalFlag.BufferDisposalFlagNone, out iimg);
+							MS.ImagingFactory.GetImaging().CreateImageFromBuffer(ms.GetBuffer(),
+								(uint)ms.Length, MS.BufferDisposalFlag.BufferDisposalFlagNone, out iimg);
 					}
 					else {
 						using (MemoryStream ms = ResourceFactory.GetQVGAImaging().GetIImageFromResource(
 							resource))
-							MSD.ImagingFactory.GetImaging().CreateImageFromBuffer(ms.GetBuffer(),
-								(uint)ms.Length, MSD.BufferDisposalFlag.BufferDisposalFlagNone, out iimg);
+							MS.ImagingFactory.GetImaging().CreateImageFromBuffer(ms.GetBuffer(),
+								(uint)ms.Length, MS.BufferDisposalFlag.BufferDisposalFlagNone, out iimg);
 					}
 				}
 				catch (Exception e) {
@@ -689,10 +689,10 @@ namespace BribeRia.SenseSDK.DrawingCE {
 				return iimg;
 			}
 			[CLSCompliant(false)]
-			public static MSD.IImage LoadIImageFromFile(string file) {
-				MSD.IImage ret = null;
+			public static MS.IImage LoadIImageFromFile(string file) {
+				MS.IImage ret = null;
 				try {
-					MSD.ImagingFactory.GetImaging().CreateImageFromFile(file, out ret);
+					MS.ImagingFactory.GetImaging().CreateImageFromFile(file, out ret);
 				}
 				catch (Exception e) {
 					MessageBox.Show("Error loading image file! [" + e.Message + "]");
@@ -700,10 +700,10 @@ namespace BribeRia.SenseSDK.DrawingCE {
 				return ret;
 			}
 			[CLSCompliant(false)]
-			public static System.Drawing.Size GetIImageSize(MSD.IImage iimg) {
+			public static System.Drawing.Size GetIImageSize(MS.IImage iimg) {
 				try {
 					if (iimg != null) {
-						MSD.ImageInfo imageInfo = new MSD.ImageInfo();
+						MS.ImageInfo imageInfo = new MS.ImageInfo();
 						iimg.GetImageInfo(out imageInfo);
 						return new Size((int)imageInfo.Width, (int)imageInfo.Height);
 					}
@@ -714,7 +714,7 @@ namespace BribeRia.SenseSDK.DrawingCE {
 				return System.Drawing.Size.Empty;
 			}
 			[CLSCompliant(false)]
-			public static void ReleaseIImage(MSD.IImage iimg) {
+			public static void ReleaseIImage(MS.IImage iimg) {
 				try {
 					if (iimg != null) Marshal.FinalReleaseComObject(iimg);
 				}
@@ -725,7 +725,7 @@ namespace BribeRia.SenseSDK.DrawingCE {
 			public static void DrawTransparentImage(Graphics g, Image i, Rectangle r) {
 				try {
 					if (g != null && i != null)
-						MSD.GraphicsExtension.DrawImageTransparent(g, i, r);
+						MS.GraphicsExtension.DrawImageTransparent(g, i, r);
 				}
 				catch (Exception e) {
 					MessageBox.Show("Error drawing image! [" + e.Message + "]");
@@ -737,18 +737,18 @@ namespace BribeRia.SenseSDK.DrawingCE {
 				public sealed class Draw {
 					public static Rectangle ButtonImage(Graphics g, Rectangle r, bool e, bool p, bool f) {
 						IntPtr hdc = g.GetHdc();
-						MSD.IImage left = SenseAPIs.SenseImage.GetIImageFromResource(
+						MS.IImage left = SenseAPIs.SenseImage.GetIImageFromResource(
 							string.Format("combo_left{0}", p ? "_pressed" : !e ? "_disabled" : f ? "_focused" : ""));
 						System.Drawing.Size left_size = SenseAPIs.SenseImage.GetIImageSize(left);
 						Rectangle rl = new Rectangle(r.X, r.Y, left_size.Width + r.X, left_size.Height + r.Y);
 						left.Draw(hdc, ref rl, IntPtr.Zero);
 
-						MSD.IImage right = SenseAPIs.SenseImage.GetIImageFromResource(
+						MS.IImage right = SenseAPIs.SenseImage.GetIImageFromResource(
 							string.Format("combo_right{0}", p ? "_pressed" : !e ? "_disabled" : f ? "_focused" : ""));
 						rl = new Rectangle(r.Width - left_size.Width, r.Y, r.Width, left_size.Height + r.Y);
 						right.Draw(hdc, ref rl, IntPtr.Zero);
 
-						MSD.IImage iimage_center = SenseAPIs.SenseImage.GetIImageFromResource(
+						MS.IImage iimage_center = SenseAPIs.SenseImage.GetIImageFromResource(
 							string.Format("combo_middle{0}", p ? "_pressed" : !e ? "_disabled" : f ? "_focused" : ""));
 						System.Drawing.Size iimage_center_size = SenseAPIs.SenseImage.GetIImageSize(iimage_center);
 						rl = new Rectangle(r.X + left_size.Width, r.Y, r.Width - left_size.Width, iimage_center_size.Height + r.Y);
@@ -760,16 +760,16 @@ namespace BribeRia.SenseSDK.DrawingCE {
 						return r;
 					}
 					public static int CheckboxImage(Graphics g, Rectangle r, bool e, bool v) {
-						MSD.IImage iimage = SenseAPIs.SenseImage.GetIImageFromResource(
+						MS.IImage iimage = SenseAPIs.SenseImage.GetIImageFromResource(
 							string.Format("checkbox_{0}_{1}", e ? "enabled" : "disabled", v ? "on" : "off"));
 						System.Drawing.Size size = SenseAPIs.SenseImage.GetIImageSize(iimage);
 						int y = (int)(Math.Round((double)((double)r.Height / 2 - (double)size.Height / 2)));
-						MSD.GraphicsExtension.DrawImageAlphaChannel(g, iimage, new Rectangle(0, y + r.Y, size.Width, size.Height));
+						MS.GraphicsExtension.DrawImageAlphaChannel(g, iimage, new Rectangle(0, y + r.Y, size.Width, size.Height));
 						SenseAPIs.SenseImage.ReleaseIImage(iimage);
 						return size.Width;
 					}
 					public static Rectangle ComboImage(Graphics g, Rectangle r, bool e, bool f, bool p, bool d) {
-						MSD.IImage iimage;
+						MS.IImage iimage;
 						System.Drawing.Size size;
 						Rectangle rr;
 						IntPtr hdc = g.GetHdc();
@@ -784,7 +784,6 @@ namespace BribeRia.SenseSDK.DrawingCE {
 							rr = new Rectangle(r.Width - size.Width, r.Bottom - 5, r.Width, r.Bottom);
 							iimage.Draw(hdc, ref rr, IntPtr.Zero);
 
-							// The Graphics draws only while its HDC is released.
 							g.ReleaseHdc(hdc);
 							using (Brush b = new SolidBrush(System.Drawing.Color.White)) {
 								g.FillRectangle(b, new Rectangle(r.X + size.Width, r.Bottom - 5, r.Width - (size.Width * 2) - r.X, 5));
@@ -808,7 +807,7 @@ namespace BribeRia.SenseSDK.DrawingCE {
 						rr = new Rectangle(r.Width - (size.Width * 2), r.Y, r.Width - size.Width, size.Height + r.Y);
 						iimage.Draw(hdc, ref rr, IntPtr.Zero);
 
-						MSD.IImage iimage_center = SenseAPIs.SenseImage.GetIImageFromResource(
+						MS.IImage iimage_center = SenseAPIs.SenseImage.GetIImageFromResource(
 							string.Format("combo_middle{0}", p ? "_pressed" : !e ? "_disabled" : f ? "_focused" : ""));
 						System.Drawing.Size iimage_center_size = SenseAPIs.SenseImage.GetIImageSize(iimage_center);
 						rr = new Rectangle(r.X + size.Width, r.Y, r.Width - (size.Width * 2), iimage_center_size.Height + r.Y);
@@ -821,12 +820,12 @@ namespace BribeRia.SenseSDK.DrawingCE {
 					}
 					public static void ComboDropdownImage(Graphics g, Rectangle r) {
 						IntPtr hdc = g.GetHdc();
-						MSD.IImage left = SenseAPIs.SenseImage.GetIImageFromResource("dropdown_right_bottom");
+						MS.IImage left = SenseAPIs.SenseImage.GetIImageFromResource("dropdown_right_bottom");
 						System.Drawing.Size left_size = SenseAPIs.SenseImage.GetIImageSize(left);
 						Rectangle rl = new Rectangle(r.Width - left_size.Width, r.Bottom - left_size.Height, r.Width, r.Bottom);
 						left.Draw(hdc, ref rl, IntPtr.Zero);
 
-						MSD.IImage right = SenseAPIs.SenseImage.GetIImageFromResource("dropdown_left_bottom");
+						MS.IImage right = SenseAPIs.SenseImage.GetIImageFromResource("dropdown_left_bottom");
 						rl = new Rectangle(r.X, r.Bottom - left_size.Height, left_size.Width + r.X, r.Bottom);
 						right.Draw(hdc, ref rl, IntPtr.Zero);
 
@@ -836,17 +835,17 @@ namespace BribeRia.SenseSDK.DrawingCE {
 						w = r.Width - left_size.Width;
 						h = r.Bottom - left_size.Height;
 
-						MSD.IImage left_mid = SenseAPIs.SenseImage.GetIImageFromResource("dropdown_left_mid");
+						MS.IImage left_mid = SenseAPIs.SenseImage.GetIImageFromResource("dropdown_left_mid");
 						left_size = SenseAPIs.SenseImage.GetIImageSize(left_mid);
 						rl = new Rectangle(r.X, r.Y, r.X + left_size.Width, h);
 						left_mid.Draw(hdc, ref rl, IntPtr.Zero);
 
-						MSD.IImage right_mid = SenseAPIs.SenseImage.GetIImageFromResource("dropdown_right_mid");
+						MS.IImage right_mid = SenseAPIs.SenseImage.GetIImageFromResource("dropdown_right_mid");
 						left_size = SenseAPIs.SenseImage.GetIImageSize(right_mid);
 						rl = new Rectangle(r.Width - left_size.Width, r.Y, r.Width, h);
 						right_mid.Draw(hdc, ref rl, IntPtr.Zero);
 
-						MSD.IImage iimage_center = SenseAPIs.SenseImage.GetIImageFromResource("dropdown_mid_bottom");
+						MS.IImage iimage_center = SenseAPIs.SenseImage.GetIImageFromResource("dropdown_mid_bottom");
 						rl = new Rectangle(x, h, w, r.Bottom);
 						iimage_center.Draw(hdc, ref rl, IntPtr.Zero);
 
@@ -862,41 +861,41 @@ namespace BribeRia.SenseSDK.DrawingCE {
 							g.DrawImage(img, x, y);
 					}
 					public static void NumericImage(Graphics g, Rectangle r, bool e, bool u, bool d) {
-						MSD.IImage iimg = SenseAPIs.SenseImage.GetIImageFromResource(
+						MS.IImage iimg = SenseAPIs.SenseImage.GetIImageFromResource(
 							string.Format("numeric_up_down_base_small"));
-						MSD.GraphicsExtension.DrawImageAlphaChannel(g, iimg, r);
+						MS.GraphicsExtension.DrawImageAlphaChannel(g, iimg, r);
 						if (u || d) {
 							iimg = SenseAPIs.SenseImage.GetIImageFromResource(
 								string.Format("numeric_up_down_{0}_pressed_small", u ? "up" : d ? "down" : ""));
 							System.Drawing.Size sz = SenseAPIs.SenseImage.GetIImageSize(iimg);
 							int x = r.X + ((Resolution.ScreenIsVGA) ? 46 : 23);
 							int y = r.Y + ((Resolution.ScreenIsVGA) ? 4 : 2) + (d ? sz.Height : 0);
-							MSD.GraphicsExtension.DrawImageAlphaChannel(g, iimg,
+							MS.GraphicsExtension.DrawImageAlphaChannel(g, iimg,
 								new Rectangle(x, y, sz.Width, sz.Height));
 						}
 						SenseAPIs.SenseImage.ReleaseIImage(iimg);
 					}
 					public static void OnOffImage(Graphics g, Rectangle r, bool e, bool p, bool v) {
-						MSD.IImage iimg = SenseAPIs.SenseImage.GetIImageFromResource(
+						MS.IImage iimg = SenseAPIs.SenseImage.GetIImageFromResource(
 							string.Format("on_off_switch{0}{1}",
 							p ? "_pressed" : e ? "_enabled" : "_disabled",
 							p ? "" : v ? "_on" : "_off"));
-						MSD.GraphicsExtension.DrawImageAlphaChannel(g, iimg, r);
+						MS.GraphicsExtension.DrawImageAlphaChannel(g, iimg, r);
 						SenseAPIs.SenseImage.ReleaseIImage(iimg);
 					}
 					public static void ScrollImage(Graphics g) {
-						MSD.IImage iimg = SenseAPIs.SenseImage.GetIImageFromResource(
+						MS.IImage iimg = SenseAPIs.SenseImage.GetIImageFromResource(
 							string.Format("datepicker"));
 						System.Drawing.Size sz = SenseAPIs.SenseImage.GetIImageSize(iimg);
-						MSD.GraphicsExtension.DrawImageAlphaChannel(g, iimg,
+						MS.GraphicsExtension.DrawImageAlphaChannel(g, iimg,
 							new Rectangle(0, 0, sz.Width, sz.Height));
 						SenseAPIs.SenseImage.ReleaseIImage(iimg);
 					}
 					public static void ScrollImageShadow(Graphics g) {
-						MSD.IImage iimg = SenseAPIs.SenseImage.GetIImageFromResource(
+						MS.IImage iimg = SenseAPIs.SenseImage.GetIImageFromResource(
 							string.Format("datepicker_shadow"));
 						System.Drawing.Size sz = SenseAPIs.SenseImage.GetIImageSize(iimg);
-						MSD.GraphicsExtension.DrawImageAlphaChannel(g, iimg,
+						MS.GraphicsExtension.DrawImageAlphaChannel(g, iimg,
 							new Rectangle(0, 0, sz.Width, sz.Height));
 						SenseAPIs.SenseImage.ReleaseIImage(iimg);
 					}
@@ -906,31 +905,31 @@ namespace BribeRia.SenseSDK.DrawingCE {
 						}
 					}
 					public static int RadioImage(Graphics g, Rectangle r, bool e, bool v) {
-						MSD.IImage iimage = SenseAPIs.SenseImage.GetIImageFromResource(
+						MS.IImage iimage = SenseAPIs.SenseImage.GetIImageFromResource(
 							string.Format("radio_{0}_{1}", e ? "enabled" : "disabled", v ? "on" : "off"));
 						System.Drawing.Size size = SenseAPIs.SenseImage.GetIImageSize(iimage);
 						int y = (int)(Math.Round((double)((double)r.Height / 2 - (double)size.Height / 2)));
-						MSD.GraphicsExtension.DrawImageAlphaChannel(g, iimage, new Rectangle(0, y + r.Y, size.Width, size.Height));
+						MS.GraphicsExtension.DrawImageAlphaChannel(g, iimage, new Rectangle(0, y + r.Y, size.Width, size.Height));
 						SenseAPIs.SenseImage.ReleaseIImage(iimage);
 						return size.Width;
 					}
 					public static Point TextboxImage(Graphics g, Rectangle r) {
 						bool i = (r.X != Resolution.LRMargin);
 						IntPtr hdc = g.GetHdc();
-						MSD.IImage left_top = SenseAPIs.SenseImage.GetIImageFromResource("inputbox_left_top");
+						MS.IImage left_top = SenseAPIs.SenseImage.GetIImageFromResource("inputbox_left_top");
 						System.Drawing.Size left_size = SenseAPIs.SenseImage.GetIImageSize(left_top);
 						Rectangle rl = new Rectangle(r.X, r.Y, left_size.Width + r.X, left_size.Height + r.Y);
 						left_top.Draw(hdc, ref rl, IntPtr.Zero);
 
-						MSD.IImage right_top = SenseAPIs.SenseImage.GetIImageFromResource("inputbox_right_top");
+						MS.IImage right_top = SenseAPIs.SenseImage.GetIImageFromResource("inputbox_right_top");
 						rl = new Rectangle((i ? (r.Width + r.X) : r.Width) - left_size.Width, r.Y, i ? (r.Width + r.X) : r.Width, left_size.Height + r.Y);
 						right_top.Draw(hdc, ref rl, IntPtr.Zero);
 
-						MSD.IImage right_bottom = SenseAPIs.SenseImage.GetIImageFromResource("inputbox_right_bottom");
+						MS.IImage right_bottom = SenseAPIs.SenseImage.GetIImageFromResource("inputbox_right_bottom");
 						rl = new Rectangle((i ? (r.Width + r.X) : r.Width) - left_size.Width, r.Bottom - left_size.Height, i ? (r.Width + r.X) : r.Width, r.Bottom);
 						right_bottom.Draw(hdc, ref rl, IntPtr.Zero);
 
-						MSD.IImage left_bottom = SenseAPIs.SenseImage.GetIImageFromResource("inputbox_left_bottom");
+						MS.IImage left_bottom = SenseAPIs.SenseImage.GetIImageFromResource("inputbox_left_bottom");
 						rl = new Rectangle(r.X, r.Bottom - left_size.Height, left_size.Width + r.X, r.Bottom);
 						left_bottom.Draw(hdc, ref rl, IntPtr.Zero);
 
@@ -947,19 +946,19 @@ namespace BribeRia.SenseSDK.DrawingCE {
 						}
 						hdc = g.GetHdc();
 
-						MSD.IImage left_mid = SenseAPIs.SenseImage.GetIImageFromResource("inputbox_left_mid");
+						MS.IImage left_mid = SenseAPIs.SenseImage.GetIImageFromResource("inputbox_left_mid");
 						rl = new Rectangle(r.X, y, x, h);
 						left_mid.Draw(hdc, ref rl, IntPtr.Zero);
 
-						MSD.IImage right_mid = SenseAPIs.SenseImage.GetIImageFromResource("inputbox_right_mid");
+						MS.IImage right_mid = SenseAPIs.SenseImage.GetIImageFromResource("inputbox_right_mid");
 						rl = new Rectangle(w, y, i ? (r.Width + r.X) : r.Width, h);
 						right_mid.Draw(hdc, ref rl, IntPtr.Zero);
 
-						MSD.IImage top_mid = SenseAPIs.SenseImage.GetIImageFromResource("inputbox_mid_top");
+						MS.IImage top_mid = SenseAPIs.SenseImage.GetIImageFromResource("inputbox_mid_top");
 						rl = new Rectangle(x, r.Y, w, y);
 						top_mid.Draw(hdc, ref rl, IntPtr.Zero);
 
-						MSD.IImage bottom_mid = SenseAPIs.SenseImage.GetIImageFromResource("inputbox_mid_bottom");
+						MS.IImage bottom_mid = SenseAPIs.SenseImage.GetIImageFromResource("inputbox_mid_bottom");
 						rl = new Rectangle(x, h, w < x ? w + x : w, r.Bottom);
 						bottom_mid.Draw(hdc, ref rl, IntPtr.Zero);
 
@@ -970,7 +969,7 @@ namespace BribeRia.SenseSDK.DrawingCE {
 					}
 					public static void TrackbarImageBase(Graphics g, Rectangle r, bool e) {
 						IntPtr hdc = g.GetHdc();
-						MSD.IImage left = SenseAPIs.SenseImage.GetIImageFromResource(
+						MS.IImage left = SenseAPIs.SenseImage.GetIImageFromResource(
 							string.Format("trackbar_bg_left{0}", e ? "_enabled" : "_disabled"));
 						System.Drawing.Size left_size = SenseAPIs.SenseImage.GetIImageSize(left);
 						Rectangle rl = new Rectangle(r.X, r.Y, left_size.Width + r.X, left_size.Height + r.Y);
@@ -999,13 +998,13 @@ namespace BribeRia.SenseSDK.DrawingCE {
 						x = x - (((Resolution.ScreenIsVGA) ? 32 : 16) / 2);
 						x = (x < 0) ? 0 : x;
 						IntPtr hdc = g.GetHdc();
-						MSD.IImage mid = SenseAPIs.SenseImage.GetIImageFromResource(
+						MS.IImage mid = SenseAPIs.SenseImage.GetIImageFromResource(
 							string.Format("trackbar_fill_mid{0}", e ? "_enabled" : "_disabled"));
 						System.Drawing.Size mid_size = SenseAPIs.SenseImage.GetIImageSize(mid);
 						Rectangle rr = new Rectangle(r.X + mid_size.Width, r.Y, r.X + mid_size.Width + x, mid_size.Height + r.Y);
 						mid.Draw(hdc, ref rr, IntPtr.Zero);
 
-						MSD.IImage button = SenseAPIs.SenseImage.GetIImageFromResource(
+						MS.IImage button = SenseAPIs.SenseImage.GetIImageFromResource(
 							string.Format("trackbar_button{0}", e ? "_enabled" : "_disabled"));
 						r.Offset(-((Resolution.ScreenIsVGA) ? 3 : 0), 0);
 						System.Drawing.Size button_size = SenseAPIs.SenseImage.GetIImageSize(button);
@@ -1046,17 +1045,17 @@ namespace BribeRia.SenseSDK.DrawingCE {
 						}
 						public static void HeaderImage(Graphics g, Rectangle r) {
 							using (Image img = SenseAPIs.SenseImage.GetImageFromResource("bg_header"))
-								MSD.GraphicsExtension.DrawImageTransparent(g, img, r);
+								MS.GraphicsExtension.DrawImageTransparent(g, img, r);
 						}
 						public static void NumericImage(Graphics g, Rectangle r, bool e) {
 							using (Image img = SenseAPIs.SenseImage.GetImageFromResource(
 								string.Format("numeric_up_down_base_small")))
-								MSD.GraphicsExtension.DrawImageTransparent(g, img, r);
+								MS.GraphicsExtension.DrawImageTransparent(g, img, r);
 						}
 						public static void OnOffImage(Graphics g, Rectangle r, bool e, bool v) {
 							using (Image img = SenseAPIs.SenseImage.GetImageFromResource(
 								string.Format("on_off_switch{0}{1}", e ? "_enabled" : "_disabled", v ? "_on" : "_off")))
-								MSD.GraphicsExtension.DrawImageTransparent(g, img, r);
+								MS.GraphicsExtension.DrawImageTransparent(g, img, r);
 						}
 						public static void RadioImage(Graphics g, bool e, bool v) {
 							string i = string.Format("radio_{0}_{1}", e ? "enabled" : "disabled", v ? "on" : "off");
@@ -1066,12 +1065,12 @@ namespace BribeRia.SenseSDK.DrawingCE {
 						public static void ScrollImage(Graphics g) {
 							using (Image img = SenseAPIs.SenseImage.GetImageFromResource(
 								string.Format("datepicker")))
-								MSD.GraphicsExtension.DrawImageTransparent(g, img, new Rectangle(0, 0, img.Width, img.Height));
+								MS.GraphicsExtension.DrawImageTransparent(g, img, new Rectangle(0, 0, img.Width, img.Height));
 						}
 						public static void ScrollImageShadow(Graphics g) {
 							using (Image imgshadow = SenseAPIs.SenseImage.GetImageFromResource(
 								string.Format("datepicker_shadow")))
-								MSD.GraphicsExtension.DrawImageTransparent(g, imgshadow, new Rectangle(0, 0, imgshadow.Width, imgshadow.Height));
+								MS.GraphicsExtension.DrawImageTransparent(g, imgshadow, new Rectangle(0, 0, imgshadow.Width, imgshadow.Height));
 						}
 						public static void TextboxImage(Graphics g, Rectangle r) {
 							int x = 6, y = 6;
@@ -1134,31 +1133,31 @@ namespace BribeRia.SenseSDK.DrawingCE {
 				#region Draw
 				public sealed class Draw {
 					public static void NumericImage(Graphics g, Rectangle r, bool e, bool u, bool d) {
-						MSD.IImage iimg = SenseAPIs.SenseImage.GetIImageFromResource(
+						MS.IImage iimg = SenseAPIs.SenseImage.GetIImageFromResource(
 							string.Format("numeric_up_down_base_large"));
-						MSD.GraphicsExtension.DrawImageAlphaChannel(g, iimg, r);
+						MS.GraphicsExtension.DrawImageAlphaChannel(g, iimg, r);
 						if (u || d) {
 							iimg = SenseAPIs.SenseImage.GetIImageFromResource(
 								string.Format("numeric_up_down_{0}_pressed_large", u ? "up" : d ? "down" : ""));
 							System.Drawing.Size sz = SenseAPIs.SenseImage.GetIImageSize(iimg);
 							int x = r.X + ((Resolution.ScreenIsVGA) ? 111 : 55);
 							int y = r.Y + ((Resolution.ScreenIsVGA) ? 11 : 5) + (d ? sz.Height : 0);
-							MSD.GraphicsExtension.DrawImageAlphaChannel(g, iimg,
+							MS.GraphicsExtension.DrawImageAlphaChannel(g, iimg,
 								new Rectangle(x, y, sz.Width, sz.Height));
 						}
 						SenseAPIs.SenseImage.ReleaseIImage(iimg);
 					}
 					public static void TimeImage(Graphics g, Rectangle r, bool e,
 						bool dHr, bool uHr, bool dMin, bool uMin, bool t24, Time.TimeOfDay ampm) {
-						MSD.IImage iimg = SenseAPIs.SenseImage.GetIImageFromResource(
+						MS.IImage iimg = SenseAPIs.SenseImage.GetIImageFromResource(
 							string.Format("time_base{0}", t24 ? "" : "_large"));
-						MSD.GraphicsExtension.DrawImageAlphaChannel(g, iimg, r);
+						MS.GraphicsExtension.DrawImageAlphaChannel(g, iimg, r);
 						if (!t24) {
 							iimg = SenseAPIs.SenseImage.GetIImageFromResource(
 								string.Format("time_{0}_large",
 								ampm.ToString().ToLower()));
 							System.Drawing.Size sz = SenseAPIs.SenseImage.GetIImageSize(iimg);
-							MSD.GraphicsExtension.DrawImageAlphaChannel(g, iimg,
+							MS.GraphicsExtension.DrawImageAlphaChannel(g, iimg,
 								new Rectangle(
 									((Resolution.ScreenIsVGA) ? 362 : 181),
 									((Resolution.ScreenIsVGA) ? 35 : 17),
@@ -1173,7 +1172,7 @@ namespace BribeRia.SenseSDK.DrawingCE {
 								: ((uMin || dMin) ? 143 : 56));
 							int y = r.Y + ((Resolution.ScreenIsVGA) ? 11 : 5)
 								+ ((dHr || dMin) ? (sz.Height + ((Resolution.ScreenIsVGA) ? 2 : 1)) : 0);
-							MSD.GraphicsExtension.DrawImageAlphaChannel(g, iimg,
+							MS.GraphicsExtension.DrawImageAlphaChannel(g, iimg,
 								new Rectangle(x, y, sz.Width, sz.Height));
 						}
 						SenseAPIs.SenseImage.ReleaseIImage(iimg);
@@ -1183,16 +1182,16 @@ namespace BribeRia.SenseSDK.DrawingCE {
 						public static void NumericImage(Graphics g, Rectangle r, bool e) {
 							using (Image img = SenseAPIs.SenseImage.GetImageFromResource(
 								string.Format("numeric_up_down_base_large")))
-								MSD.GraphicsExtension.DrawImageTransparent(g, img, r);
+								MS.GraphicsExtension.DrawImageTransparent(g, img, r);
 						}
 						public static void TimeImage(Graphics g, Rectangle r, bool e, bool t, Time.TimeOfDay ampm) {
 							using (Image img = SenseAPIs.SenseImage.GetImageFromResource(
 								string.Format("time_base{0}", t ? "" : "_large")))
-								MSD.GraphicsExtension.DrawImageTransparent(g, img, r);
+								MS.GraphicsExtension.DrawImageTransparent(g, img, r);
 							if (!t) { 
 								using (Image i = SenseAPIs.SenseImage.GetImageFromResource(
 									string.Format("time_{0}_large", ampm.ToString().ToLower())))
-									MSD.GraphicsExtension.DrawImageTransparent(g, i, new Rectangle(181, 17, 33, 48));
+									MS.GraphicsExtension.DrawImageTransparent(g, i, new Rectangle(181, 17, 33, 48));
 							}
 						}
 					}
@@ -1210,13 +1209,13 @@ namespace BribeRia.SenseSDK.DrawingCE {
 						return SenseAPIs.SenseImage.Control.Draw.ButtonImage(g, r, e, p, f);
 					}
 					public static Rectangle CheckboxImage(Graphics g, Rectangle r, bool e, bool v) {
-						MSD.IImage iimage = SenseAPIs.SenseImage.GetIImageFromResource(
+						MS.IImage iimage = SenseAPIs.SenseImage.GetIImageFromResource(
 							string.Format("checkbox_{0}_{1}", e ? "enabled" : "disabled", v ? "on" : "off"));
 						System.Drawing.Size size = SenseAPIs.SenseImage.GetIImageSize(iimage);
 						int y = (int)(Math.Round((double)((double)r.Height / 2 - (double)size.Height / 2)));
 						int x = r.Width - size.Width - ((Resolution.ScreenIsVGA) ? 25 : 20);
 						y = y + r.Y;
-						MSD.GraphicsExtension.DrawImageAlphaChannel(g, iimage, new Rectangle(x, y, size.Width, size.Height));
+						MS.GraphicsExtension.DrawImageAlphaChannel(g, iimage, new Rectangle(x, y, size.Width, size.Height));
 						SenseAPIs.SenseImage.ReleaseIImage(iimage);
 						return new Rectangle(x, y, size.Width, size.Height);
 					}
@@ -1235,8 +1234,8 @@ namespace BribeRia.SenseSDK.DrawingCE {
 							g.DrawImage(img, x, y);
 					}
 					[CLSCompliant(false)]
-					public static Rectangle MoreImage(Graphics g, Rectangle r, Image imgMore, MSD.IImage iimgMore, System.Drawing.Size sz) {
-						MSD.IImage iimg = iimgMore;
+					public static Rectangle MoreImage(Graphics g, Rectangle r, Image imgMore, MS.IImage iimgMore, System.Drawing.Size sz) {
+						MS.IImage iimg = iimgMore;
 						if (imgMore != null) {
 							int y = (int)(Math.Round((double)((double)r.Height / 2 - (double)sz.Height / 2)));
 							int x = r.Width - sz.Width - Resolution.LRMargin;
@@ -1254,7 +1253,7 @@ namespace BribeRia.SenseSDK.DrawingCE {
 								? ((Resolution.ScreenIsVGA) ? 25 : 20)
 								: Resolution.LRMargin);
 							y = y + r.Y;
-							MSD.GraphicsExtension.DrawImageAlphaChannel(g, iimg,
+							MS.GraphicsExtension.DrawImageAlphaChannel(g, iimg,
 								new Rectangle(x, y, sz.Width, sz.Height));
 							SenseAPIs.SenseImage.ReleaseIImage(iimg);
 							return new Rectangle(x, y, sz.Width, sz.Height);
@@ -1265,30 +1264,30 @@ namespace BribeRia.SenseSDK.DrawingCE {
 						return SenseAPIs.SenseImage.Control.Draw.TextboxImage(g, rr);
 					}
 					public static Rectangle	NumericImageBase(Graphics g, Rectangle r, bool e) {
-						MSD.IImage iimg = SenseAPIs.SenseImage.GetIImageFromResource(
+						MS.IImage iimg = SenseAPIs.SenseImage.GetIImageFromResource(
 							string.Format("numeric_up_down_base_small"));
 						System.Drawing.Size sz = SenseAPIs.SenseImage.GetIImageSize(iimg);
 						int y = (int)(Math.Round((double)((double)r.Height / 2 - (double)sz.Height / 2)));
 						int x = r.Width - sz.Width - Resolution.LRMargin;
 						y = y + r.Y;
-						MSD.GraphicsExtension.DrawImageAlphaChannel(g, iimg, new Rectangle(x, y, sz.Width, sz.Height));
+						MS.GraphicsExtension.DrawImageAlphaChannel(g, iimg, new Rectangle(x, y, sz.Width, sz.Height));
 						SenseAPIs.SenseImage.ReleaseIImage(iimg);
 						return new Rectangle(x, y, sz.Width, sz.Height);
 					}
 					public static void NumericImageState(Graphics g, Rectangle r, bool u, bool d) {
 						if (u || d) {
-							MSD.IImage iimg = SenseAPIs.SenseImage.GetIImageFromResource(
+							MS.IImage iimg = SenseAPIs.SenseImage.GetIImageFromResource(
 								string.Format("numeric_up_down_{0}_pressed_small", u ? "up" : d ? "down" : ""));
 							System.Drawing.Size sz = SenseAPIs.SenseImage.GetIImageSize(iimg);
 							int x = r.X + ((Resolution.ScreenIsVGA) ? 46 : 23);
 							int y = r.Y + ((Resolution.ScreenIsVGA) ? 4 : 2) + (d ? sz.Height : 0);
-							MSD.GraphicsExtension.DrawImageAlphaChannel(g, iimg,
+							MS.GraphicsExtension.DrawImageAlphaChannel(g, iimg,
 								new Rectangle(x, y, sz.Width, sz.Height));
 							SenseAPIs.SenseImage.ReleaseIImage(iimg);
 						}
 					}
 					public static Rectangle	OnOffImage(Graphics g, Rectangle r, bool e, bool p, bool v) {
-						MSD.IImage iimg = SenseAPIs.SenseImage.GetIImageFromResource(
+						MS.IImage iimg = SenseAPIs.SenseImage.GetIImageFromResource(
 							string.Format("on_off_switch{0}{1}",
 							p ? "_pressed" : e ? "_enabled" : "_disabled",
 							p ? "" : v ? "_on" : "_off"));
@@ -1296,31 +1295,31 @@ namespace BribeRia.SenseSDK.DrawingCE {
 						int y = (int)(Math.Round((double)((double)r.Height / 2 - (double)sz.Height / 2)));
 						int x = r.Width - sz.Width - Resolution.LRMargin;
 						y = y + r.Y;
-						MSD.GraphicsExtension.DrawImageAlphaChannel(g, iimg, new Rectangle(x, y, sz.Width, sz.Height));
+						MS.GraphicsExtension.DrawImageAlphaChannel(g, iimg, new Rectangle(x, y, sz.Width, sz.Height));
 						SenseAPIs.SenseImage.ReleaseIImage(iimg);
 						return new Rectangle(x, y, sz.Width, sz.Height);
 					}
 					public static void ScrollImage(Graphics g, Rectangle r) {
-						MSD.IImage iimg = SenseAPIs.SenseImage.GetIImageFromResource(
+						MS.IImage iimg = SenseAPIs.SenseImage.GetIImageFromResource(
 							string.Format("datepicker"));
 						System.Drawing.Size sz = SenseAPIs.SenseImage.GetIImageSize(iimg);
-						MSD.GraphicsExtension.DrawImageAlphaChannel(g, iimg,
+						MS.GraphicsExtension.DrawImageAlphaChannel(g, iimg,
 							new Rectangle(-r.X, -r.Y, sz.Width, sz.Height));
 						SenseAPIs.SenseImage.ReleaseIImage(iimg);
 					}
 					public static Rectangle TimePanelImage(Graphics g, Rectangle r) {
-						MSD.IImage iimg = SenseAPIs.SenseImage.GetIImageFromResource("time_panel_base");
+						MS.IImage iimg = SenseAPIs.SenseImage.GetIImageFromResource("time_panel_base");
 						System.Drawing.Size sz = new Size((Resolution.ScreenIsVGA) ? 160 : 80, (Resolution.ScreenIsVGA) ? 70 : 35);
 						int y = (int)(Math.Round((double)((double)r.Height / 2 - (double)sz.Height / 2)));
 						int x = r.Width - sz.Width - Resolution.LRMargin;
 						y = y + r.Y;
-						MSD.GraphicsExtension.DrawImageAlphaChannel(g, iimg, new Rectangle(x, y, sz.Width, sz.Height));
+						MS.GraphicsExtension.DrawImageAlphaChannel(g, iimg, new Rectangle(x, y, sz.Width, sz.Height));
 						SenseAPIs.SenseImage.ReleaseIImage(iimg);
 						return new Rectangle(x, y, sz.Width, sz.Height);
 					}
 					public static void TimePanelNumbers(Graphics g, Rectangle r, Time t) {
 						int x;
-						MSD.IImage iimg;
+						MS.IImage iimg;
 						System.Drawing.Size sz = new Size((Resolution.ScreenIsVGA) ? 24 : 12, (Resolution.ScreenIsVGA) ? 40 : 20);
 						int y = (int)(Math.Round((double)((double)r.Height / 2 - (double)sz.Height / 2)))
 							- ((Resolution.ScreenIsVGA) ? 1 : 1);
@@ -1330,24 +1329,24 @@ namespace BribeRia.SenseSDK.DrawingCE {
 						if (t.Is24HrFormat) {
 							x = r.X + ((Resolution.ScreenIsVGA) ? 27 : 14);
 							iimg = SenseAPIs.SenseImage.GetIImageFromResource(hr.Substring(0, 1));
-							MSD.GraphicsExtension.DrawImageAlphaChannel(g, iimg, new Rectangle(x, y, sz.Width, sz.Height));
+							MS.GraphicsExtension.DrawImageAlphaChannel(g, iimg, new Rectangle(x, y, sz.Width, sz.Height));
 							x = x + sz.Width + ((Resolution.ScreenIsVGA) ? 3 : 1);
 							iimg = SenseAPIs.SenseImage.GetIImageFromResource(hr.Substring(1, 1));
-							MSD.GraphicsExtension.DrawImageAlphaChannel(g, iimg, new Rectangle(x, y, sz.Width, sz.Height));
+							MS.GraphicsExtension.DrawImageAlphaChannel(g, iimg, new Rectangle(x, y, sz.Width, sz.Height));
 						}
 						else {
 							if (t.Hour > 9) {
 								x = r.X + ((Resolution.ScreenIsVGA) ? 32 : 16);
 								iimg = SenseAPIs.SenseImage.GetIImageFromResource(hr.Substring(0, 1));
-								MSD.GraphicsExtension.DrawImageAlphaChannel(g, iimg, new Rectangle(x, y, sz.Width, sz.Height));
+								MS.GraphicsExtension.DrawImageAlphaChannel(g, iimg, new Rectangle(x, y, sz.Width, sz.Height));
 								x = x + sz.Width;
 								iimg = SenseAPIs.SenseImage.GetIImageFromResource(hr.Substring(1, 1));
-								MSD.GraphicsExtension.DrawImageAlphaChannel(g, iimg, new Rectangle(x, y, sz.Width, sz.Height));
+								MS.GraphicsExtension.DrawImageAlphaChannel(g, iimg, new Rectangle(x, y, sz.Width, sz.Height));
 							}
 							else {
 								x = r.X + ((Resolution.ScreenIsVGA) ? 42 : 21);
 								iimg = SenseAPIs.SenseImage.GetIImageFromResource(hr.Substring(1, 1));
-								MSD.GraphicsExtension.DrawImageAlphaChannel(g, iimg, new Rectangle(x, y, sz.Width, sz.Height));
+								MS.GraphicsExtension.DrawImageAlphaChannel(g, iimg, new Rectangle(x, y, sz.Width, sz.Height));
 							}
 							SenseAPIs.SenseFont.Panel.Draw.TimeDesignator(g, t.AmPmString, r.X + ((Resolution.ScreenIsVGA) ? 23 : 11), r.Y + ((Resolution.ScreenIsVGA) ? 42 : 21));
 						}
@@ -1355,21 +1354,21 @@ namespace BribeRia.SenseSDK.DrawingCE {
 						min = t.Minute.ToString("0#");
 						x = r.X + ((Resolution.ScreenIsVGA) ? 97 : 49);
 						iimg = SenseAPIs.SenseImage.GetIImageFromResource(min.Substring(0, 1));
-						MSD.GraphicsExtension.DrawImageAlphaChannel(g, iimg, new Rectangle(x, y, sz.Width, sz.Height));
+						MS.GraphicsExtension.DrawImageAlphaChannel(g, iimg, new Rectangle(x, y, sz.Width, sz.Height));
 						x = x + sz.Width + ((Resolution.ScreenIsVGA) ? 3 : 1);
 						iimg = SenseAPIs.SenseImage.GetIImageFromResource(min.Substring(1, 1));
-						MSD.GraphicsExtension.DrawImageAlphaChannel(g, iimg, new Rectangle(x, y, sz.Width, sz.Height));
+						MS.GraphicsExtension.DrawImageAlphaChannel(g, iimg, new Rectangle(x, y, sz.Width, sz.Height));
 						
 						SenseAPIs.SenseImage.ReleaseIImage(iimg);
 					}
 					public static Rectangle RadioImage(Graphics g, Rectangle r, bool e, bool v) {
-						MSD.IImage iimg = SenseAPIs.SenseImage.GetIImageFromResource(
+						MS.IImage iimg = SenseAPIs.SenseImage.GetIImageFromResource(
 							string.Format("radio_{0}_{1}", e ? "enabled" : "disabled", v ? "on" : "off"));
 						System.Drawing.Size sz = SenseAPIs.SenseImage.GetIImageSize(iimg);
 						int y = (int)(Math.Round((double)((double)r.Height / 2 - (double)sz.Height / 2)));
 						int x = r.Width - sz.Width - ((Resolution.ScreenIsVGA) ? 25 : 20);
 						y = y + r.Y;
-						MSD.GraphicsExtension.DrawImageAlphaChannel(g, iimg, new Rectangle(x, y, sz.Width, sz.Height));
+						MS.GraphicsExtension.DrawImageAlphaChannel(g, iimg, new Rectangle(x, y, sz.Width, sz.Height));
 						SenseAPIs.SenseImage.ReleaseIImage(iimg);
 						return new Rectangle(x, y, sz.Width, sz.Height);
 					}
@@ -1397,10 +1396,10 @@ namespace BribeRia.SenseSDK.DrawingCE {
 						}
 					}
 					[CLSCompliant(false)]
-					public static void ThumbnailIImage(Graphics g, MSD.IImage iimg, System.Drawing.Size sz, Rectangle r) {
+					public static void ThumbnailIImage(Graphics g, MS.IImage iimg, System.Drawing.Size sz, Rectangle r) {
 						if (iimg != null) {
 							int y = (int)(Math.Round((double)((double)r.Height / 2 - (double)sz.Height / 2)));
-							MSD.GraphicsExtension.DrawImageAlphaChannel(g, iimg,
+							MS.GraphicsExtension.DrawImageAlphaChannel(g, iimg,
 								new Rectangle(Resolution.LRMargin, y + r.Y, sz.Width, sz.Height));
 						}
 					}	
