@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.Linq;
@@ -94,22 +95,31 @@ namespace Tests
 		[Fact]
 		public void L17_ComboDropsDownAndSelectsTheTappedItem()
 		{
-			var c = Host(new SenseComboControl(), 300, 57);
+			var c = new SenseComboControl { Location = new Point(10, 10), Size = new Size(300, 57) };
 			c.Items.Add(new SenseComboControl.Item("one", 1));
 			c.Items.Add(new SenseComboControl.Item("two", 2));
+			_form.Controls.Add(c);
+			Ui.Show(_form);
 			object value = null; int index = -1;
 			c.OnSelectedValueChanged += (s, v) => value = v;
 			c.OnSelectedIndexChanged += (s, i) => index = i;
 			Ui.Tap(c, 20, 20);
 			Control dropdown = _form.Controls[0] == c ? _form.Controls[1] : _form.Controls[0];
-			Assert.True(dropdown.Visible);
+			Assert.Equal(new Rectangle(c.Left, c.Bottom, c.Width, dropdown.Height), dropdown.Bounds);
 			var list = (SenseListControl)dropdown.Controls[0];
+			Assert.True(list.Focus());
+			Assert.True(dropdown.Visible);
 			list.Refresh();
 			Ui.TapItem(list, list[1]);
 			Assert.Equal(2, value);
 			Assert.Equal(1, index);
 			Assert.Equal("two", c.SelectedText);
 			Assert.DoesNotContain(dropdown, _form.Controls.Cast<Control>());
+			c.Items.Insert(0, new SenseComboControl.Item("zero", 0));
+			Ui.Tap(c, 20, 20);
+			list.Refresh();
+			Ui.TapItem(list, list[0]);
+			Assert.Equal(0, value);
 		}
 
 		[Fact]
@@ -133,6 +143,34 @@ namespace Tests
 			Assert.Equal(3, n.Value);
 			n.Value = 200;
 			Assert.Equal(3, n.Value);
+		}
+
+		/// <summary>Holds the lower half past the first repeat, then releases outside the control.</summary>
+		static void HoldDownAndReleaseOutside(Control c)
+		{
+			Ui.Down(c, 50, c.Height - 5);
+			Ui.Call(c, "OnTimerTick", null, EventArgs.Empty);
+			Ui.Up(c, 50, c.Height + 50);
+		}
+
+		[Fact]
+		public void L19_L20_DisablingShowsAndAHoldReleasedOutsideStopsAndIsReported()
+		{
+			var numeric = Host(new SenseNumericControl { Minimum = 1, Maximum = 9, Value = 5 }, 94, 68);
+			var fs = Host(new SenseNumericFSControl { Minimum = 1, Maximum = 9, Value = 5 }, 186, 168);
+			var seen = new List<int>();
+			numeric.OnValueChanged += (s, v) => seen.Add(v);
+			fs.OnValueChanged += (s, v) => seen.Add(v);
+			var disable = new Dictionary<Control, Action> { { numeric, () => numeric.Enabled = false }, { fs, () => fs.Enabled = false } };
+			foreach (Control c in disable.Keys) {
+				HoldDownAndReleaseOutside(c);
+				Assert.False(Ui.Get<Timer>(c, "_timer").Enabled);
+				using (Bitmap on = Painted(c)) {
+					disable[c]();
+					using (Bitmap off = Painted(c)) Assert.True(Ui.Differs(on, off));
+				}
+			}
+			Assert.Equal(new[] { 4, 4 }, seen);
 		}
 
 		[Fact]

@@ -52,14 +52,17 @@ namespace Tests
 			Assert.Equal(5, value);
 		}
 
-		/// <summary>Taps day 20 of the shown month in the box's calendar, where the calendar drew it.</summary>
-		static void TapDay20(Control calendar)
+		/// <summary>
+		/// Taps a day of the shown month in the box's calendar, where the calendar drew it, just
+		/// below the top of its cell.
+		/// </summary>
+		static void TapDay(Control calendar, int day)
 		{
 			DateTime shown = Ui.Get<DateTime>(calendar, "_displayDate");
 			var first = new DateTime(shown.Year, shown.Month, 1);
-			int cell = 19 + ((int)first.DayOfWeek - (int)DateTimeFormatInfo.CurrentInfo.FirstDayOfWeek + 7) % 7;
+			int cell = day - 1 + ((int)first.DayOfWeek - (int)DateTimeFormatInfo.CurrentInfo.FirstDayOfWeek + 7) % 7;
 			int w = Ui.Get<int>(calendar, "_dayWidth"), h = Ui.Get<int>(calendar, "_dayHeight");
-			Ui.Tap(calendar, (cell % 7) * w + w / 2, (cell / 7) * h + h / 2);
+			Ui.Tap(calendar, (cell % 7) * w + w / 2, (cell / 7) * h + 3);
 		}
 
 		[Fact]
@@ -67,11 +70,11 @@ namespace Tests
 		{
 			var value = new DateTime(2021, 3, 4, 5, 6, 7);
 			Ui.OnDialog(d => {
-				TapDay20(d.Controls.Cast<Control>().Single(c => c.GetType().Name == "_calendarControl"));
+				TapDay(d.Controls.Cast<Control>().Single(c => c.GetType().Name == "_calendarControl"), 28);
 				Ui.Click(Ui.Button(d, "Set"));
 			});
 			Assert.Equal(DialogResult.OK, SenseAPIs.SenseCalendarBox.Show(ref value));
-			Assert.Equal(new DateTime(2021, 3, 20, 5, 6, 7), value);
+			Assert.Equal(new DateTime(2021, 3, 28, 5, 6, 7), value);
 
 			DateTime shown = DateTime.MinValue;
 			object caption = null;
@@ -82,13 +85,13 @@ namespace Tests
 				Ui.Tap(d, arrows.Right - 10, arrows.Y + arrows.Height / 2);
 				shown = Ui.Get<DateTime>(calendar, "_displayDate");
 				caption = box.GetField("_bitmap", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-				TapDay20(calendar);
+				TapDay(calendar, 20);
 				Ui.Click(Ui.Button(d, "Cancel"));
 			});
 			Assert.Equal(DialogResult.Cancel, SenseAPIs.SenseCalendarBox.Show(ref value));
 			Assert.Equal(new DateTime(2021, 4, 1), new DateTime(shown.Year, shown.Month, 1));
 			Assert.NotNull(caption);
-			Assert.Equal(new DateTime(2021, 3, 20, 5, 6, 7), value);
+			Assert.Equal(new DateTime(2021, 3, 28, 5, 6, 7), value);
 		}
 
 		[Fact]

@@ -1,4 +1,5 @@
 using System.Globalization;
+using System.Threading;
 using BribeRia.SenseSDK.Localization;
 using Xunit;
 
@@ -13,6 +14,20 @@ namespace Tests
 			Assert.Equal("Cancel", ResourceManager.Instance.GetString("cancel"));
 			Assert.Equal("OK", ResourceManager.Instance.GetString("Ok"));
 			Assert.Equal(string.Empty, ResourceManager.Instance.GetString("unknown"));
+		}
+
+		[Fact]
+		public void ResourceManager_FindsKeysWithAnIUnderATurkishCulture()
+		{
+			ResourceManager.Instance.Culture = new CultureInfo("en-US");
+			CultureInfo current = Thread.CurrentThread.CurrentCulture;
+			Thread.CurrentThread.CurrentCulture = new CultureInfo("tr-TR");
+			try {
+				Assert.Equal("Minute", ResourceManager.Instance.GetString("minute"));
+			}
+			finally {
+				Thread.CurrentThread.CurrentCulture = current;
+			}
 		}
 	}
 }

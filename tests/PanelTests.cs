@@ -66,6 +66,26 @@ namespace Tests
 		}
 
 		[Fact]
+		public void L2_AHiddenItemTakesNoScrollAndRemovingTheTopLastItemKeepsTheListDrawable()
+		{
+			for (int i = 0; i < 20; i++) Add(new SensePanelItem("row" + i) { PrimaryText = "row " + i, Visible = i != 0 });
+			Ui.Down(_list, 100, 500);
+			Ui.Move(_list, 100, 480);
+			Ui.Move(_list, 100, 420);
+			_list.Refresh();
+			Assert.Equal(-5, _list["row2"].ClientRectangle.Y);
+			Ui.Move(_list, 100, 505);
+			_list.Refresh();
+			Assert.Equal(5, _list["row1"].ClientRectangle.Y);
+			Ui.Up(_list, 100, 505);
+			_list.TopIndex = 19;
+			_list.RemoveItem(19);
+			_list.Refresh();
+			Assert.Equal(18, _list.TopIndex);
+			Assert.Equal(0, _list["row18"].ClientRectangle.Y);
+		}
+
+		[Fact]
 		public void L2_DuplicateNamesAreRefusedAndBlankNamesNumbered()
 		{
 			Add(new SensePanelItem("same"));
@@ -171,7 +191,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void L10_ComboItemDropsDownOnScreenAndSelects()
+		public void L10_ComboItemDropsDownOnScreenSelectsAndFollowsItsItems()
 		{
 			var c = new SensePanelComboItem("c");
 			c.Items.Add(new SensePanelComboItem.Item("one", 1));
@@ -189,6 +209,21 @@ namespace Tests
 			Assert.Equal(2, value);
 			Assert.Equal(1, c.SelectedIndex);
 			Assert.False(dropdown.Visible);
+
+			c.Items.Insert(0, new SensePanelComboItem.Item("Numbers"));
+			c.Items.Insert(1, new SensePanelComboItem.Item("zero", 0));
+			c.Items[0].Text = "Digits";
+			c.Items.ResetItem(0);
+			c.Items.RemoveAt(1);
+			Assert.Equal("two", c.SelectedText);
+			Tap(c, 100);
+			Assert.Equal("Digits", Ui.Get<string>(entries[0], "_text"));
+			entries.Refresh();
+			Ui.TapItem(entries, entries[1]);
+			Assert.Equal(1, value);
+			c.Items.RemoveAt(1);
+			Assert.Equal(-1, c.SelectedIndex);
+			Assert.Equal("", c.SelectedText);
 		}
 
 		[Fact]
@@ -226,6 +261,22 @@ namespace Tests
 			Tap(t, 400, r.Height * 3 / 4);
 			Assert.Equal(seen, t.Value);
 			Assert.InRange(t.Value, 70, 100);
+		}
+
+		[Fact]
+		public void L13_TrackbarItemDraggedOffTheRowGoesBackToItsExactValue()
+		{
+			var t = Add(new SensePanelTrackbarItem("t") { Text = "Level" });
+			t.Value = 12;
+			_list.Refresh();
+			Rectangle r = t.ClientRectangle;
+			int y = r.Y + r.Height * 3 / 4;
+			Ui.Down(_list, 100, y);
+			Ui.Move(_list, 300, y);
+			Assert.NotEqual(12, t.Value);
+			Ui.Move(_list, 200, r.Bottom + 40);
+			Ui.Up(_list, 200, r.Bottom + 40);
+			Assert.Equal(12, t.Value);
 		}
 
 		[Fact]

@@ -209,7 +209,11 @@ namespace Tests
 				Assert.Equal("WiMoSpeedAboutBox", seen().Name);
 				Assert.False(Ui.Get<Timer>(f, "timer").Enabled);
 				Assert.Equal("", Ui.Get<SensePanelItem>(f, "sensePanelItem1").PrimaryText);
+				Assert.True(f.IsDisposed);
 			}
+			var said = new List<string>();
+			using (Ui.CloseEach(said)) MainForm.Main(new string[0]);
+			Assert.Equal(new[] { "ITranslucentForm" }, said);
 		}
 
 		/// <summary>Main of a copy of the program in a folder without the driver library.</summary>

@@ -74,7 +74,9 @@ namespace WMS_GUI
 				}
 			}
 			else {
-				Application.Run(new MainForm());
+				// A form that released itself in its constructor (see below) runs no message loop.
+				MainForm form = new MainForm();
+				if (!form.IsDisposed) Application.Run(form);
 			}
 		}
 
@@ -196,10 +198,11 @@ namespace WMS_GUI
 			#endregion
 			
 			// If the library cannot initialise, the about box is shown instead. Its text asks
-			// users to report ROMs that could not be identified.
+			// users to report ROMs that could not be identified. The form then releases itself,
+			// so Main ends without showing it.
 			if (WMS_Init() == false) {
 				SenseAboutBox.Show();
-				Application.Exit();
+				Dispose();
 				return;
 			}
 			

@@ -97,11 +97,13 @@ namespace BribeRia.SenseSDK
 				int i;
 
 				// Steps in increments of 5 and asks the parent to repaint and wait at each step,
-				// so the intermediate positions are drawn.
+				// so the intermediate positions are drawn. The last step can fall short of the
+				// target, for example 70 to 12 stops at 15, so the exact value is set after it.
 				if (start < newValue)
 				{ for (i = start; i <= newValue; i = i + 5) { _value = i; _notifyRequestAction("INVALIDATE_WAIT"); } }
 				else
 				{ for (i = start; i >= newValue; i = i - 5) { _value = i; _notifyRequestAction("INVALIDATE_WAIT"); } }
+				if (!_value.Equals(newValue)) { _value = newValue; _notifyRequestAction("INVALIDATE_WAIT"); }
 			}
 		}
 

@@ -103,6 +103,7 @@ namespace BribeRia.SenseSDK
         /// </summary>
         protected override void OnResize(EventArgs e)
         {
+            base.OnResize(e);
             // set a fixed height !!!
             if (this.Parent != null)
             {

@@ -86,6 +86,18 @@ namespace BribeRia.SenseSDK
         #region Destructor
 
         /// <summary>
+        /// Disposing the combo disposes its dropdown too, also while the dropdown has no parent.
+        /// </summary>
+        protected override void Dispose(bool disposing)
+        {
+            base.Dispose(disposing);
+            if (disposing && _dropdown != null)
+            {
+                _dropdown.Dispose();
+            }
+        }
+
+        /// <summary>
         /// The finalizer detaches the handler and disposes the dropdown.
         /// </summary>
         ~SenseComboControl()
@@ -133,13 +145,13 @@ namespace BribeRia.SenseSDK
 
         /// <summary>
         /// The dropdown is made tall enough for min(item count, MaxDropdowns) rows plus padding at
-        /// the top and bottom. On VGA with 6 items and MaxDropdowns 4, that is 4*55+8 = 228.
+        /// the top and bottom. On VGA with 6 items and MaxDropdowns 4, that is 4*56+8 = 232.
         /// </summary>
         private void _showDropdown()
         {
             int height;
             // These row heights must match DropDownItem's row height, or rows will be clipped.
-            int itemHeight = Resolution.ScreenIsVGA ? 55 : 27;
+            int itemHeight = Resolution.ScreenIsVGA ? 56 : 28;
             int iPadding = Resolution.ScreenIsVGA ? 4 : 2;
 
             // apply the desired maximum height...
@@ -155,6 +167,11 @@ namespace BribeRia.SenseSDK
 
             // cap the height on a minimum of 1 item
             this._dropdown.Height = Math.Max(height, itemHeight + (iPadding * 2));
+
+            // placed under the combo here too, since a combo sized before it had a parent was
+            // never placed by OnResize...
+            this._dropdown.Location = new Point(base.Left, this.Top + base.Height);
+            this._dropdown.Width = base.Width;
 
             // add the dropdown to the controls collection of the parent and bring it to front...
             this.Parent.Controls.Add(_dropdown);
@@ -302,9 +319,9 @@ namespace BribeRia.SenseSDK
                 CreateHandle();
             }
 
-            public void AddListItem(SenseListControl.ISenseListItem item)
+            public void AddListItem(int index, SenseListControl.ISenseListItem item)
             {
-                this._slc.AddItem(item);
+                this._slc.InsertItem(index, item);
             }
 
             public void BeginUpdate()
@@ -1046,8 +1063,8 @@ namespace BribeRia.SenseSDK
             switch (e.ListChangedType)
             {
                 case ListChangedType.ItemAdded:
-                    // The new row is given only the text. Value and Tag stay on Item, and a click
-                    // is resolved back through SelectedText.
+                    // The new row is given only the text, at the item's own index. Value and Tag
+                    // stay on Item, and a click is resolved back through SelectedText.
                     Item itm = this._items[e.NewIndex];
 
                     DropDownItem dditm = new DropDownItem();
@@ -1056,7 +1073,7 @@ namespace BribeRia.SenseSDK
                     dditm.Text = itm.Text;
                     dditm.ShowSeparator = true;
                     dditm.OnClick += new DropDownItem.ClickEventHandler(DropdownItem_OnClick);
-                    this._dropdown.AddListItem(dditm);
+                    this._dropdown.AddListItem(e.NewIndex, dditm);
                     break;
 
                 case ListChangedType.ItemDeleted:
@@ -1232,7 +1249,7 @@ namespace BribeRia.SenseSDK
 
         /// <summary>
         /// Losing focus closes an open dropdown, which includes the case where focus moves into
-        /// another control.
+        /// another control, but not into the dropdown's own list, where the tap picks an item.
         /// </summary>
         protected override void OnLostFocus(EventArgs e)
         {
@@ -1242,7 +1259,7 @@ namespace BribeRia.SenseSDK
                 base.OnLostFocus(e);
 
                 // when losing focus, if the dropdown is shown, hide it...
-                if (this._dropdownShowing)
+                if (this._dropdownShowing && !this._dropdown.ContainsFocus)
                 {
                     this._hideDropdown();
                 }

@@ -331,18 +331,19 @@ namespace BribeRia.SenseSDK {
         /// <summary>
         /// Moves the list by i pixels and keeps _topIndex on the first item that reaches into the
         /// viewport. For example, with 40-pixel items, _topIndex 3, _top -10 and i = 30, _top
-        /// becomes 20. That is above 0, so item 2 becomes the top and _top becomes -20.
+        /// becomes 20. That is above 0, so item 2 becomes the top and _top becomes -20. A hidden
+        /// item adds no height, as in rendering.
         /// </summary>
         private void _scroll(int i) {
             _top += i;
             if (i >= 0) {
                 while ((_topIndex > 0) && (_top > 0)) {
-                    _top -= _items[_topIndex - 1].Height;
+                    _top -= _items[_topIndex - 1].Visible ? _items[_topIndex - 1].Height : 0;
                     _topIndex--;
                 }
             } else {
-                while ((_topIndex < (_items.Count - 1)) && ((_top + _items[_topIndex].Height) < 0)) {
-                    _top += _items[_topIndex].Height;
+                while ((_topIndex < (_items.Count - 1)) && ((_top + (_items[_topIndex].Visible ? _items[_topIndex].Height : 0)) < 0)) {
+                    _top += _items[_topIndex].Visible ? _items[_topIndex].Height : 0;
                     _topIndex++;
                 }
             }
@@ -376,7 +377,7 @@ namespace BribeRia.SenseSDK {
                     _scroll(-j);
                     System.Windows.Forms.Application.DoEvents();
                 }
-                for (int k = _top; k >= 0; k--) {
+                for (int k = _top; k > 0; k--) {
                     _scroll(-1);
                     System.Windows.Forms.Application.DoEvents();
                 }
@@ -722,6 +723,11 @@ namespace BribeRia.SenseSDK {
                 // ListEx must stay in step.
                 _items[Index].Item = null;
                 _items.RemoveAt(Index);
+                // Removing the last item while it was the top one leaves the new last item on top.
+                if (_topIndex >= _items.Count) {
+                    _topIndex = Math.Max(_items.Count - 1, 0);
+                    _top = 0;
+                }
                 if (_updateCounter <= 0) {
                     _viewportHeight = _getViewportHeight(false);
                     base.Invalidate();

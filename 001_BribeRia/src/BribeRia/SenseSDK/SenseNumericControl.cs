@@ -64,6 +64,7 @@ namespace BribeRia.SenseSDK
 				if (base.Enabled != value)
 				{
 					base.Enabled = value;
+					_enabled = value;
 					Invalidate();
 				}
 			}
@@ -260,8 +261,13 @@ namespace BribeRia.SenseSDK
 				}
 				else
 				{
-					// A release outside the control only clears the pressed look, with no step and
-					// no event.
+					// A release outside the control stops the repeat and clears the pressed look. A
+					// tap makes no step and no event; the steps of a hold stay and are reported.
+					_timer.Enabled = false;
+					if (_timerTicked)
+					{
+						_notifyValueChanged(_value);
+					}
 					_showDownPressed = false;
 					_showUpPressed = false;
 					Invalidate();

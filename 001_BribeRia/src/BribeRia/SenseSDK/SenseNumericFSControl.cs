@@ -104,6 +104,7 @@ namespace BribeRia.SenseSDK
 				if (base.Enabled != value)
 				{
 					base.Enabled	= value;
+					_enabled		= value;
 
 					this.Invalidate();
 				}
@@ -319,8 +320,12 @@ namespace BribeRia.SenseSDK
 				}
 				else
 				{
-					// Releasing outside the control cancels without raising an event, but the
-					// timer keeps running and any steps from earlier ticks stay applied.
+					// Releasing outside the control stops the timer. A tap is cancelled without an
+					// event; the steps of a hold stay applied and are reported.
+					_timer.Enabled			= false;
+					if (_timerTicked)
+						_notifyValueChanged(_value);
+
 					_showDownPressed		= false;
 					_showUpPressed			= false;
 

@@ -393,6 +393,11 @@ namespace BribeRia.SenseSDK
 		{
 			set
 			{
+				// The item owns its thumbnail, so one it is replacing is released.
+				if (_image != null && _image != value)
+				{
+					_image.Dispose();
+				}
 				_image = value;
 				_imageSize = Size.Empty;
 				if (_rect.Equals(Rectangle.Empty))

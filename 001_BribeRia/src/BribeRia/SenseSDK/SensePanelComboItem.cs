@@ -670,7 +670,7 @@ namespace BribeRia.SenseSDK
                         DropDownDividerItem dddi = new DropDownDividerItem();
                         dddi.Name = "itm" + _itmCounter.ToString();
                         dddi.Text = i.Text;
-                        _dropdown.AddListItem(dddi);
+                        _dropdown.AddListItem(e.NewIndex, dddi);
                     }
                     else
                     {
@@ -684,16 +684,16 @@ namespace BribeRia.SenseSDK
                         // Clicking an entry selects it by its text, so among entries with the same
                         // text the first one is chosen.
                         ddi.OnClick += new DropDownItem.ClickEventHandler(DropdownItem_OnClick);
-                        _dropdown.AddListItem(ddi);
+                        _dropdown.AddListItem(e.NewIndex, ddi);
                     }
                     break;
 
                 case ListChangedType.ItemDeleted:
-                    // Any deletion clears the selection, as long as the selected item is still
-                    // found in _items. This raises the change events once the row is laid out.
+                    // Deleting the selected item clears the selection; deleting another item keeps
+                    // it. This raises the change events once the row is laid out.
                     if (_selectedItem != null)
                     {
-                        if (!SelectedIndex.Equals(-1))
+                        if (SelectedIndex.Equals(-1))
                         {
                             SelectedIndex = -1;
                         }
@@ -705,6 +705,12 @@ namespace BribeRia.SenseSDK
                 case ListChangedType.ItemChanged:
                     Item item = _items[e.NewIndex];
                     DropDownItem ddl = _dropdown.GetListItem(e.NewIndex) as DropDownItem;
+                    // A divider entry takes the new text only; dividers are never hidden.
+                    if (ddl == null)
+                    {
+                        (_dropdown.GetListItem(e.NewIndex) as DropDownDividerItem).Text = item.Text;
+                        break;
+                    }
                     ddl.Text = item.Text;
                     ddl.Visible = !item.Text.Equals("MAKE_ME_INVISIBLE");
                     // Text or visibility may have changed the list's height, so it is measured
@@ -712,9 +718,11 @@ namespace BribeRia.SenseSDK
                     _dropdown.MaxListHeight = -1; // force recalculation
                     break;
 
-                // A reset only empties the drop-down. _items is not mirrored again here and the
-                // selection is not touched.
+                // A reset only empties the drop-down. _items is not mirrored again here, and a
+                // selection no longer found in _items is cleared.
                 case ListChangedType.Reset:
+                    if (_selectedItem != null && SelectedIndex.Equals(-1))
+                        SelectedIndex = -1;
                     _dropdown.ClearList();
                     break;
             }
@@ -1025,10 +1033,10 @@ namespace BribeRia.SenseSDK
                 set { _slc.ShowScrollIndicator = value; }
             }
 
-            public void AddListItem(SenseListControl.ISenseListItem item)
+            public void AddListItem(int index, SenseListControl.ISenseListItem item)
             {
                 _maxListHeight = -1; // force recalculation
-                _slc.AddItem(item);
+                _slc.InsertItem(index, item);
                 if (item is DropDownItem)
                 {
                     _ddCount++;
@@ -1129,6 +1137,7 @@ namespace BribeRia.SenseSDK
                     int topPartialItemHeight = Resolution.ScreenIsVGA ? 8 : 4;
 
                     _maxListHeight = (_ddCount * dropdownItemHeight) + (_dddCount * dividerIemHeight) + topPartialItemHeight;
+                    _slc.ShowScrollIndicator = false;
 
                     // The cut-down height counts whole selectable entries only. Dividers are not
                     // taken into account once the list has to scroll.

@@ -327,8 +327,8 @@ namespace BribeRia.SenseSDK
             set
             {
                 _imageMore = value;
-                // Setting a managed arrow image drops any IImage arrow. The IImage reference is
-                // cleared here without being released.
+                // Setting a managed arrow image releases and drops any IImage arrow.
+                SenseImage.ReleaseIImage(_iimageMore);
                 _iimageMore = null;
                 _imageMoreSize = Size.Empty;
                 if (_rect.Equals(Rectangle.Empty))

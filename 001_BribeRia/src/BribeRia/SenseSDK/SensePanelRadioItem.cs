@@ -237,6 +237,9 @@ namespace BribeRia.SenseSDK
             get { return _image; }
             set
             {
+                // The item owns its thumbnail, so one it is replacing is released.
+                if (_image != null && _image != value)
+                    _image.Dispose();
                 _image = value;
                 // Clearing the cached size makes _getImageSize measure the new image on the next
                 // render.
@@ -257,6 +260,8 @@ namespace BribeRia.SenseSDK
             get { return _iimage; }
             set
             {
+                if (_iimage != value)
+                    SenseAPIs.SenseImage.ReleaseIImage(_iimage);
                 _iimage = value;
                 _imageSize = Size.Empty;
                 if (!_rect.Equals(Rectangle.Empty))

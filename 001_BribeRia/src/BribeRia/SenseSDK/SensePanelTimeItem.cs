@@ -489,9 +489,9 @@ namespace BribeRia.SenseSDK
           if (SenseTimeBox.Show(ref time) == DialogResult.OK)
           {
             _time = time;
-            // Unlike the Time setter, this path raises OnTimeChanged but sends no INVALIDATE to
-            // the list.
+            // As the Time setter does, the list is asked to repaint the new digits.
             _destroyBufferGraphics();
+            _notifyRequestAction("INVALIDATE");
             _notifyTimeChanged(_time);
           }
         }

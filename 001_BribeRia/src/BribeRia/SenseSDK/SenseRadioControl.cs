@@ -157,6 +157,7 @@ namespace BribeRia.SenseSDK
         /// <param name="e">A System.EventArgs that contains the event data.</param>
         protected override void OnResize(EventArgs e)
         {
+            base.OnResize(e);
             if (Parent != null)
             {
                 if (_isDesignerHosted())

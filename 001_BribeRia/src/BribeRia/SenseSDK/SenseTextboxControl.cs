@@ -571,6 +571,7 @@ namespace BribeRia.SenseSDK
         /// </summary>
         protected override void OnResize(EventArgs e)
         {
+            base.OnResize(e);
             // Sizing and inner layout run only once the control has a parent.
             if (base.Parent != null)
             {

@@ -125,6 +125,7 @@ namespace BribeRia.SenseSDK
 				if (base.Enabled != value)
 				{
 					base.Enabled		= value;
+					_enabled			= value;
 
 					this.Invalidate();
 				}
@@ -154,8 +155,8 @@ namespace BribeRia.SenseSDK
 					_hr					= _value.Hour;
 					_min				= _value.Minute;
 
-					// The hour limits and width depend on the format, but changing Value does not
-					// resize the control. It only resizes on the next OnResize.
+					// The hour limits and width depend on the format, so the control is sized
+					// again for the new format.
 					if (_value.Is24HrFormat)
 					{
 						_hrMin			= 0;
@@ -167,7 +168,7 @@ namespace BribeRia.SenseSDK
 						_hrMax			= 12;
 					}
 
-
+					this.OnResize(EventArgs.Empty);
 					this.Invalidate();
 				}
 				catch
@@ -367,6 +368,11 @@ namespace BribeRia.SenseSDK
 				}
 				else
 				{
+					// A release outside stops the repeat; the steps of a hold stay and are reported.
+					_timer.Enabled			= false;
+					if (_timerTicked)
+						_notifyValueChanged(Value);
+
 					_showHrDownPressed		= false;
 					_showHrUpPressed		= false;
 					_showMinDownPressed		= false;

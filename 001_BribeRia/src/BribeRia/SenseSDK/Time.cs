@@ -119,9 +119,9 @@ namespace BribeRia.SenseSDK
                 _is24 = true;
             }
             _min = Datetime.Minute;
-            // In 12-hour form the designator comes from formatting "tt", upper-cased and compared
-            // with the culture's AM designator. Anything else counts as PM.
-            _tod = (_is24) ? ((_hr < 12) ? TimeOfDay.AM : TimeOfDay.PM) : (Datetime.ToString("tt").ToUpper().Equals(DateTimeFormatInfo.CurrentInfo.AMDesignator)) ? TimeOfDay.AM : TimeOfDay.PM;
+            // In 12-hour form the designator comes from formatting "tt" and is compared with the
+            // culture's AM designator as it is. Anything else counts as PM.
+            _tod = (_is24) ? ((_hr < 12) ? TimeOfDay.AM : TimeOfDay.PM) : (Datetime.ToString("tt").Equals(DateTimeFormatInfo.CurrentInfo.AMDesignator)) ? TimeOfDay.AM : TimeOfDay.PM;
         }
         #endregion
 

@@ -39,9 +39,20 @@ namespace BribeRia.SenseSDK
 		/// </summary>
 		~_calendarControl()
 		{
-			// The finalizer frees the buffers because this class has no Dispose override that
-			// releases them.
+			// The finalizer frees the buffers of a control that was never disposed.
 			this._destroyBufferGraphics();
+		}
+
+		/// <summary>
+		/// Frees the buffers when the dialog disposes the calendar.
+		/// </summary>
+		protected override void Dispose(bool disposing)
+		{
+			if (disposing)
+			{
+				this._destroyBufferGraphics();
+			}
+			base.Dispose(disposing);
 		}
 		#endregion
 
@@ -232,7 +243,7 @@ namespace BribeRia.SenseSDK
 				//
 				Point cell = new Point(
 					(int)Math.Floor(e.X / (double)_dayWidth),
-					(int)Math.Floor(e.Y / (double)(_dayHeight + 1)));
+					(int)Math.Floor(e.Y / (double)_dayHeight));
 
 				// Taps outside the 7x6 grid are ignored, so no event is raised.
 				if (cell.X >= 0 && cell.X < 7 && cell.Y >= 0 && cell.Y < 6)

@@ -32,8 +32,21 @@ namespace BribeRia.SenseSDK
     }
 
     /// <summary>
-    /// Images are released only in the finalizer, so they live until garbage collection.
+    /// Images are released on Dispose, and by the finalizer for a button that was never disposed.
     /// </summary>
+    protected override void Dispose(bool disposing)
+    {
+      if (disposing)
+      {
+        _destroyBufferGraphics();
+        SenseImage.ReleaseIImage(_iimg);
+        SenseImage.ReleaseIImage(_iimgPressed);
+        _iimg = null;
+        _iimgPressed = null;
+      }
+      base.Dispose(disposing);
+    }
+
     ~_msgBoxButtonControl()
     {
       _destroyBufferGraphics();

@@ -13,7 +13,7 @@ namespace BribeRia.SenseSDK
     {
         /// <summary>
         /// Raised only on mouse-up of a wheel, and only when the wheel position differs from the
-        /// time last assigned.
+        /// time last assigned or last reported.
         /// </summary>
         public delegate void SelectedTimeChangedEventHandler(object Sender, Time Value);
         public event SelectedTimeChangedEventHandler OnSelectedTimeChanged;
@@ -207,11 +207,12 @@ namespace BribeRia.SenseSDK
 
         private void _scrollMouseUp(object sender, MouseEventArgs e)
         {
-            // Compares the time last assigned with the time read from the wheels, so a drag that
-            // ends on the same time raises no event. The baseline is _selectedTime, which only the
-            // setter updates, so later changes are always measured against that value.
+            // Compares the time last assigned or reported with the time read from the wheels, so a
+            // drag that ends on the same time raises no event. The reported time becomes the new
+            // baseline, so scrolling back to an earlier time is reported too.
             if (!_selectedTime.To24HrFormatString().Equals(this.SelectedTime.To24HrFormatString()))
             {
+                _selectedTime = this.SelectedTime;
                 if (OnSelectedTimeChanged != null)
                 {
                     OnSelectedTimeChanged(this,this.SelectedTime);
@@ -251,14 +252,16 @@ namespace BribeRia.SenseSDK
                     return new Time(_hr, _min, _ampm);
                 }
             }
-            // Only wheel positions are updated. Wheels are not rebuilt, so assigning a time in the
-            // other format (12 vs 24-hour) leaves the original wheels and ranges in place. Any
-            // exception is swallowed.
+            // Only wheel positions are updated. Wheels are not rebuilt, so a time in the other
+            // format (12 vs 24-hour) is converted to the format of the wheels. Any exception is
+            // swallowed.
             set
             {
                 try
                 {
                     _selectedTime = value;
+                    if (_scAmPm == null) _selectedTime.ConvertTo24HrFormat();
+                    else _selectedTime.ConvertTo12HrFormat();
                     _ampm = _selectedTime.AmPm;
                     _hr = _selectedTime.Hour;
                     _min = _selectedTime.Minute;

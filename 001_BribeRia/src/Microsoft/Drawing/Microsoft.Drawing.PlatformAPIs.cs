@@ -77,6 +77,7 @@ namespace Microsoft.Drawing
 			srcGraph.ReleaseHdc(hdcSrc);
 
 			destGraph.Dispose();
+			srcGraph.Dispose();
 
 			return destBitmap;
 		}
@@ -100,6 +101,7 @@ namespace Microsoft.Drawing
 			srcGraph.ReleaseHdc(hdcSrc);
 
 			destGraph.Dispose();
+			srcGraph.Dispose();
 			
 			return destBitmap;
 		}

@@ -435,7 +435,7 @@ namespace BribeRia.SenseSDK.DrawingCE
             /// <returns>The font object to be instantiated.</returns>
             public static Font GetPanelDividerFont()
             {
-                return new Font(Sense.SenseFontNames_Header, Sense.SenseFontSizes_Divider, FontStyle.Regular);
+                return new Font(Sense.SenseFontNames_Divider, Sense.SenseFontSizes_Divider, FontStyle.Regular);
             }
 
             /// <summary>

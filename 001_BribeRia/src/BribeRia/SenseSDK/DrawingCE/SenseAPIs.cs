@@ -755,6 +755,8 @@ namespace BribeRia.SenseSDK.DrawingCE {
 						iimage_center.Draw(hdc, ref rl, IntPtr.Zero);
 
 						g.ReleaseHdc(hdc);
+						SenseAPIs.SenseImage.ReleaseIImage(left);
+						SenseAPIs.SenseImage.ReleaseIImage(right);
 						SenseAPIs.SenseImage.ReleaseIImage(iimage_center);
 
 						return r;
@@ -778,11 +780,13 @@ namespace BribeRia.SenseSDK.DrawingCE {
 							size = SenseAPIs.SenseImage.GetIImageSize(iimage);
 							rr = new Rectangle(r.X, r.Bottom - 5, r.X + size.Width, r.Bottom);
 							iimage.Draw(hdc, ref rr, IntPtr.Zero);
+							SenseAPIs.SenseImage.ReleaseIImage(iimage);
 
 							iimage = SenseAPIs.SenseImage.GetIImageFromResource("dropdown_right_mid");
 							size = SenseAPIs.SenseImage.GetIImageSize(iimage);
 							rr = new Rectangle(r.Width - size.Width, r.Bottom - 5, r.Width, r.Bottom);
 							iimage.Draw(hdc, ref rr, IntPtr.Zero);
+							SenseAPIs.SenseImage.ReleaseIImage(iimage);
 
 							g.ReleaseHdc(hdc);
 							using (Brush b = new SolidBrush(System.Drawing.Color.White)) {
@@ -796,16 +800,19 @@ namespace BribeRia.SenseSDK.DrawingCE {
 						size = SenseAPIs.SenseImage.GetIImageSize(iimage);
 						rr = new Rectangle(r.X, r.Y, size.Width + r.X, size.Height + r.Y);
 						iimage.Draw(hdc, ref rr, IntPtr.Zero);
+						SenseAPIs.SenseImage.ReleaseIImage(iimage);
 
 						iimage = SenseAPIs.SenseImage.GetIImageFromResource(
 							string.Format("combo_right{0}", p ? "_pressed" : !e ? "_disabled" : f ? "_focused" : ""));
 						rr = new Rectangle(r.Width - size.Width, r.Y, r.Width, size.Height + r.Y);
 						iimage.Draw(hdc, ref rr, IntPtr.Zero);
+						SenseAPIs.SenseImage.ReleaseIImage(iimage);
 
 						iimage = SenseAPIs.SenseImage.GetIImageFromResource(
 							string.Format("combo_arrow{0}{1}", d ? "_up" : "", p ? "_pressed" : !e ? "_disabled" : f ? "_focused" : ""));
 						rr = new Rectangle(r.Width - (size.Width * 2), r.Y, r.Width - size.Width, size.Height + r.Y);
 						iimage.Draw(hdc, ref rr, IntPtr.Zero);
+						SenseAPIs.SenseImage.ReleaseIImage(iimage);
 
 						MS.IImage iimage_center = SenseAPIs.SenseImage.GetIImageFromResource(
 							string.Format("combo_middle{0}", p ? "_pressed" : !e ? "_disabled" : f ? "_focused" : ""));
@@ -850,6 +857,10 @@ namespace BribeRia.SenseSDK.DrawingCE {
 						iimage_center.Draw(hdc, ref rl, IntPtr.Zero);
 
 						g.ReleaseHdc(hdc);
+						SenseAPIs.SenseImage.ReleaseIImage(left);
+						SenseAPIs.SenseImage.ReleaseIImage(right);
+						SenseAPIs.SenseImage.ReleaseIImage(left_mid);
+						SenseAPIs.SenseImage.ReleaseIImage(right_mid);
 						SenseAPIs.SenseImage.ReleaseIImage(iimage_center);
 
 						using (Brush b = new SolidBrush(System.Drawing.Color.White)) {
@@ -865,6 +876,7 @@ namespace BribeRia.SenseSDK.DrawingCE {
 							string.Format("numeric_up_down_base_small"));
 						MS.GraphicsExtension.DrawImageAlphaChannel(g, iimg, r);
 						if (u || d) {
+							SenseAPIs.SenseImage.ReleaseIImage(iimg);
 							iimg = SenseAPIs.SenseImage.GetIImageFromResource(
 								string.Format("numeric_up_down_{0}_pressed_small", u ? "up" : d ? "down" : ""));
 							System.Drawing.Size sz = SenseAPIs.SenseImage.GetIImageSize(iimg);
@@ -963,6 +975,13 @@ namespace BribeRia.SenseSDK.DrawingCE {
 						bottom_mid.Draw(hdc, ref rl, IntPtr.Zero);
 
 						g.ReleaseHdc(hdc);
+						SenseAPIs.SenseImage.ReleaseIImage(left_top);
+						SenseAPIs.SenseImage.ReleaseIImage(right_top);
+						SenseAPIs.SenseImage.ReleaseIImage(right_bottom);
+						SenseAPIs.SenseImage.ReleaseIImage(left_bottom);
+						SenseAPIs.SenseImage.ReleaseIImage(left_mid);
+						SenseAPIs.SenseImage.ReleaseIImage(right_mid);
+						SenseAPIs.SenseImage.ReleaseIImage(top_mid);
 						SenseAPIs.SenseImage.ReleaseIImage(bottom_mid);
 
 						return new Point(x, y + ((Resolution.ScreenIsVGA) ? 3 : 1));
@@ -974,16 +993,19 @@ namespace BribeRia.SenseSDK.DrawingCE {
 						System.Drawing.Size left_size = SenseAPIs.SenseImage.GetIImageSize(left);
 						Rectangle rl = new Rectangle(r.X, r.Y, left_size.Width + r.X, left_size.Height + r.Y);
 						left.Draw(hdc, ref rl, IntPtr.Zero);
+						SenseAPIs.SenseImage.ReleaseIImage(left);
 
 						left = SenseAPIs.SenseImage.GetIImageFromResource(
 							string.Format("trackbar_bg_right{0}", e ? "_enabled" : "_disabled"));
 						rl = new Rectangle(r.Right - left_size.Width, r.Y, r.Right, left_size.Height + r.Y);
 						left.Draw(hdc, ref rl, IntPtr.Zero);
+						SenseAPIs.SenseImage.ReleaseIImage(left);
 
 						left = SenseAPIs.SenseImage.GetIImageFromResource(
 							string.Format("trackbar_bg_mid{0}", e ? "_enabled" : "_disabled"));
 						rl = new Rectangle(r.X + left_size.Width, r.Y, r.Right - left_size.Width, left_size.Height + r.Y);
 						left.Draw(hdc, ref rl, IntPtr.Zero);
+						SenseAPIs.SenseImage.ReleaseIImage(left);
 
 						left = SenseAPIs.SenseImage.GetIImageFromResource(
 							string.Format("trackbar_fill_left{0}", e ? "_enabled" : "_disabled"));
@@ -1012,6 +1034,7 @@ namespace BribeRia.SenseSDK.DrawingCE {
 						button.Draw(hdc, ref rr, IntPtr.Zero);
 
 						g.ReleaseHdc(hdc);
+						SenseAPIs.SenseImage.ReleaseIImage(mid);
 						SenseAPIs.SenseImage.ReleaseIImage(button);
 
 						return r;
@@ -1137,6 +1160,7 @@ namespace BribeRia.SenseSDK.DrawingCE {
 							string.Format("numeric_up_down_base_large"));
 						MS.GraphicsExtension.DrawImageAlphaChannel(g, iimg, r);
 						if (u || d) {
+							SenseAPIs.SenseImage.ReleaseIImage(iimg);
 							iimg = SenseAPIs.SenseImage.GetIImageFromResource(
 								string.Format("numeric_up_down_{0}_pressed_large", u ? "up" : d ? "down" : ""));
 							System.Drawing.Size sz = SenseAPIs.SenseImage.GetIImageSize(iimg);
@@ -1153,6 +1177,7 @@ namespace BribeRia.SenseSDK.DrawingCE {
 							string.Format("time_base{0}", t24 ? "" : "_large"));
 						MS.GraphicsExtension.DrawImageAlphaChannel(g, iimg, r);
 						if (!t24) {
+							SenseAPIs.SenseImage.ReleaseIImage(iimg);
 							iimg = SenseAPIs.SenseImage.GetIImageFromResource(
 								string.Format("time_{0}_large",
 								ampm.ToString().ToLower()));
@@ -1164,6 +1189,7 @@ namespace BribeRia.SenseSDK.DrawingCE {
 									sz.Width, sz.Height));
 						}
 						if (uHr || dHr || uMin || dMin) {
+							SenseAPIs.SenseImage.ReleaseIImage(iimg);
 							iimg = SenseAPIs.SenseImage.GetIImageFromResource(	
 								string.Format("numeric_up_down_{0}_pressed_large", uHr || uMin ? "up" : dHr || dMin ? "down" : ""));
 							System.Drawing.Size sz = SenseAPIs.SenseImage.GetIImageSize(iimg);
@@ -1331,6 +1357,7 @@ namespace BribeRia.SenseSDK.DrawingCE {
 							iimg = SenseAPIs.SenseImage.GetIImageFromResource(hr.Substring(0, 1));
 							MS.GraphicsExtension.DrawImageAlphaChannel(g, iimg, new Rectangle(x, y, sz.Width, sz.Height));
 							x = x + sz.Width + ((Resolution.ScreenIsVGA) ? 3 : 1);
+							SenseAPIs.SenseImage.ReleaseIImage(iimg);
 							iimg = SenseAPIs.SenseImage.GetIImageFromResource(hr.Substring(1, 1));
 							MS.GraphicsExtension.DrawImageAlphaChannel(g, iimg, new Rectangle(x, y, sz.Width, sz.Height));
 						}
@@ -1340,6 +1367,7 @@ namespace BribeRia.SenseSDK.DrawingCE {
 								iimg = SenseAPIs.SenseImage.GetIImageFromResource(hr.Substring(0, 1));
 								MS.GraphicsExtension.DrawImageAlphaChannel(g, iimg, new Rectangle(x, y, sz.Width, sz.Height));
 								x = x + sz.Width;
+								SenseAPIs.SenseImage.ReleaseIImage(iimg);
 								iimg = SenseAPIs.SenseImage.GetIImageFromResource(hr.Substring(1, 1));
 								MS.GraphicsExtension.DrawImageAlphaChannel(g, iimg, new Rectangle(x, y, sz.Width, sz.Height));
 							}
@@ -1353,9 +1381,11 @@ namespace BribeRia.SenseSDK.DrawingCE {
 
 						min = t.Minute.ToString("0#");
 						x = r.X + ((Resolution.ScreenIsVGA) ? 97 : 49);
+						SenseAPIs.SenseImage.ReleaseIImage(iimg);
 						iimg = SenseAPIs.SenseImage.GetIImageFromResource(min.Substring(0, 1));
 						MS.GraphicsExtension.DrawImageAlphaChannel(g, iimg, new Rectangle(x, y, sz.Width, sz.Height));
 						x = x + sz.Width + ((Resolution.ScreenIsVGA) ? 3 : 1);
+						SenseAPIs.SenseImage.ReleaseIImage(iimg);
 						iimg = SenseAPIs.SenseImage.GetIImageFromResource(min.Substring(1, 1));
 						MS.GraphicsExtension.DrawImageAlphaChannel(g, iimg, new Rectangle(x, y, sz.Width, sz.Height));
 						

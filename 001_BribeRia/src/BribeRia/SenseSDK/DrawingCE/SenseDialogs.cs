@@ -610,14 +610,13 @@ namespace BribeRia.SenseSDK.DrawingCE {
                     if (x <= (_captionRect.X + (int)(dayWidth * 1.5))) {
                         _calCtrl.DisplayDate = _calCtrl.DisplayDate.AddMonths(-1);
                         _destroyBufferGraphics();
-                        _updateCaption(
-                            ( sender as System.Windows.Forms.Form).CreateGraphics(), _calCtrl.DisplayDate);
+                        using (Graphics g = ( sender as System.Windows.Forms.Form).CreateGraphics())
+                            _updateCaption(g, _calCtrl.DisplayDate);
                     } else if (x >= (_captionRect.X + (int)(dayWidth * 5.5))) {
                         _calCtrl.DisplayDate = _calCtrl.DisplayDate.AddMonths(1);
                         _destroyBufferGraphics();
-                        _updateCaption(
-                            ( sender as System.Windows.Forms.Form).CreateGraphics(), 
-                            _calCtrl.DisplayDate);
+                        using (Graphics g = ( sender as System.Windows.Forms.Form).CreateGraphics())
+                            _updateCaption(g, _calCtrl.DisplayDate);
                     }
                 }
             }
@@ -994,7 +993,8 @@ namespace BribeRia.SenseSDK.DrawingCE {
                 if (_bitmap == null) {
                     _createBufferGraphics(r);
                     using (Image img = SenseAPIs.SenseImage.GetImageFromResource("msgbox_top")) {
-                        _graphics.DrawImage(img, -_bufferDim, -(_bufferDim + _top), new Rectangle(0, 0, img.Width, img.Height), GraphicsUnit.Pixel);
+                        // The message box layout sets the caption in by the side margin as well.
+                        _graphics.DrawImage(img, -(_bufferDim + Resolution.LRMargin), -(_bufferDim + _top), new Rectangle(0, 0, img.Width, img.Height), GraphicsUnit.Pixel);
                     }
 
                     SenseAPIs.SenseFont.MessageBox.Draw.CaptionText(

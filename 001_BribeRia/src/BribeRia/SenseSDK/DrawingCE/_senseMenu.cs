@@ -30,6 +30,9 @@ namespace BribeRia.SenseSDK.DrawingCE
         {
             // Row height in pixels for each item: 75 on VGA and 37 on QVGA.
             int itemHeight = Resolution.ScreenIsVGA ? 75 : 37;
+            // A menu closed without either handler reports no earlier choice.
+            _dr = DialogResult.None;
+            _mnuItemString = null;
 
             using (_f = new ITranslucentForm())
             {

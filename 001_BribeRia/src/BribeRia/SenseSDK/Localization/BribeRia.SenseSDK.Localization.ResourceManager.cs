@@ -116,9 +116,9 @@ namespace BribeRia.SenseSDK.Localization
 		///<returns>A culture-specific string value for the key in LocalizedStrings.xml</returns>
 		public string GetString(string name)
 		{
-			// Keys are case-insensitive. An unknown key returns an empty string rather than
-			// throwing.
-			switch (name.ToUpper())
+			// Keys are case-insensitive in any culture. An unknown key returns an empty string
+			// rather than throwing.
+			switch (name.ToUpper(CultureInfo.InvariantCulture))
 			{
 				case "CANCEL":
 					return SenseStrings.Cancel; 
