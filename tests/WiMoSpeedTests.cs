@@ -46,7 +46,7 @@ namespace Tests
 		static string SpeedRow(MainForm f)
 		{
 			Ui.Call(f, "TimerTick", null, EventArgs.Empty);
-			return Ui.Get<SensePanelItem>(f, "sensePanelItem").PrimaryText;
+			return Ui.Get<SensePanelItem>(f, "speedItem").PrimaryText;
 		}
 
 		static void TapButton(MainForm f, string field)
@@ -55,23 +55,23 @@ namespace Tests
 		}
 
 		[Fact]
-		public void P1_MainWindowShowsSpeedLoadRomAndTheValueFromTheDevice()
+		public void MainWindowShowsSpeedLoadRomAndTheValueFromTheDevice()
 		{
 			File.WriteAllText(_state, "528000");
 			using (MainForm f = Start()) {
 				Assert.Equal("WiMoSpeed", Ui.Get<SenseHeaderControl>(f, "senseHeaderControl").Text);
 				Assert.Equal(11, Ui.Get<SenseListControl>(f, "senseListControl").Count);
 				Assert.Matches(@"^528[.,]0 Mhz - \d{3}%$", SpeedRow(f));
-				Assert.Equal("OS 'stand-in OS 1.0 / stand-in PLL' - Radio 'stand-in radio 1.0'", Ui.Get<SensePanelItem>(f, "sensePanelItem1").PrimaryText);
+				Assert.Equal("OS 'stand-in OS 1.0 / stand-in PLL' - Radio 'stand-in radio 1.0'", Ui.Get<SensePanelItem>(f, "romItem").PrimaryText);
 				Assert.Equal(27, Ui.Get<SensePanelNumericItem>(f, "sensePanelNumericItem").Value);
-				Assert.Matches(@"^set CPU speed to 518[.,]4 MHz$", Ui.Get<SensePanelButtonItem>(f, "sensePanelButtonItem").Text);
+				Assert.Matches(@"^set CPU speed to 518[.,]4 MHz$", Ui.Get<SensePanelButtonItem>(f, "setSpeedButton").Text);
 				Assert.True(Ui.Get<Timer>(f, "timer").Enabled);
 				Assert.Equal(500, Ui.Get<Timer>(f, "timer").Interval);
 			}
 		}
 
 		[Fact]
-		public void P2_NumberDialogTakesTheValueOnOkAndTheLabelFollows()
+		public void NumberDialogTakesTheValueOnOkAndTheLabelFollows()
 		{
 			using (MainForm f = Start()) {
 				var list = Ui.Get<SenseListControl>(f, "senseListControl");
@@ -84,12 +84,12 @@ namespace Tests
 				Ui.TapItem(list, item);
 				Assert.NotNull(seen());
 				Assert.Equal(28, item.Value);
-				Assert.Matches(@"^set CPU speed to 537[.,]6 MHz$", Ui.Get<SensePanelButtonItem>(f, "sensePanelButtonItem").Text);
+				Assert.Matches(@"^set CPU speed to 537[.,]6 MHz$", Ui.Get<SensePanelButtonItem>(f, "setSpeedButton").Text);
 			}
 		}
 
 		[Fact]
-		public void P2_CancelKeepsTheValue()
+		public void CancelKeepsTheValue()
 		{
 			using (MainForm f = Start()) {
 				var item = Ui.Get<SensePanelNumericItem>(f, "sensePanelNumericItem");
@@ -104,7 +104,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void P2_ArrowsStepAndWrapAround()
+		public void ArrowsStepAndWrapAround()
 		{
 			using (MainForm f = Start()) {
 				var list = Ui.Get<SenseListControl>(f, "senseListControl");
@@ -118,53 +118,53 @@ namespace Tests
 				Assert.Equal(1, item.Value);
 				Ui.Tap(list, arrows, r.Bottom - 2);
 				Assert.Equal(63, item.Value);
-				Assert.Matches(@"^set CPU speed to 1209[.,]6 MHz$", Ui.Get<SensePanelButtonItem>(f, "sensePanelButtonItem").Text);
+				Assert.Matches(@"^set CPU speed to 1209[.,]6 MHz$", Ui.Get<SensePanelButtonItem>(f, "setSpeedButton").Text);
 			}
 		}
 
 		[Fact]
-		public void P3_SetSpeedAppliesValueTimes19_2MhzAndTheSpeedRowShowsIt()
+		public void SetSpeedAppliesValueTimes19_2MhzAndTheSpeedRowShowsIt()
 		{
 			using (MainForm f = Start()) {
 				Ui.Get<SensePanelNumericItem>(f, "sensePanelNumericItem").Value = 30;
-				TapButton(f, "sensePanelButtonItem");
+				TapButton(f, "setSpeedButton");
 				Assert.Equal(576000, Khz);
 				Assert.StartsWith("576", SpeedRow(f));
 			}
 		}
 
 		[Fact]
-		public void P4_StandardSpeedIs55WithDivisor1()
+		public void StandardSpeedIs55WithDivisor1()
 		{
 			File.WriteAllText(_state, "1000000");
 			using (MainForm f = Start()) {
-				TapButton(f, "sensePanelButtonItem2");
+				TapButton(f, "standardSpeedButton");
 				Assert.Equal(528000, Khz);
 			}
 		}
 
 		[Fact]
-		public void P5_LinkWithCurrentSettingsIsWrittenInTheProgramsFolder()
+		public void LinkWithCurrentSettingsIsWrittenInTheProgramsFolder()
 		{
 			using (MainForm f = Start()) {
 				Ui.Get<SensePanelNumericItem>(f, "sensePanelNumericItem").Value = 30;
-				TapButton(f, "sensePanelButtonItem1");
+				TapButton(f, "createLinkButton");
 				string command = "\"" + _folder + "\\WiMoSpeed.exe\" 30 0";
 				Assert.Equal(command.Length + "#" + command + Environment.NewLine, File.ReadAllText(Path.Combine(_folder, "WiMoSpeed_576.lnk")));
 			}
 		}
 
 		[Fact]
-		public void P6_LinkForStandardSpeed()
+		public void LinkForStandardSpeed()
 		{
 			using (MainForm f = Start()) {
-				TapButton(f, "sensePanelButtonItem3");
+				TapButton(f, "standardLinkButton");
 				Assert.EndsWith("\\WiMoSpeed.exe\" 55 1" + Environment.NewLine, File.ReadAllText(Path.Combine(_folder, "WiMoSpeed_528.lnk")));
 			}
 		}
 
 		[Fact]
-		public void P7_ShortcutLaunchAppliesTheSpeedAndShowsNoWindow()
+		public void ShortcutLaunchAppliesTheSpeedAndShowsNoWindow()
 		{
 			MainForm.Main(new[] { "30", "0" });
 			Assert.Equal(576000, Khz);
@@ -172,14 +172,14 @@ namespace Tests
 		}
 
 		[Fact]
-		public void P7_NonNumericArgumentsThrow()
+		public void NonNumericArgumentsThrow()
 		{
 			Assert.Throws<FormatException>(() => MainForm.Main(new[] { "fast", "0" }));
 			Assert.False(File.Exists(_state));
 		}
 
 		[Fact]
-		public void P8_AboutBoxClosesOnAnyTap()
+		public void AboutBoxClosesOnAnyTap()
 		{
 			using (MainForm f = Start()) {
 				Func<ITranslucentForm> seen = Ui.OnDialog(d => Ui.Click(d));
@@ -190,7 +190,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void P9_ExitEndsTheProgram()
+		public void ExitEndsTheProgram()
 		{
 			var f = new MainForm();
 			var t = new Timer { Interval = 200 };
@@ -201,14 +201,14 @@ namespace Tests
 		}
 
 		[Fact]
-		public void P10_UnidentifiedDeviceShowsTheAboutBoxAndStops()
+		public void UnidentifiedDeviceShowsTheAboutBoxAndStops()
 		{
 			Environment.SetEnvironmentVariable("WIMOSPEED_UNIDENTIFIED", "1");
 			Func<ITranslucentForm> seen = Ui.OnDialog(d => Ui.Click(d));
 			using (var f = new MainForm()) {
 				Assert.Equal("WiMoSpeedAboutBox", seen().Name);
 				Assert.False(Ui.Get<Timer>(f, "timer").Enabled);
-				Assert.Equal("", Ui.Get<SensePanelItem>(f, "sensePanelItem1").PrimaryText);
+				Assert.Equal("", Ui.Get<SensePanelItem>(f, "romItem").PrimaryText);
 				Assert.True(f.IsDisposed);
 			}
 			var said = new List<string>();
@@ -218,7 +218,7 @@ namespace Tests
 
 		/// <summary>Main of a copy of the program in a folder without the driver library.</summary>
 		[Fact]
-		public void P11_AMissingDriverIsReportedAndNoFormShown()
+		public void AMissingDriverIsReportedAndNoFormShown()
 		{
 			string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
 			Directory.CreateDirectory(folder);

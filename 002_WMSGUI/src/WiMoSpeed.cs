@@ -83,12 +83,12 @@ namespace WMS_GUI
 		SenseHeaderControl senseHeaderControl = new SenseHeaderControl();
 		SenseListControl senseListControl = new SenseListControl();
 		SensePanelNumericItem sensePanelNumericItem = new SensePanelNumericItem();
-		SensePanelItem sensePanelItem = new SensePanelItem();
-		SensePanelItem sensePanelItem1 = new SensePanelItem();
-		SensePanelButtonItem sensePanelButtonItem = new SensePanelButtonItem();
-		SensePanelButtonItem sensePanelButtonItem1 = new SensePanelButtonItem();
-		SensePanelButtonItem sensePanelButtonItem2 = new SensePanelButtonItem();
-		SensePanelButtonItem sensePanelButtonItem3 = new SensePanelButtonItem();
+		SensePanelItem speedItem = new SensePanelItem();
+		SensePanelItem romItem = new SensePanelItem();
+		SensePanelButtonItem setSpeedButton = new SensePanelButtonItem();
+		SensePanelButtonItem createLinkButton = new SensePanelButtonItem();
+		SensePanelButtonItem standardSpeedButton = new SensePanelButtonItem();
+		SensePanelButtonItem standardLinkButton = new SensePanelButtonItem();
 
 		MainMenu mnuMain = new MainMenu();
 		MenuItem mnuExit = new MenuItem();
@@ -102,13 +102,12 @@ namespace WMS_GUI
 
 			#region Setup Controls
 
-			sensePanelItem.PrimaryText="";
-			sensePanelItem.SecondaryText="";
-			sensePanelItem1.PrimaryText="";
-			sensePanelItem1.SecondaryText="";
+			speedItem.PrimaryText="";
+			speedItem.SecondaryText="";
+			romItem.PrimaryText="";
+			romItem.SecondaryText="";
 			
 			
-			sensePanelNumericItem.Height = sensePanelNumericItem.Height;
 			sensePanelNumericItem.AutoShowDialog = true;
 			sensePanelNumericItem.AutoShowDialogText = "Select value";
 			sensePanelNumericItem.PrimaryText = "select value for new CPU-Speed";
@@ -118,25 +117,25 @@ namespace WMS_GUI
 			sensePanelNumericItem.Maximum = 63;
 			sensePanelNumericItem.Minimum = 1;
 			
-			sensePanelButtonItem.Enabled = true;
-			sensePanelButtonItem.LabelText = "";
-			sensePanelButtonItem.Visible = true;
-			sensePanelButtonItem.OnClick += SetCPUSpeed;
+			setSpeedButton.Enabled = true;
+			setSpeedButton.LabelText = "";
+			setSpeedButton.Visible = true;
+			setSpeedButton.OnClick += SetCPUSpeed;
 
-			sensePanelButtonItem1.Enabled = true;
-			sensePanelButtonItem1.Text = "create link with current OC-settings";
-			sensePanelButtonItem1.Visible = true;
-			sensePanelButtonItem1.OnClick += CreateLink;
+			createLinkButton.Enabled = true;
+			createLinkButton.Text = "create link with current OC-settings";
+			createLinkButton.Visible = true;
+			createLinkButton.OnClick += CreateLink;
 
-			sensePanelButtonItem2.Enabled = true;
-			sensePanelButtonItem2.Text = "set standard speed (528 Mhz)";
-			sensePanelButtonItem2.Visible = true;
-			sensePanelButtonItem2.OnClick += StandardCPUSpeed;
+			standardSpeedButton.Enabled = true;
+			standardSpeedButton.Text = "set standard speed (528 Mhz)";
+			standardSpeedButton.Visible = true;
+			standardSpeedButton.OnClick += StandardCPUSpeed;
 			
-			sensePanelButtonItem3.Enabled = true;
-			sensePanelButtonItem3.Text = "create link for standard speed (528 Mhz)";
-			sensePanelButtonItem3.Visible = true;
-			sensePanelButtonItem3.OnClick += CreateStandardLink;
+			standardLinkButton.Enabled = true;
+			standardLinkButton.Text = "create link for standard speed (528 Mhz)";
+			standardLinkButton.Visible = true;
+			standardLinkButton.OnClick += CreateStandardLink;
 			
 
 			// Main Menu
@@ -169,19 +168,19 @@ namespace WMS_GUI
 			this.senseListControl.BeginUpdate();
 
 			this.senseListControl.AddItem(new SensePanelDividerItem("cpuAnzeige", "current CPU speed and load"));
-			this.senseListControl.AddItem(sensePanelItem);
+			this.senseListControl.AddItem(speedItem);
 			
 			this.senseListControl.AddItem(new SensePanelDividerItem("ROMinfo", "identified ROMs"));
-			this.senseListControl.AddItem(sensePanelItem1);
+			this.senseListControl.AddItem(romItem);
 			
 			this.senseListControl.AddItem(new SensePanelDividerItem("cpuSettings", "set CPU speed"));
 			
 			this.senseListControl.AddItem(sensePanelNumericItem);
-			this.senseListControl.AddItem(sensePanelButtonItem);
-			this.senseListControl.AddItem(sensePanelButtonItem2);
+			this.senseListControl.AddItem(setSpeedButton);
+			this.senseListControl.AddItem(standardSpeedButton);
 			this.senseListControl.AddItem(new SensePanelDividerItem("CreateLink", "create link"));
-			this.senseListControl.AddItem(sensePanelButtonItem1);
-			this.senseListControl.AddItem(sensePanelButtonItem3);
+			this.senseListControl.AddItem(createLinkButton);
+			this.senseListControl.AddItem(standardLinkButton);
 			this.senseListControl.EndUpdate();
 			this.Controls.Add(this.senseListControl);
 
@@ -209,17 +208,17 @@ namespace WMS_GUI
 			//identify OS
 			StringBuilder text=new System.Text.StringBuilder(100);
 			if (WMS_OEMXIPVersion(text)) {
-				sensePanelItem1.PrimaryText = "OS '" + text.ToString();
+				romItem.PrimaryText = "OS '" + text.ToString();
 			}
 			
 			//PLL-Version
 			if (WMS_PLL(text)) {
-				sensePanelItem1.PrimaryText = sensePanelItem1.PrimaryText + " / " + text.ToString();
+				romItem.PrimaryText = romItem.PrimaryText + " / " + text.ToString();
 			}
 			
 			//Radio-Version
 			if (WMS_RadioVersion(text)) {
-				sensePanelItem1.PrimaryText = sensePanelItem1.PrimaryText + "' - Radio '"+text.ToString()+"'";
+				romItem.PrimaryText = romItem.PrimaryText + "' - Radio '"+text.ToString()+"'";
 			}
 
 			// The reported speed is in kHz, so dividing by 19200 gives the multiplier, truncated.
@@ -240,12 +239,12 @@ namespace WMS_GUI
 		{
 			// kHz / 1000 gives MHz. For example, 528000 gives "528.0 Mhz"; a load of 7 gives
 			// "007%".
-			sensePanelItem.PrimaryText=String.Format("{0:0.0} Mhz - {1:000}%",WMS_GetCPUSpeed()/1000.0,WMS_GetCPULoad());
+			speedItem.PrimaryText=String.Format("{0:0.0} Mhz - {1:000}%",WMS_GetCPUSpeed()/1000.0,WMS_GetCPULoad());
 		}
 
 		private void AenderungCPUWert(object sender, int value)
 		{
-			sensePanelButtonItem.Text = String.Format("set CPU speed to {0:0.0} MHz", sensePanelNumericItem.Value * 19.2);
+			setSpeedButton.Text = String.Format("set CPU speed to {0:0.0} MHz", sensePanelNumericItem.Value * 19.2);
 		}
 
 		private void Beenden(object sender, EventArgs e)
@@ -385,19 +384,18 @@ namespace WMS_GUI
 			int BottomOffset, RectWidth;
 			
 			
-			Rectangle sr = System.Windows.Forms.Screen.PrimaryScreen.Bounds;
-			BottomOffset = sr.Height;
+			BottomOffset = System.Windows.Forms.Screen.PrimaryScreen.Bounds.Height;
 			RectWidth = System.Windows.Forms.Screen.PrimaryScreen.Bounds.Width;
 			
-			using (Font font1 = new Font("Helvetica Neue OTS", 20.0f, FontStyle.Regular))
+			using (Font titleFont = new Font("Helvetica Neue OTS", 20.0f, FontStyle.Regular))
 			{
 				string txt = "WiMoSpeed";
-				SizeF stringSize = g.MeasureString(txt, font1);
+				SizeF stringSize = g.MeasureString(txt, titleFont);
 				TopOffset = (int)stringSize.Height;
 				
 				Rectangle rect = new Rectangle(Resolution.LRMargin,
 				                               60,
-				                               RectWidth - Resolution.LRMargin * 2, (int)(1 * stringSize.Height));
+				                               RectWidth - Resolution.LRMargin * 2, (int)stringSize.Height);
 				using (Brush brush = new SolidBrush(Color.White))
 				using (StringFormat sf = new StringFormat())
 				{
@@ -405,27 +403,27 @@ namespace WMS_GUI
 					// NoWrap keeps the title and version on a single line. The body text is left
 					// free to wrap.
 					sf.FormatFlags = StringFormatFlags.NoWrap;
-					g.DrawString(txt, font1, brush, rect, sf);
+					g.DrawString(txt, titleFont, brush, rect, sf);
 				}
 			}
-			using (Font font4 = new Font("Helvetica Neue OTS", 8.0f, FontStyle.Regular))
+			using (Font versionFont = new Font("Helvetica Neue OTS", 8.0f, FontStyle.Regular))
 			{
 				string txt = String.Format("V{0}\nby eldatia","1.09");
 				
-				SizeF stringSize = g.MeasureString(txt, font4);
+				SizeF stringSize = g.MeasureString(txt, versionFont);
 				
 				Rectangle rect = new Rectangle(Resolution.LRMargin,
-				                               (int)(60+TopOffset),
-				                               RectWidth - Resolution.LRMargin * 2, (int)(1 * stringSize.Height));
+				                               60+TopOffset,
+				                               RectWidth - Resolution.LRMargin * 2, (int)stringSize.Height);
 				using (Brush brush = new SolidBrush(Color.White))
 				using (StringFormat sf = new StringFormat())
 				{
 					sf.Alignment = StringAlignment.Center;
 					sf.FormatFlags = StringFormatFlags.NoWrap;
-					g.DrawString(txt, font4, brush, rect, sf);
+					g.DrawString(txt, versionFont, brush, rect, sf);
 				}
 			}
-			using (Font font2 = new Font("Helvetica Neue OTS", 9.0f, FontStyle.Regular))
+			using (Font textFont = new Font("Helvetica Neue OTS", 9.0f, FontStyle.Regular))
 			{
 				// Text
 				string txt = "\nWiMoSpeed lets you change the speed of your CPU. It doesn't change " +
@@ -434,7 +432,7 @@ namespace WMS_GUI
 					"If WiMoSpeed could not identify your ROM please post to the WiMoSpeed-thread at " +
 					"xda-developers.com and include a download-link of your ROM.\n\n"+
 					"\nWARNING: Overclocking may harm your device. Use at your own risk !!";
-				SizeF stringSize = g.MeasureString(txt, font2);
+				SizeF stringSize = g.MeasureString(txt, textFont);
 				// Estimates the number of wrapped lines by dividing the unwrapped text width by
 				// the usable width, rounding up.
 				int visibleLines = (int)Math.Ceiling ((stringSize.Width +1) / (RectWidth - Resolution.LRMargin*2));
@@ -443,14 +441,14 @@ namespace WMS_GUI
 				// the screen.
 				int TMargin=(int)((BottomOffset /2 - visibleLines*stringSize.Height) /2);
 				Rectangle rect = new Rectangle(Resolution.LRMargin,
-				                               40+2*(int)TopOffset,
-				                               RectWidth - Resolution.LRMargin * 2, BottomOffset/2 - (int)(2*TMargin));
+				                               40+2*TopOffset,
+				                               RectWidth - Resolution.LRMargin * 2, BottomOffset/2 - 2*TMargin);
 				using (Brush brush = new SolidBrush(Color.White))
 				using (StringFormat sf = new StringFormat())
 				{
 					sf.Alignment = StringAlignment.Center;
 					
-					g.DrawString(txt, font2, brush, rect, sf);
+					g.DrawString(txt, textFont, brush, rect, sf);
 				}
 			}
 		}
