@@ -10,7 +10,7 @@ using Xunit;
 namespace Tests
 {
 	/// <summary>
-	/// The library's standalone controls (L1, L15-L25), each on a caller's form, tapped through
+	/// The library's standalone controls, each on a caller's form, tapped through
 	/// the form's message handling.
 	/// </summary>
 	public class ControlTests : IDisposable
@@ -51,7 +51,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void L1_HeaderPaintsItsBackgroundAndText()
+		public void HeaderPaintsItsBackgroundAndText()
 		{
 			var h = Host(new SenseHeaderControl(), 480, 50);
 			using (Bitmap blank = Painted(h)) {
@@ -62,7 +62,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void L15_ButtonRaisesClick()
+		public void ButtonRaisesClick()
 		{
 			var b = Host(new SenseButtonControl { Text = "Go" }, 200, 57);
 			int clicks = 0;
@@ -72,7 +72,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void L16_CheckboxTogglesAndReportsItsStatus()
+		public void CheckboxTogglesAndReportsItsStatus()
 		{
 			var c = Host(new SenseCheckboxControl { Text = "Check" }, 300, 40);
 			ItemStatus seen = ItemStatus.Off;
@@ -84,7 +84,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void L16_ReleaseOutsideDoesNotToggle()
+		public void ReleaseOutsideDoesNotToggle()
 		{
 			var c = Host(new SenseCheckboxControl(), 300, 40);
 			Ui.Down(c, 10, 10);
@@ -93,7 +93,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void L17_ComboDropsDownAndSelectsTheTappedItem()
+		public void ComboDropsDownAndSelectsTheTappedItem()
 		{
 			var c = new SenseComboControl { Location = new Point(10, 10), Size = new Size(300, 57) };
 			c.Items.Add(new SenseComboControl.Item("one", 1));
@@ -123,7 +123,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void L18_LabelPaintsItsText()
+		public void LabelPaintsItsText()
 		{
 			var l = Host(new SenseLabelControl(), 200, 30);
 			using (Bitmap b = Painted(l)) Assert.Equal(0, Inked(b));
@@ -132,7 +132,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void L19_NumericStepsWithinItsBoundsAndWraps()
+		public void NumericStepsWithinItsBoundsAndWraps()
 		{
 			var n = Host(new SenseNumericControl { Minimum = 1, Maximum = 3, Value = 3 }, 94, 68);
 			int seen = 0;
@@ -154,7 +154,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void L19_L20_DisablingShowsAndAHoldReleasedOutsideStopsAndIsReported()
+		public void DisablingShowsAndAHoldReleasedOutsideStopsAndIsReported()
 		{
 			var numeric = Host(new SenseNumericControl { Minimum = 1, Maximum = 9, Value = 5 }, 94, 68);
 			var fs = Host(new SenseNumericFSControl { Minimum = 1, Maximum = 9, Value = 5 }, 186, 168);
@@ -174,7 +174,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void L20_NumericFSControlStepsAndWraps()
+		public void NumericFSControlStepsAndWraps()
 		{
 			var n = Host(new SenseNumericFSControl { Minimum = 0, Maximum = 5, Value = 0 }, 186, 168);
 			int seen = -1;
@@ -186,7 +186,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void L21_OnOffToggles()
+		public void OnOffToggles()
 		{
 			var o = Host(new SenseOnOffControl(), 96, 68);
 			ItemStatus seen = ItemStatus.Off;
@@ -196,13 +196,13 @@ namespace Tests
 		}
 
 		[Fact]
-		public void L22_RadioControlRefusesWithoutALicence()
+		public void RadioControlRefusesWithoutALicence()
 		{
 			Assert.Throws<LicenseException>(() => new SenseRadioControl());
 		}
 
 		[Fact]
-		public void L23_TextboxReportsTextChanged()
+		public void TextboxReportsTextChanged()
 		{
 			var t = Host(new SenseTextboxControl(), 300, 50);
 			string seen = null;
@@ -212,13 +212,13 @@ namespace Tests
 		}
 
 		[Fact]
-		public void L24_TimeControlRefusesWithoutALicence()
+		public void TimeControlRefusesWithoutALicence()
 		{
 			Assert.Throws<LicenseException>(() => new SenseTimeFSControl());
 		}
 
 		[Fact]
-		public void L25_TrackbarTakesTheTappedPosition()
+		public void TrackbarTakesTheTappedPosition()
 		{
 			var t = Host(new SenseTrackbarControl(), 200, 32);
 			int seen = -1;

@@ -12,7 +12,7 @@ using Xunit;
 namespace Tests
 {
 	/// <summary>
-	/// The dialogs (L26, L27), opened over a caller's form and answered from inside their own
+	/// The dialogs, opened over a caller's form and answered from inside their own
 	/// message loop.
 	/// </summary>
 	public class DialogTests : IDisposable
@@ -28,7 +28,7 @@ namespace Tests
 		[InlineData(SenseMessageBoxButtons.OKCancel, "Cancel", DialogResult.Cancel)]
 		[InlineData(SenseMessageBoxButtons.RetryCancel, "Retry", DialogResult.Retry)]
 		[InlineData(SenseMessageBoxButtons.YesNo, "No", DialogResult.No)]
-		public void L26_MessageBoxReturnsTheTappedButton(SenseMessageBoxButtons buttons, string tap, DialogResult expected)
+		public void MessageBoxReturnsTheTappedButton(SenseMessageBoxButtons buttons, string tap, DialogResult expected)
 		{
 			int shown = 0;
 			Func<ITranslucentForm> seen = Ui.OnDialog(d => {
@@ -41,7 +41,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void L26_NumericBoxWrapsWithinItsBoundsAndReturnsTheValueOnOk()
+		public void NumericBoxWrapsWithinItsBoundsAndReturnsTheValueOnOk()
 		{
 			int value = 7;
 			Ui.OnDialog(d => {
@@ -66,7 +66,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void L26_CalendarBoxTakesTheTappedDayKeepsTheTimeAndCancelKeepsTheDate()
+		public void CalendarBoxTakesTheTappedDayKeepsTheTimeAndCancelKeepsTheDate()
 		{
 			var value = new DateTime(2021, 3, 4, 5, 6, 7);
 			Ui.OnDialog(d => {
@@ -95,7 +95,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void L26_TimeBoxRefusesWithoutALicence()
+		public void TimeBoxRefusesWithoutALicence()
 		{
 			Assert.Throws<LicenseException>(() => {
 				Time t = new Time(8, 30);
@@ -104,7 +104,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void L26_AboutBoxClosesOnATap()
+		public void AboutBoxClosesOnATap()
 		{
 			Func<ITranslucentForm> seen = Ui.OnDialog(d => Ui.Click(d));
 			Assert.Equal(DialogResult.OK, SenseAPIs.SenseAboutBox.Show());
@@ -112,7 +112,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void L26_MenuReportsTheNameOfTheTappedItem()
+		public void MenuReportsTheNameOfTheTappedItem()
 		{
 			string clicked = null;
 			using (var menu = new SenseAPIs.SenseMenu()) {
@@ -137,7 +137,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void L27_OlderApiDialogs()
+		public void OlderApiDialogs()
 		{
 			Ui.OnDialog(d => Ui.Click(d));
 			Assert.Equal(DialogResult.OK, Sense.SenseAboutBox.Show());

@@ -10,7 +10,7 @@ using Xunit;
 namespace Tests
 {
 	/// <summary>
-	/// The drawing helpers (L29) and the screen helpers (L30, L31), through the library's own
+	/// The drawing helpers and the screen helpers, through the library's own
 	/// calls on bitmaps and forms.
 	/// </summary>
 	public class HelperTests
@@ -23,7 +23,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void L29_BrightnessTableScalesClampsAndLiftsZero()
+		public void BrightnessTableScalesClampsAndLiftsZero()
 		{
 			using (Bitmap b = Filled(Color.FromArgb(200, 100, 0)))
 			using (Bitmap brighter = PlatformAPIs.Brighten(b, 50))
@@ -35,7 +35,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void L29_DrawAlphaBlendsWithTheConstantAlpha()
+		public void DrawAlphaBlendsWithTheConstantAlpha()
 		{
 			using (Bitmap dest = Filled(Color.Black, 40, 40))
 			using (Bitmap src = Filled(Color.White)) {
@@ -46,7 +46,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void L29_SnapshotOfAFormAndAControl()
+		public void SnapshotOfAFormAndAControl()
 		{
 			using (var f = new Form { ClientSize = new Size(100, 80), BackColor = Color.Red })
 			using (var c = new Panel { Bounds = new Rectangle(10, 10, 30, 20), BackColor = Color.Blue }) {
@@ -62,7 +62,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void L29_GradientFillRunsFromStartToEndColour()
+		public void GradientFillRunsFromStartToEndColour()
 		{
 			using (Bitmap b = Filled(Color.White, 100, 100)) {
 				using (Graphics g = Graphics.FromImage(b)) {
@@ -76,7 +76,7 @@ namespace Tests
 
 		/// <summary>A phone form without a border, and one that Maximize takes, each shown at 150x100 first.</summary>
 		[Fact]
-		public void L30_NoTaskbarAndShownFormsFillTheScreen()
+		public void NoTaskbarAndShownFormsFillTheScreen()
 		{
 			Assert.Equal(0, FormState.GetTaskbarHeight());
 			Rectangle screen = Screen.PrimaryScreen.Bounds;
@@ -96,7 +96,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void L31_SipIsEnabledForAControl()
+		public void SipIsEnabledForAControl()
 		{
 			const BindingFlags Static = BindingFlags.NonPublic | BindingFlags.Static;
 			using (var t = new TextBox()) {

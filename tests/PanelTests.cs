@@ -11,7 +11,7 @@ using Xunit;
 namespace Tests
 {
 	/// <summary>
-	/// The panel items (L2-L14), each in a SenseListControl on a caller's form, tapped through the
+	/// The panel items, each in a SenseListControl on a caller's form, tapped through the
 	/// list as the form's message loop drives it.
 	/// </summary>
 	public class PanelTests : IDisposable
@@ -46,7 +46,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void L2_ListAddsScrollsAndFocuses()
+		public void ListAddsScrollsAndFocuses()
 		{
 			var focused = new List<SenseListControl.ISenseListItem>();
 			_list.OnItemFocused += i => focused.Add(i);
@@ -66,7 +66,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void L2_AHiddenItemTakesNoScrollAndRemovingTheTopLastItemKeepsTheListDrawable()
+		public void AHiddenItemTakesNoScrollAndRemovingTheTopLastItemKeepsTheListDrawable()
 		{
 			for (int i = 0; i < 20; i++) Add(new SensePanelItem("row" + i) { PrimaryText = "row " + i, Visible = i != 0 });
 			Ui.Down(_list, 100, 500);
@@ -86,7 +86,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void L2_DuplicateNamesAreRefusedAndBlankNamesNumbered()
+		public void DuplicateNamesAreRefusedAndBlankNamesNumbered()
 		{
 			Add(new SensePanelItem("same"));
 			var said = new List<string>();
@@ -101,7 +101,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void L3_ItemRaisesClick()
+		public void ItemRaisesClick()
 		{
 			var item = Add(new SensePanelItem("a") { PrimaryText = "Item", SecondaryText = "text" });
 			int clicks = 0;
@@ -111,7 +111,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void L4_DividerDrawsItsCaptionAndTakesNoClick()
+		public void DividerDrawsItsCaptionAndTakesNoClick()
 		{
 			var above = Add(new SensePanelItem("a") { PrimaryText = "Above" });
 			var d = Add(new SensePanelDividerItem("d", "Divider"));
@@ -126,7 +126,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void L5_ButtonItemClicksOnlyOnItsButton()
+		public void ButtonItemClicksOnlyOnItsButton()
 		{
 			var b = Add(new SensePanelButtonItem("b") { Text = "Press" });
 			int clicks = 0;
@@ -138,7 +138,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void L6_NumericItemArrowsAndDialog()
+		public void NumericItemArrowsAndDialog()
 		{
 			var n = Add(new SensePanelNumericItem("n") { Minimum = 0, Maximum = 10, Value = 10, AutoShowDialog = true, AutoShowDialogText = "Pick" });
 			int seen = -1;
@@ -163,7 +163,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void L7_CheckboxItemToggles()
+		public void CheckboxItemToggles()
 		{
 			var c = Add(new SensePanelCheckboxItem("c") { PrimaryText = "Check" });
 			ItemStatus seen = ItemStatus.Off;
@@ -175,7 +175,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void L8_OnOffItemToggles()
+		public void OnOffItemToggles()
 		{
 			var o = Add(new SensePanelOnOffItem("o") { PrimaryText = "Switch" });
 			ItemStatus seen = ItemStatus.Off;
@@ -185,13 +185,13 @@ namespace Tests
 		}
 
 		[Fact]
-		public void L9_RadioItemRefusesWithoutALicence()
+		public void RadioItemRefusesWithoutALicence()
 		{
 			Assert.Throws<LicenseException>(() => new SensePanelRadioItem("r"));
 		}
 
 		[Fact]
-		public void L10_ComboItemDropsDownOnScreenSelectsAndFollowsItsItems()
+		public void ComboItemDropsDownOnScreenSelectsAndFollowsItsItems()
 		{
 			var c = new SensePanelComboItem("c");
 			c.Items.Add(new SensePanelComboItem.Item("one", 1));
@@ -227,7 +227,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void L11_DateItemTakesTheDateFromTheCalendarBox()
+		public void DateItemTakesTheDateFromTheCalendarBox()
 		{
 			var d = Add(new SensePanelDateTimeItem("d") { DisplayStyle = SensePanelDateTimeItem.Style.Date, DateTime = new DateTime(2020, 5, 17, 8, 30, 0) });
 			DateTime seen = DateTime.MinValue;
@@ -239,20 +239,20 @@ namespace Tests
 		}
 
 		[Fact]
-		public void L11_TimePartRefusesWithoutALicence()
+		public void TimePartRefusesWithoutALicence()
 		{
 			var d = Add(new SensePanelDateTimeItem("t") { DisplayStyle = SensePanelDateTimeItem.Style.Time });
 			Assert.Throws<LicenseException>(() => Tap(d, 240));
 		}
 
 		[Fact]
-		public void L12_TimeItemRefusesWithoutALicence()
+		public void TimeItemRefusesWithoutALicence()
 		{
 			Assert.Throws<LicenseException>(() => new SensePanelTimeItem("t"));
 		}
 
 		[Fact]
-		public void L13_TrackbarItemTakesTheTappedValue()
+		public void TrackbarItemTakesTheTappedValue()
 		{
 			var t = Add(new SensePanelTrackbarItem("t") { Text = "Level" });
 			int seen = -1;
@@ -264,7 +264,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void L13_TrackbarItemDraggedOffTheRowGoesBackToItsExactValue()
+		public void TrackbarItemDraggedOffTheRowGoesBackToItsExactValue()
 		{
 			var t = Add(new SensePanelTrackbarItem("t") { Text = "Level" });
 			t.Value = 12;
@@ -280,7 +280,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void L14_MoreItemShowsItsChildrenAndComesBack()
+		public void MoreItemShowsItsChildrenAndComesBack()
 		{
 			var more = Add(new SensePanelMoreItem("m") { PrimaryText = "More" });
 			more.Children.Add(new SensePanelItem("child") { PrimaryText = "Child" });
