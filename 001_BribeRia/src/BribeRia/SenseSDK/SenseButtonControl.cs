@@ -121,8 +121,8 @@ namespace BribeRia.SenseSDK
                 }
                 else
                 {
-                    height = Resolution.ScreenIsVGA ? 57 : 28;
-                    width = Resolution.ScreenIsVGA ? 40 : 20;
+                    height = Resolution.ScreenIsVGA ? (int)SenseControls.Button_Image_Height_VGA : (int)SenseControls.Button_Image_Height_QVGA;
+                    width = Resolution.ScreenIsVGA ? (int)SenseControls.Button_Image_Width_VGA : (int)SenseControls.Button_Image_Width_QVGA;
                     this.ClientSize = this.ClientSize = new Size(width > base.Width ? width : base.Width, height);
                 }
 

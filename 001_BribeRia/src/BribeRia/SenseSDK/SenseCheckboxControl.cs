@@ -80,8 +80,8 @@ namespace BribeRia.SenseSDK
                 }
                 else
                 {
-                    int iHeight = Resolution.ScreenIsVGA ? 37 : 19;
-                    int iWidth = Resolution.ScreenIsVGA ? 43 : 22;
+                    int iHeight = Resolution.ScreenIsVGA ? (int)SenseControls.Checkbox_Image_Height_VGA : (int)SenseControls.Checkbox_Image_Height_QVGA;
+                    int iWidth = Resolution.ScreenIsVGA ? (int)SenseControls.Checkbox_Image_Width_VGA : (int)SenseControls.Checkbox_Image_Width_QVGA;
 
                     ClientSize = !Text.Equals("") ? new Size(iWidth > Width ? iWidth : Width, iHeight) :
                         new Size(iWidth, iHeight);
@@ -130,8 +130,8 @@ namespace BribeRia.SenseSDK
                             // The same shift uses the width returned for the drawn box plus a gap
                             // of 5 (VGA) or 2 (QVGA), so the text's right edge stays at the
                             // control edge.
-                            offsetForText.Inflate(-(iOffset + (Resolution.ScreenIsVGA ? 5 : 2)), 0);  // this is to account for the width of the scanlight on the left...
-                            offsetForText.Width = offsetForText.Width + (iOffset + (Resolution.ScreenIsVGA ? 5 : 2));   // ...and right side!
+                            offsetForText.Inflate(-(iOffset + (Resolution.ScreenIsVGA ? (int)SenseControls.Image_Margin_VGA : (int)SenseControls.Image_Margin_QVGA)), 0);  // this is to account for the width of the scanlight on the left...
+                            offsetForText.Width = offsetForText.Width + (iOffset + (Resolution.ScreenIsVGA ? (int)SenseControls.Image_Margin_VGA : (int)SenseControls.Image_Margin_QVGA));   // ...and right side!
 
                             if (!Text.Equals(""))
                             {

@@ -151,7 +151,7 @@ namespace BribeRia.SenseSDK
         {
             int height;
             // These row heights must match DropDownItem's row height, or rows will be clipped.
-            int itemHeight = Resolution.ScreenIsVGA ? 56 : 28;
+            int itemHeight = Resolution.ScreenIsVGA ? (int)SenseControls.Combo_Dropdown_Item_Height_VGA : (int)SenseControls.Combo_Dropdown_Item_Height_QVGA;
             int iPadding = Resolution.ScreenIsVGA ? 4 : 2;
 
             // apply the desired maximum height...
@@ -431,11 +431,11 @@ namespace BribeRia.SenseSDK
                 // position the list control within the control boundarys...
                 if (this._slc != null)
                 {
-                    this._slc.Left = Resolution.ScreenIsVGA ? 5 : 3;
-                    this._slc.Top = Resolution.ScreenIsVGA ? -3 : -1;
+                    this._slc.Left = Resolution.ScreenIsVGA ? (int)SenseControls.Combo_Dropdown_Margin_VGA : (int)SenseControls.Combo_Dropdown_Margin_QVGA;
+                    this._slc.Top = Resolution.ScreenIsVGA ? (int)SenseControls.Combo_Dropdown_Top_Offset_VGA : (int)SenseControls.Combo_Dropdown_Top_Offset_QVGA;
 
-                    this._slc.Width = this.Width - (Resolution.ScreenIsVGA ? 5 : 3) * 2;
-                    this._slc.Height = this.Height - (Resolution.ScreenIsVGA ? 9 : 4);
+                    this._slc.Width = this.Width - (Resolution.ScreenIsVGA ? (int)SenseControls.Combo_Dropdown_Margin_VGA : (int)SenseControls.Combo_Dropdown_Margin_QVGA) * 2;
+                    this._slc.Height = this.Height - (Resolution.ScreenIsVGA ? (int)SenseControls.Combo_Dropdown_Item_HeightOffset_VGA : (int)SenseControls.Combo_Dropdown_Item_HeightOffset_QVGA);
                 }
             }
         }
@@ -503,7 +503,7 @@ namespace BribeRia.SenseSDK
             {
                 // initialize local variables...
                 _enabled = true;
-                _height = Resolution.ScreenIsVGA ? 56 : 28;
+                _height = Resolution.ScreenIsVGA ? (int)SenseControls.Combo_Dropdown_Item_Height_VGA : (int)SenseControls.Combo_Dropdown_Item_Height_QVGA;
                 _index = -1;
                 _mouseDown = new Point(-1, -1);
                 // Defaults are 480 by 56 on VGA and 240 by 28 on QVGA.
@@ -513,7 +513,7 @@ namespace BribeRia.SenseSDK
                 _showSeparator = true;
                 _text = string.Empty;
                 _visible = true;
-                _width = Resolution.ScreenIsVGA ? 480 : 240;
+                _width = Resolution.ScreenIsVGA ? (int)SensePanels.Default_Width_VGA : (int)SensePanels.Default_Width_QVGA;
             }
             #endregion
 
@@ -1132,8 +1132,8 @@ namespace BribeRia.SenseSDK
                 }
                 else
                 {
-                    height = Resolution.ScreenIsVGA ? 57 : 28;
-                    width = Resolution.ScreenIsVGA ? 40 : 20;
+                    height = Resolution.ScreenIsVGA ? (int)SenseControls.Combo_Image_Height_VGA : (int)SenseControls.Combo_Image_Height_QVGA;
+                    width = Resolution.ScreenIsVGA ? (int)SenseControls.Combo_Image_Width_VGA : (int)SenseControls.Combo_Image_Width_QVGA;
                     this.ClientSize = this.ClientSize = new Size(width > base.Width ? width : base.Width, height);
                     // Keeps the dropdown directly below the combo and exactly as wide as the
                     // combo. This is redone on every resize.

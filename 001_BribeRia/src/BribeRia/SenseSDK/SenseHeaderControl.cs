@@ -55,7 +55,7 @@ namespace BribeRia.SenseSDK
 				else
 				{
 					// VGA screens get twice the height, 50 instead of 25.
-					var _height = (SDDC.Resolution.ScreenIsVGA ? 50 : 25);
+					var _height = (SDDC.Resolution.ScreenIsVGA ? (int)SDDC.SenseControls.Header_Image_Height_VGA : (int)SDDC.SenseControls.Header_Image_Height_QVGA);
 					ClientSize = new Size(Width, _height);
 					Dock = DockStyle.Top;
 				}

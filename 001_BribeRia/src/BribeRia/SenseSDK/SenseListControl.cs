@@ -486,7 +486,7 @@ namespace BribeRia.SenseSDK {
                         int indicatorTop = (int)Math.Round(ratio * offset, 0);
                         // The indicator is 4 pixels wide on VGA and 2 on QVGA, drawn against the
                         // right edge.
-                        SenseAPIs.SenseImage.Control.Draw.ScrollIndicator(_listGraphics, new Rectangle((base.Width - (Resolution.ScreenIsVGA ? 5 : 3)), indicatorTop, (Resolution.ScreenIsVGA ? 5 : 3) - 1, indicatorHeight));
+                        SenseAPIs.SenseImage.Control.Draw.ScrollIndicator(_listGraphics, new Rectangle((base.Width - (Resolution.ScreenIsVGA ? (int)SenseControls.Scroll_Indicator_Width_VGA : (int)SenseControls.Scroll_Indicator_Width_QVGA)), indicatorTop, (Resolution.ScreenIsVGA ? (int)SenseControls.Scroll_Indicator_Width_VGA : (int)SenseControls.Scroll_Indicator_Width_QVGA) - 1, indicatorHeight));
                     }
                 }
             }

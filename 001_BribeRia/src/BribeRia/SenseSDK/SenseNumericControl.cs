@@ -166,7 +166,7 @@ namespace BribeRia.SenseSDK
 				}
 				else
 				{
-					base.ClientSize = new Size(Resolution.ScreenIsVGA ? 78 : 39, Resolution.ScreenIsVGA ? 70 : 35);
+					base.ClientSize = new Size(Resolution.ScreenIsVGA ? (int)SenseControls.Numeric_Image_Width_VGA : (int)SenseControls.Numeric_Image_Width_QVGA, Resolution.ScreenIsVGA ? (int)SenseControls.Numeric_Image_Height_VGA : (int)SenseControls.Numeric_Image_Height_QVGA);
 				}
 				Invalidate();
 			}

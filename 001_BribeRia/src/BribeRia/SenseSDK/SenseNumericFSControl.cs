@@ -213,8 +213,8 @@ namespace BribeRia.SenseSDK
 				}
 				else
 				{
-					Int32 IMAGEHEIGHT		= Resolution.ScreenIsVGA ? 168 : 84;
-					Int32 IMAGEWIDTH		= Resolution.ScreenIsVGA ? 186 : 93;
+					Int32 IMAGEHEIGHT		= Resolution.ScreenIsVGA ? (int)SenseControls.NumericFS_Image_Height_VGA : (int)SenseControls.NumericFS_Image_Height_QVGA;
+					Int32 IMAGEWIDTH		= Resolution.ScreenIsVGA ? (int)SenseControls.NumericFS_Image_Width_VGA : (int)SenseControls.NumericFS_Image_Width_QVGA;
 
 					this.ClientSize			= new Size(IMAGEWIDTH, IMAGEHEIGHT);
 				}

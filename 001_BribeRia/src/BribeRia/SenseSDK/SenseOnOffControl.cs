@@ -79,8 +79,8 @@ namespace BribeRia.SenseSDK
                 }
                 else
                 {
-                    int iHeight = Resolution.ScreenIsVGA ? 68 : 35;
-                    int iWidth = Resolution.ScreenIsVGA ? 96 : 48;
+                    int iHeight = Resolution.ScreenIsVGA ? (int)SenseControls.OnOff_Image_Height_VGA : (int)SenseControls.OnOff_Image_Height_QVGA;
+                    int iWidth = Resolution.ScreenIsVGA ? (int)SenseControls.OnOff_Image_Width_VGA : (int)SenseControls.OnOff_Image_Width_QVGA;
 
                     ClientSize = new Size(iWidth, iHeight);
                 }

@@ -62,8 +62,8 @@ namespace BribeRia.SenseSDK
             _height = _width =
             _index = -1;
 
-            _height = Resolution.ScreenIsVGA ? 75 : 37;
-            _width = Resolution.ScreenIsVGA ? 480 : 240;
+            _height = Resolution.ScreenIsVGA ? (int)SensePanels.Default_Height_VGA : (int)SensePanels.Default_Height_QVGA;
+            _width = Resolution.ScreenIsVGA ? (int)SensePanels.Default_Width_VGA : (int)SensePanels.Default_Width_QVGA;
 
             _mouseMin = Resolution.ScreenIsVGA ? SenseMouse.MinimumMovement_VGA : SenseMouse.MinimumMovement_QVGA;
             _name = string.Empty;
@@ -78,8 +78,8 @@ namespace BribeRia.SenseSDK
             _height = _width =
             _index = -1;
 
-            _height = Resolution.ScreenIsVGA ? 75 : 37;
-            _width = Resolution.ScreenIsVGA ? 480 : 240;
+            _height = Resolution.ScreenIsVGA ? (int)SensePanels.Default_Height_VGA : (int)SensePanels.Default_Height_QVGA;
+            _width = Resolution.ScreenIsVGA ? (int)SensePanels.Default_Width_VGA : (int)SensePanels.Default_Width_QVGA;
 
             _mouseMin = Resolution.ScreenIsVGA ? SenseMouse.MinimumMovement_VGA : SenseMouse.MinimumMovement_QVGA;
             _name = Name;

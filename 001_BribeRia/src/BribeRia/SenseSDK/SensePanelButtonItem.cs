@@ -70,7 +70,7 @@ namespace BribeRia.SenseSDK
 
 			_enabled = true;
 			// Default heights: 96 pixels on VGA and 48 on QVGA.
-			_height = Resolution.ScreenIsVGA ? 96 : 48;
+			_height = Resolution.ScreenIsVGA ? (int)SensePanels.Button_Height_VGA : (int)SensePanels.Button_Height_QVGA;
 			_index = -1;
 			_labelText = string.Empty;
 			_mouseDown = new Point(-1, -1);
@@ -81,7 +81,7 @@ namespace BribeRia.SenseSDK
 			_showSeparator = true;
 			_text = string.Empty;
 			_visible = true;
-			_width = Resolution.ScreenIsVGA ? 480 : 240;
+			_width = Resolution.ScreenIsVGA ? (int)SensePanels.Default_Width_VGA : (int)SensePanels.Default_Width_QVGA;
 
 			// Assigned after the defaults so the caller's name replaces the empty default.
 			_name = Name;

@@ -49,7 +49,7 @@ namespace BribeRia.SenseSDK
 			_buttonAnimation = true;
 			_enabled = true;
 			// The defaults are 75x480 on VGA screens and 37x240 otherwise.
-			_height = (Resolution.ScreenIsVGA) ? 75 : 37;
+			_height = (Resolution.ScreenIsVGA) ? (int)SensePanels.Checkbox_Height_VGA : (int)SensePanels.Checkbox_Height_QVGA;
 			_imageSize = Size.Empty;
 			_index = -1;
 			// (-1, -1) means no press is in progress; the mouse handlers test both coordinates for
@@ -68,7 +68,7 @@ namespace BribeRia.SenseSDK
 			_text1 = String.Empty;
 			_text2 = String.Empty;
 			_visible = true;
-			_width = (Resolution.ScreenIsVGA) ? 480 : 240;
+			_width = (Resolution.ScreenIsVGA) ? (int)SensePanels.Default_Width_VGA : (int)SensePanels.Default_Width_QVGA;
 		}
 
 		public SensePanelCheckboxItem(string Name) : this()
@@ -553,7 +553,7 @@ namespace BribeRia.SenseSDK
 				Size iSize = _getImageSize();
 				// This is the width reserved at the right for the checkbox: 43 on VGA, 22
 				// otherwise.
-				int ctrlWidth = Resolution.ScreenIsVGA ? 43 : 22;
+				int ctrlWidth = Resolution.ScreenIsVGA ? (int)SenseControls.Checkbox_Image_Width_VGA : (int)SenseControls.Checkbox_Image_Width_QVGA;
 				Rectangle rcBuffer = new Rectangle(0, 0, _rect.Width, _rect.Height);
 
 				_createBufferGraphics();

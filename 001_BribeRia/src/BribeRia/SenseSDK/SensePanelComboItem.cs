@@ -90,7 +90,7 @@ namespace BribeRia.SenseSDK
             // Base class
             //
             _enabled = true;
-            _height = Resolution.ScreenIsVGA ? 96 : 48;
+            _height = Resolution.ScreenIsVGA ? (int)SensePanels.Combo_Height_VGA : (int)SensePanels.Combo_Height_QVGA;
             _index = -1;
             _items = new BindingList<Item>();
             _labelText = string.Empty;
@@ -101,7 +101,7 @@ namespace BribeRia.SenseSDK
             _rectCombo = Rectangle.Empty;
             _showSeparator = true;
             _visible = true;
-            _width = Resolution.ScreenIsVGA ? 480 : 240;
+            _width = Resolution.ScreenIsVGA ? (int)SensePanels.Default_Width_VGA : (int)SensePanels.Default_Width_QVGA;
 
             // Derived class
             //
@@ -115,7 +115,7 @@ namespace BribeRia.SenseSDK
             // Base class
             //
             _enabled = true;
-            _height = Resolution.ScreenIsVGA ? 96 : 48;
+            _height = Resolution.ScreenIsVGA ? (int)SensePanels.Combo_Height_VGA : (int)SensePanels.Combo_Height_QVGA;
             _index = -1;
             _items = new BindingList<Item>();
             _labelText = string.Empty;
@@ -126,7 +126,7 @@ namespace BribeRia.SenseSDK
             _rectCombo = Rectangle.Empty;
             _showSeparator = true;
             _visible = true;
-            _width = Resolution.ScreenIsVGA ? 480 : 240;
+            _width = Resolution.ScreenIsVGA ? (int)SensePanels.Default_Width_VGA : (int)SensePanels.Default_Width_QVGA;
 
             // Derived class
             //
@@ -1208,10 +1208,10 @@ namespace BribeRia.SenseSDK
                 base.OnResize(e);
                 if (_slc != null)
                 {
-                    _slc.Left = Resolution.ScreenIsVGA ? 5 : 3;
-                    _slc.Top = Resolution.ScreenIsVGA ? -3 : -1;
-                    _slc.Width = Width - ((Resolution.ScreenIsVGA ? 5 : 3) * 2);
-                    _slc.Height = Height - (Resolution.ScreenIsVGA ? 9 : 4);
+                    _slc.Left = Resolution.ScreenIsVGA ? (int)SenseControls.Combo_Dropdown_Margin_VGA : (int)SenseControls.Combo_Dropdown_Margin_QVGA;
+                    _slc.Top = Resolution.ScreenIsVGA ? (int)SenseControls.Combo_Dropdown_Top_Offset_VGA : (int)SenseControls.Combo_Dropdown_Top_Offset_QVGA;
+                    _slc.Width = Width - ((Resolution.ScreenIsVGA ? (int)SenseControls.Combo_Dropdown_Margin_VGA : (int)SenseControls.Combo_Dropdown_Margin_QVGA) * 2);
+                    _slc.Height = Height - (Resolution.ScreenIsVGA ? (int)SenseControls.Combo_Dropdown_Item_HeightOffset_VGA : (int)SenseControls.Combo_Dropdown_Item_HeightOffset_QVGA);
                 }
             }
         }
@@ -1250,24 +1250,24 @@ namespace BribeRia.SenseSDK
             public DropDownDividerItem()
             {
                 _enabled = true;
-                _height = Resolution.ScreenIsVGA ? 32 : 16;
+                _height = Resolution.ScreenIsVGA ? (int)SensePanels.Divider_Height_VGA : (int)SensePanels.Divider_Height_QVGA;
                 _index = -1;
                 _name = string.Empty;
                 _rect = Rectangle.Empty;
                 _text = string.Empty;
                 _visible = true;
-                _width = Resolution.ScreenIsVGA ? 480 : 240;
+                _width = Resolution.ScreenIsVGA ? (int)SensePanels.Default_Width_VGA : (int)SensePanels.Default_Width_QVGA;
             }
             public DropDownDividerItem(string Name, string CaptionText)
             {
                 _enabled = true;
-                _height = Resolution.ScreenIsVGA ? 32 : 16;
+                _height = Resolution.ScreenIsVGA ? (int)SensePanels.Divider_Height_VGA : (int)SensePanels.Divider_Height_QVGA;
                 _index = -1;
                 _name = string.Empty;
                 _rect = Rectangle.Empty;
                 _text = string.Empty;
                 _visible = true;
-                _width = Resolution.ScreenIsVGA ? 480 : 240;
+                _width = Resolution.ScreenIsVGA ? (int)SensePanels.Default_Width_VGA : (int)SensePanels.Default_Width_QVGA;
 
                 // Sets the name and caption after the same defaults as the other constructor.
                 _name = Name;
@@ -1528,7 +1528,7 @@ namespace BribeRia.SenseSDK
                 _showSeparator = true;
                 _text = string.Empty;
                 _visible = true;
-                _width = Resolution.ScreenIsVGA ? 480 : 240;
+                _width = Resolution.ScreenIsVGA ? (int)SensePanels.Default_Width_VGA : (int)SensePanels.Default_Width_QVGA;
             }
             #endregion
 

@@ -46,13 +46,13 @@ namespace BribeRia.SenseSDK
         {
             _enabled = true;
             // Divider is 32 pixels high on VGA screens and 16 otherwise.
-            _height = (Resolution.ScreenIsVGA) ? 32 : 16;
+            _height = (Resolution.ScreenIsVGA) ? (int)SensePanels.Divider_Height_VGA : (int)SensePanels.Divider_Height_QVGA;
             _index = -1;
             _name = String.Empty;
             _rect = Rectangle.Empty;
             _text = String.Empty;
             _visible = true;
-            _width = (Resolution.ScreenIsVGA) ? 480 : 240;
+            _width = (Resolution.ScreenIsVGA) ? (int)SensePanels.Default_Width_VGA : (int)SensePanels.Default_Width_QVGA;
         }
 
         public SensePanelDividerItem(string Name, string CaptionText)

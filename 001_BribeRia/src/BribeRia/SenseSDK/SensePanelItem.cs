@@ -68,7 +68,7 @@ namespace BribeRia.SenseSDK
             _enabled = true;
             // Default row height and width double on VGA screens, 75 against 37 and 480 against
             // 240.
-            _height = (Resolution.ScreenIsVGA) ? 75 : 37;
+            _height = (Resolution.ScreenIsVGA) ? (int)SensePanels.Default_Height_VGA : (int)SensePanels.Default_Height_QVGA;
             _imageSize = Size.Empty;
             _index = -1;
             _mouseDown = new Point(-1, -1);
@@ -80,7 +80,7 @@ namespace BribeRia.SenseSDK
             _text1 = String.Empty;
             _text2 = String.Empty;
             _visible = true;
-            _width = (Resolution.ScreenIsVGA) ? 480 : 240;
+            _width = (Resolution.ScreenIsVGA) ? (int)SensePanels.Default_Width_VGA : (int)SensePanels.Default_Width_QVGA;
         }
 
         public SensePanelItem(string Name)

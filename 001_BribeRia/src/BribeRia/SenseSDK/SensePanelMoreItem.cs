@@ -31,7 +31,7 @@ namespace BribeRia.SenseSDK
             _buttonAnimation = true;
             _enabled = true;
             // Defaults are in device pixels: 75x480 on VGA screens and 37x240 on QVGA screens.
-            _height = Resolution.ScreenIsVGA ? 75 : 37;
+            _height = Resolution.ScreenIsVGA ? (int)SensePanels.More_Height_VGA : (int)SensePanels.More_Height_QVGA;
             _imageSize = Size.Empty;
             _imageMoreSize = Size.Empty;
             _index = -1;
@@ -46,7 +46,7 @@ namespace BribeRia.SenseSDK
             _text1 = String.Empty;
             _text2 = String.Empty;
             _visible = true;
-            _width = Resolution.ScreenIsVGA ? 480 : 240;
+            _width = Resolution.ScreenIsVGA ? (int)SensePanels.Default_Width_VGA : (int)SensePanels.Default_Width_QVGA;
             _children = new List<ISenseListItem>();
         }
 
@@ -54,7 +54,7 @@ namespace BribeRia.SenseSDK
         {
             _buttonAnimation = true;
             _enabled = true;
-            _height = Resolution.ScreenIsVGA ? 75 : 37;
+            _height = Resolution.ScreenIsVGA ? (int)SensePanels.More_Height_VGA : (int)SensePanels.More_Height_QVGA;
             _imageSize = Size.Empty;
             _imageMoreSize = Size.Empty;
             _index = -1;
@@ -68,7 +68,7 @@ namespace BribeRia.SenseSDK
             _text1 = String.Empty;
             _text2 = String.Empty;
             _visible = true;
-            _width = Resolution.ScreenIsVGA ? 480 : 240;
+            _width = Resolution.ScreenIsVGA ? (int)SensePanels.Default_Width_VGA : (int)SensePanels.Default_Width_QVGA;
             // This overrides the String.Empty set a few lines above, so Name wins. A null argument
             // is stored as null.
             _name = Name;
@@ -200,8 +200,8 @@ namespace BribeRia.SenseSDK
                 }
                 else
                 {
-                    _imageMoreSize.Width = Resolution.ScreenIsVGA ? 36 : 18;
-                    _imageMoreSize.Height = Resolution.ScreenIsVGA ? 64 : 32;
+                    _imageMoreSize.Width = Resolution.ScreenIsVGA ? (int)SenseImages.More_Image_Width_VGA : (int)SenseImages.More_Image_Width_QVGA;
+                    _imageMoreSize.Height = Resolution.ScreenIsVGA ? (int)SenseImages.More_Image_Height_VGA : (int)SenseImages.More_Image_Height_QVGA;
                 }
             }
             return _imageMoreSize;

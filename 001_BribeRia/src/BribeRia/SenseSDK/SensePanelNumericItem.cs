@@ -156,7 +156,7 @@ namespace BribeRia.SenseSDK
             _enabled = true;
             // The VGA values are roughly double the QVGA values throughout, matching the doubled
             // pixel density.
-            _height = Resolution.ScreenIsVGA ? 75 : 39;
+            _height = Resolution.ScreenIsVGA ? (int)SensePanels.Numeric_Height_VGA : (int)SensePanels.Numeric_Height_QVGA;
             _imageSize = Size.Empty;
             _index = -1;
             _max = 99;
@@ -169,7 +169,7 @@ namespace BribeRia.SenseSDK
             _text1 = String.Empty;
             _text2 = String.Empty;
             _visible = true;
-            _width = Resolution.ScreenIsVGA ? 480 : 240;
+            _width = Resolution.ScreenIsVGA ? (int)SensePanels.Default_Width_VGA : (int)SensePanels.Default_Width_QVGA;
             _timer = new Timer();
             _timer.Tick += new EventHandler(this.OnTimerTick);
             // The first tick waits one second so a short tap is a single step; OnTimerTick then
@@ -187,7 +187,7 @@ namespace BribeRia.SenseSDK
             _autoShowDialogText = "";
             _buttonAnimation = true;
             _enabled = true;
-            _height = Resolution.ScreenIsVGA ? 75 : 39;
+            _height = Resolution.ScreenIsVGA ? (int)SensePanels.Numeric_Height_VGA : (int)SensePanels.Numeric_Height_QVGA;
             _imageSize = Size.Empty;
             _index = -1;
             _max = 99;
@@ -200,7 +200,7 @@ namespace BribeRia.SenseSDK
             _text1 = String.Empty;
             _text2 = String.Empty;
             _visible = true;
-            _width = Resolution.ScreenIsVGA ? 480 : 240;
+            _width = Resolution.ScreenIsVGA ? (int)SensePanels.Default_Width_VGA : (int)SensePanels.Default_Width_QVGA;
             // Name is the only difference from the parameterless constructor; it overwrites the
             // String.Empty set just above.
             _name = Name;
@@ -985,7 +985,7 @@ namespace BribeRia.SenseSDK
             if (_bitmap == null)
             {
                 Size szImage = this._getImageSize();
-                int thumbnailWidth = Resolution.ScreenIsVGA ? 78 : 39;
+                int thumbnailWidth = Resolution.ScreenIsVGA ? (int)SenseControls.Numeric_Image_Width_VGA : (int)SenseControls.Numeric_Image_Width_QVGA;
                 Rectangle rectItem = new Rectangle(0, 0, _rect.Width, _rect.Height);
 
                 this._createBufferGraphics();

@@ -90,7 +90,7 @@ namespace BribeRia.SenseSDK
 			_buttonAnimation = true;
 			_enabled = true;
 			// Default heights: 75 pixels on VGA and 37 on QVGA, about double for the finer screen.
-			_height = Resolution.ScreenIsVGA ? 75 : 37;
+			_height = Resolution.ScreenIsVGA ? (int)SensePanels.OnOff_Height_VGA : (int)SensePanels.OnOff_Height_QVGA;
 			_imageSize = Size.Empty;
 			_index = -1;
 			// Starts with no press being tracked.
@@ -105,7 +105,7 @@ namespace BribeRia.SenseSDK
 			_text1 = string.Empty;
 			_text2 = string.Empty;
 			_visible = true;
-			_width = Resolution.ScreenIsVGA ? 480 : 240;
+			_width = Resolution.ScreenIsVGA ? (int)SensePanels.Default_Width_VGA : (int)SensePanels.Default_Width_QVGA;
 
 			// Assigned after the defaults so the caller's name replaces the empty default.
 			_name = Name;
@@ -439,7 +439,7 @@ namespace BribeRia.SenseSDK
 				Size sizeImg = _getImageSize();
 				// Width kept free on the right for the switch (96 px on VGA, 48 on QVGA) so the
 				// text does not run under it.
-				int bufX = Resolution.ScreenIsVGA ? 96 : 48;
+				int bufX = Resolution.ScreenIsVGA ? (int)SenseControls.OnOff_Image_Width_VGA : (int)SenseControls.OnOff_Image_Width_QVGA;
 
 				// Draws at the buffer origin; the buffer is placed at _rect's position in the copy
 				// below.

@@ -428,7 +428,7 @@ namespace BribeRia.SenseSDK
             _enabled = true;
             _groupName = String.Empty;
             // Default size depends on screen resolution: 480x75 on VGA, 240x37 otherwise.
-            _height = Resolution.ScreenIsVGA ? 75 : 37;
+            _height = Resolution.ScreenIsVGA ? (int)SensePanels.Radio_Height_VGA : (int)SensePanels.Radio_Height_QVGA;
             _imageSize = Size.Empty;
             _index = -1;
             _name = String.Empty;
@@ -444,7 +444,7 @@ namespace BribeRia.SenseSDK
             _text1 = String.Empty;
             _text2 = String.Empty;
             _visible = true;
-            _width = Resolution.ScreenIsVGA ? 480 : 240;
+            _width = Resolution.ScreenIsVGA ? (int)SensePanels.Default_Width_VGA : (int)SensePanels.Default_Width_QVGA;
         }
         /// <summary>
         /// Initializes a new instance of the BribeRia.SenseSDK.SensePanelRadioItem class.
@@ -456,7 +456,7 @@ namespace BribeRia.SenseSDK
             _buttonAnimation = true;
             _enabled = true;
             _groupName = String.Empty;
-            _height = Resolution.ScreenIsVGA ? 75 : 37;
+            _height = Resolution.ScreenIsVGA ? (int)SensePanels.Radio_Height_VGA : (int)SensePanels.Radio_Height_QVGA;
             _imageSize = Size.Empty;
             _index = -1;
             _name = String.Empty;
@@ -470,7 +470,7 @@ namespace BribeRia.SenseSDK
             _text1 = String.Empty;
             _text2 = String.Empty;
             _visible = true;
-            _width = Resolution.ScreenIsVGA ? 480 : 240;
+            _width = Resolution.ScreenIsVGA ? (int)SensePanels.Default_Width_VGA : (int)SensePanels.Default_Width_QVGA;
             // Assigned after the defaults so the passed name replaces the empty default.
             _name = Name;
         }
@@ -671,7 +671,7 @@ namespace BribeRia.SenseSDK
             if (_bitmap == null)
             {
                 Size size = _getImageSize();
-                int controlWidth = Resolution.ScreenIsVGA ? 31 : 18;
+                int controlWidth = Resolution.ScreenIsVGA ? (int)SenseControls.Radio_Image_Width_VGA : (int)SenseControls.Radio_Image_Width_QVGA;
                 Rectangle drawRect = new Rectangle(0, 0, _rect.Width, _rect.Height);
                 _createBufferGraphics();
                 _graphics.Clear(SenseColors.List_Background);

@@ -57,7 +57,7 @@ namespace BribeRia.SenseSDK
       _buttonAnimation = true;
       _enabled = true;
       // Row height and width follow the screen class: 75 by 480 on VGA, 39 by 240 otherwise.
-      _height = Resolution.ScreenIsVGA ? 75 : 39;
+      _height = Resolution.ScreenIsVGA ? (int)SensePanels.Time_Height_VGA : (int)SensePanels.Time_Height_QVGA;
       _imageSize = Size.Empty;
       _index = -1;
       _labelText = string.Empty;
@@ -71,7 +71,7 @@ namespace BribeRia.SenseSDK
       _text1 = string.Empty;
       _text2 = string.Empty;
       _visible = true;
-      _width = Resolution.ScreenIsVGA ? 480 : 240;
+      _width = Resolution.ScreenIsVGA ? (int)SensePanels.Default_Width_VGA : (int)SensePanels.Default_Width_QVGA;
       _time = new Time(DateTime.Now);
     }
 
@@ -80,7 +80,7 @@ namespace BribeRia.SenseSDK
       ModuleInitialization.Initializer.Initialize();
       _buttonAnimation = true;
       _enabled = true;
-      _height = Resolution.ScreenIsVGA ? 75 : 39;
+      _height = Resolution.ScreenIsVGA ? (int)SensePanels.Time_Height_VGA : (int)SensePanels.Time_Height_QVGA;
       _imageSize = Size.Empty;
       _index = -1;
       _labelText = string.Empty;
@@ -95,7 +95,7 @@ namespace BribeRia.SenseSDK
       _text1 = string.Empty;
       _text2 = string.Empty;
       _visible = true;
-      _width = Resolution.ScreenIsVGA ? 480 : 240;
+      _width = Resolution.ScreenIsVGA ? (int)SensePanels.Default_Width_VGA : (int)SensePanels.Default_Width_QVGA;
       _name = Name;
       _time = new Time(DateTime.Now);
     }
@@ -531,7 +531,7 @@ namespace BribeRia.SenseSDK
         Size imageSize = _getImageSize();
         // This width is reserved for the time graphic on the right of the text (160 on VGA, 80
         // otherwise).
-        int controlWidth = Resolution.ScreenIsVGA ? 160 : 80;
+        int controlWidth = Resolution.ScreenIsVGA ? (int)SenseImages.Time_Panel_Image_Width_VGA : (int)SenseImages.Time_Panel_Image_Width_QVGA;
         // The buffer is drawn at its own origin and blitted at _rect's position further down.
         Rectangle rect = new Rectangle(0, 0, _rect.Width, _rect.Height);
 

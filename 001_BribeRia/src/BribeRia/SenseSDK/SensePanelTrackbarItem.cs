@@ -24,7 +24,7 @@ namespace BribeRia.SenseSDK
 			/// Default row height and width depend on the screen class: 75 by 480 on VGA, 37 by 240
 			/// otherwise.
 			/// </summary>
-			private int _height = (Resolution.ScreenIsVGA ? 75 : 37);
+			private int _height = (Resolution.ScreenIsVGA ? (int)SensePanels.Trackbar_Height_VGA : (int)SensePanels.Trackbar_Height_QVGA);
 			private int _index = -1;
 			private string _name = String.Empty;
 			/// <summary>
@@ -47,7 +47,7 @@ namespace BribeRia.SenseSDK
 			private string _text = String.Empty;
 			private int _value;
 			private bool _visible = true;
-			private int _width = (Resolution.ScreenIsVGA ? 480 : 240);
+			private int _width = (Resolution.ScreenIsVGA ? (int)SensePanels.Default_Width_VGA : (int)SensePanels.Default_Width_QVGA);
 			///<summary>
 			///Event handler will be executed when the button is clicked.
 			///</summary>

@@ -170,8 +170,8 @@ namespace BribeRia.SenseSDK
                 }
                 else
                 {
-                    Int32 height = Resolution.ScreenIsVGA ? 32 : 18;
-                    Int32 width = Resolution.ScreenIsVGA ? 31 : 18;
+                    Int32 height = Resolution.ScreenIsVGA ? (int)SenseControls.Radio_Image_Height_VGA : (int)SenseControls.Radio_Image_Height_QVGA;
+                    Int32 width = Resolution.ScreenIsVGA ? (int)SenseControls.Radio_Image_Width_VGA : (int)SenseControls.Radio_Image_Width_QVGA;
                     ClientSize = Text.Equals("") ? new Size(width, height) : ClientSize = new Size(width > base.Width ? width : base.Width, height);
                 }
                 Invalidate();
@@ -217,8 +217,8 @@ namespace BribeRia.SenseSDK
                             // Inflate by -n moves both edges inward, then Width += n restores the
                             // right edge. On VGA with controlWidth 31, n is 36, and a 0..200
                             // rectangle becomes text from 36 to 200.
-                            textRect.Inflate(-(controlWidth + (Resolution.ScreenIsVGA ? 5 : 2)), 0);
-                            textRect.Width += (controlWidth + (Resolution.ScreenIsVGA ? 5 : 2));
+                            textRect.Inflate(-(controlWidth + (Resolution.ScreenIsVGA ? (int)SenseControls.Image_Margin_VGA : (int)SenseControls.Image_Margin_QVGA)), 0);
+                            textRect.Width += (controlWidth + (Resolution.ScreenIsVGA ? (int)SenseControls.Image_Margin_VGA : (int)SenseControls.Image_Margin_QVGA));
                             if (!this.Text.Equals(""))
                             {
                                 SenseAPIs.SenseFont.Control.Draw.DefaultText(surface, this.Text, textRect, Enabled);

@@ -591,8 +591,8 @@ namespace BribeRia.SenseSDK
                 else
                 {
                     // VGA values are double the QVGA ones: 50/20 against 26/10.
-                    int itmpz = BribeRia.SenseSDK.DrawingCE.Resolution.ScreenIsVGA ? 50 : 26;
-                    int itmpw = BribeRia.SenseSDK.DrawingCE.Resolution.ScreenIsVGA ? 20 : 10;
+                    int itmpz = BribeRia.SenseSDK.DrawingCE.Resolution.ScreenIsVGA ? (int)BribeRia.SenseSDK.DrawingCE.SenseControls.Textbox_Image_Height_VGA : (int)BribeRia.SenseSDK.DrawingCE.SenseControls.Textbox_Image_Height_QVGA;
+                    int itmpw = BribeRia.SenseSDK.DrawingCE.Resolution.ScreenIsVGA ? (int)BribeRia.SenseSDK.DrawingCE.SenseControls.Textbox_Image_Width_VGA : (int)BribeRia.SenseSDK.DrawingCE.SenseControls.Textbox_Image_Width_QVGA;
                     base.ClientSize = base.ClientSize = new Size((itmpw > base.Width ? itmpw : base.Width), ((itmpz) > base.Height ? itmpz : (Multiline ? base.Height : itmpz)));
 
                     // Inset that keeps the inner box inside the painted frame: 10 px on VGA and 4

@@ -234,8 +234,8 @@ namespace BribeRia.SenseSDK
 				}
 				else
 				{
-					Int32 IMAGEHEIGHT		= Resolution.ScreenIsVGA ? 168 : 84;
-					Int32 IMAGEWIDTH		= (Resolution.ScreenIsVGA ? 438 : 219) - (_value.Is24HrFormat ? (Resolution.ScreenIsVGA ? 76 : 38) : 0);
+					Int32 IMAGEHEIGHT		= Resolution.ScreenIsVGA ? (int)SenseControls.TimeFS_Image_Height_VGA : (int)SenseControls.TimeFS_Image_Height_QVGA;
+					Int32 IMAGEWIDTH		= (Resolution.ScreenIsVGA ? (int)SenseControls.TimeFS_Image_Width_VGA : (int)SenseControls.TimeFS_Image_Width_QVGA) - (_value.Is24HrFormat ? (Resolution.ScreenIsVGA ? 76 : 38) : 0);
 
 					this.ClientSize			= new Size(IMAGEWIDTH, IMAGEHEIGHT);
 				}

@@ -196,8 +196,8 @@ namespace BribeRia.SenseSDK
                 }
                 else
                 {
-                    int height = Resolution.ScreenIsVGA ? 32 : 16;
-                    int width = Resolution.ScreenIsVGA ? 60 : 30;
+                    int height = Resolution.ScreenIsVGA ? (int)SenseControls.Trackbar_Image_Height_VGA : (int)SenseControls.Trackbar_Image_Height_QVGA;
+                    int width = Resolution.ScreenIsVGA ? (int)SenseControls.Trackbar_Image_Width_VGA : (int)SenseControls.Trackbar_Image_Width_QVGA;
                     base.ClientSize = base.ClientSize = new Size(width > base.Width ? width : base.Width, height);
                 }
                 base.Invalidate();

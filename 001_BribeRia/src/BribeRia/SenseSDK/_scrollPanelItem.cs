@@ -35,11 +35,11 @@ namespace BribeRia.SenseSDK
         public _scrollPanelItem()
         {
             // initialize local variables...
-            _height = Resolution.ScreenIsVGA ? 72 : 36;
+            _height = Resolution.ScreenIsVGA ? (int)SensePanels.Scroll_Item_Height_VGA : (int)SensePanels.Scroll_Item_Height_QVGA;
             _index = -1;
             _rect = Rectangle.Empty;
             _text = string.Empty;
-            _width = Resolution.ScreenIsVGA ? 132 : 66;
+            _width = Resolution.ScreenIsVGA ? (int)SensePanels.Scroll_Item_Width_VGA : (int)SensePanels.Scroll_Item_Width_QVGA;
         }
 
         public void Dispose()

@@ -104,8 +104,8 @@ namespace BribeRia.SenseSDK
             // VGA screens use exactly double the pixel sizes of the lower resolution: 30/132/215
             // against 15/66/108.
             _scrollTop = DrawingCE.Resolution.ScreenIsVGA ? 30 : 15;
-            _scrollWidth = DrawingCE.Resolution.ScreenIsVGA ? 132 : 66;
-            _scrollHeight = DrawingCE.Resolution.ScreenIsVGA ? 215 : 108;
+            _scrollWidth = DrawingCE.Resolution.ScreenIsVGA ? (int)DrawingCE.SenseControls.Scroll_Image_Width_VGA : (int)DrawingCE.SenseControls.Scroll_Image_Width_QVGA;
+            _scrollHeight = DrawingCE.Resolution.ScreenIsVGA ? (int)DrawingCE.SenseControls.Scroll_Image_Height_VGA : (int)DrawingCE.SenseControls.Scroll_Image_Height_QVGA;
 
             if (_selectedTime.Is24HrFormat)
             {

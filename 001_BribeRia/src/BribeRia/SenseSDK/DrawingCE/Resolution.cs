@@ -76,7 +76,7 @@ namespace BribeRia.SenseSDK.DrawingCE
             get
             {
                 // 5 px on QVGA and 10 px on VGA, the same as TBMargin.
-                return (!ScreenIsVGA ? 5 : 10);
+                return (!ScreenIsVGA ? (int)SenseMargins.LeftRight_QVGA : (int)SenseMargins.LeftRight_VGA);
             }
         }
 
@@ -88,7 +88,7 @@ namespace BribeRia.SenseSDK.DrawingCE
         {
             get
             {
-                return (!ScreenIsVGA ? 5 : 10);
+                return (!ScreenIsVGA ? (int)SenseMargins.TopBottom_QVGA : (int)SenseMargins.TopBottom_VGA);
             }
         }
     }

@@ -1017,7 +1017,7 @@ namespace BribeRia.SenseSDK.DrawingCE {
 					}
 					public static Rectangle TrackbarImageValue(Graphics g, Rectangle r, bool e, int v) {
 						int x = (int)((int)r.Width * (float)((float)v / 100));
-						x = x - (((Resolution.ScreenIsVGA) ? 32 : 16) / 2);
+						x = x - (((Resolution.ScreenIsVGA) ? (int)SenseControls.Trackbar_Image_Height_VGA : (int)SenseControls.Trackbar_Image_Height_QVGA) / 2);
 						x = (x < 0) ? 0 : x;
 						IntPtr hdc = g.GetHdc();
 						MS.IImage mid = SenseAPIs.SenseImage.GetIImageFromResource(
@@ -1252,7 +1252,7 @@ namespace BribeRia.SenseSDK.DrawingCE {
 					public static Point	DateboxImage(Graphics g, Rectangle r) {
 						r = SenseAPIs.SenseImage.Panel.Resolve.TextboxRect(r);
 						Point returnPoint = SenseAPIs.SenseImage.Control.Draw.TextboxImage(g, r);
-						returnPoint.Offset(-((Resolution.ScreenIsVGA) ? 10 : 5), -((Resolution.ScreenIsVGA) ? 10 : 5));
+						returnPoint.Offset(-Resolution.LRMargin, -Resolution.TBMargin);
 						return returnPoint;
 					}
 					public static void DividerImage(Graphics g, int x, int y) {
@@ -1335,7 +1335,7 @@ namespace BribeRia.SenseSDK.DrawingCE {
 					}
 					public static Rectangle TimePanelImage(Graphics g, Rectangle r) {
 						MS.IImage iimg = SenseAPIs.SenseImage.GetIImageFromResource("time_panel_base");
-						System.Drawing.Size sz = new Size((Resolution.ScreenIsVGA) ? 160 : 80, (Resolution.ScreenIsVGA) ? 70 : 35);
+						System.Drawing.Size sz = new Size((Resolution.ScreenIsVGA) ? (int)SenseImages.Time_Panel_Image_Width_VGA : (int)SenseImages.Time_Panel_Image_Width_QVGA, (Resolution.ScreenIsVGA) ? (int)SenseImages.Time_Panel_Image_Height_VGA : (int)SenseImages.Time_Panel_Image_Height_QVGA);
 						int y = (int)(Math.Round((double)((double)r.Height / 2 - (double)sz.Height / 2)));
 						int x = r.Width - sz.Width - Resolution.LRMargin;
 						y = y + r.Y;
@@ -1346,7 +1346,7 @@ namespace BribeRia.SenseSDK.DrawingCE {
 					public static void TimePanelNumbers(Graphics g, Rectangle r, Time t) {
 						int x;
 						MS.IImage iimg;
-						System.Drawing.Size sz = new Size((Resolution.ScreenIsVGA) ? 24 : 12, (Resolution.ScreenIsVGA) ? 40 : 20);
+						System.Drawing.Size sz = new Size((Resolution.ScreenIsVGA) ? (int)SenseImages.Time_Number_Image_Width_VGA : (int)SenseImages.Time_Number_Image_Width_QVGA, (Resolution.ScreenIsVGA) ? (int)SenseImages.Time_Number_Image_Height_VGA : (int)SenseImages.Time_Number_Image_Height_QVGA);
 						int y = (int)(Math.Round((double)((double)r.Height / 2 - (double)sz.Height / 2)))
 							- ((Resolution.ScreenIsVGA) ? 1 : 1);
 						y = y + r.Y;
@@ -1437,7 +1437,7 @@ namespace BribeRia.SenseSDK.DrawingCE {
 						Rectangle rr = SenseAPIs.SenseImage.Panel.Resolve.TextboxRect(r);
 						rr.X = r.X;
 						Point returnPoint = SenseAPIs.SenseImage.Control.Draw.TextboxImage(g, rr);
-						returnPoint.Offset(-((Resolution.ScreenIsVGA) ? 10 : 5), -((Resolution.ScreenIsVGA) ? 10 : 5));
+						returnPoint.Offset(-Resolution.LRMargin, -Resolution.TBMargin);
 						return returnPoint;
 					}
 					public static void TrackbarImageBase(Graphics g, Rectangle r, bool e) {
@@ -1455,21 +1455,21 @@ namespace BribeRia.SenseSDK.DrawingCE {
 					public static Rectangle ButtonRect(Rectangle r) {
 						int x = Resolution.LRMargin - ((Resolution.ScreenIsVGA) ? 2 : 1);
 						int w = r.Width - (Resolution.LRMargin - ((Resolution.ScreenIsVGA) ? 4 : 2));
-						int h = ((Resolution.ScreenIsVGA) ? 57 : 28);
+						int h = ((Resolution.ScreenIsVGA) ? (int)SenseControls.Button_Image_Height_VGA : (int)SenseControls.Button_Image_Height_QVGA);
 						int y = r.Bottom - h - Resolution.LRMargin;
 						return new Rectangle(x, y, w, h);
 					}
 					public static Rectangle ComboRect(Rectangle r) {
 						int x = Resolution.LRMargin - ((Resolution.ScreenIsVGA) ? 2 : 1);
 						int w = r.Width - (Resolution.LRMargin - ((Resolution.ScreenIsVGA) ? 4 : 2));
-						int h = ((Resolution.ScreenIsVGA) ? 57 : 28);
+						int h = ((Resolution.ScreenIsVGA) ? (int)SenseControls.Combo_Image_Height_VGA : (int)SenseControls.Combo_Image_Height_QVGA);
 						int y = r.Bottom - h - Resolution.LRMargin;
 						return new Rectangle(x, y, w, h);
 					}
 					public static Rectangle TextboxRect(Rectangle r) {
 						int x = Resolution.LRMargin;
 						int w = r.Width - Resolution.LRMargin;
-						int h = ((Resolution.ScreenIsVGA) ? 50 : 26);
+						int h = ((Resolution.ScreenIsVGA) ? (int)SenseControls.Textbox_Image_Height_VGA : (int)SenseControls.Textbox_Image_Height_QVGA);
 						int y = r.Bottom - h - Resolution.LRMargin;
 						return new Rectangle(x, y, w, h);
 					}
@@ -1485,8 +1485,8 @@ namespace BribeRia.SenseSDK.DrawingCE {
 						int w = (int)(r.Width / 4);
 						int x = w;
 						int rw = r.Width - x - Resolution.LRMargin;
-						int rh = ((Resolution.ScreenIsVGA) ? 32 : 16);
-						int ry = r.Y + h + (int)((int)(h / 2) - (((Resolution.ScreenIsVGA) ? 32 : 16) / 2));
+						int rh = ((Resolution.ScreenIsVGA) ? (int)SenseControls.Trackbar_Image_Height_VGA : (int)SenseControls.Trackbar_Image_Height_QVGA);
+						int ry = r.Y + h + (int)((int)(h / 2) - (((Resolution.ScreenIsVGA) ? (int)SenseControls.Trackbar_Image_Height_VGA : (int)SenseControls.Trackbar_Image_Height_QVGA) / 2));
 						return new Rectangle(x, ry, rw, rh);
 					}
 				}

@@ -29,7 +29,7 @@ namespace BribeRia.SenseSDK.DrawingCE {
 
             // The skin images carry a transparent shadow border of this many pixels, so text
             // rectangles are pulled in by it to sit on the visible box.
-            int _bufferDim = Resolution.ScreenIsVGA ? 16 : 8; //negative offset for shadows...
+            int _bufferDim = Resolution.ScreenIsVGA ? (int)SenseMessageBox.Shadow_VGA : (int)SenseMessageBox.Shadow_QVGA; //negative offset for shadows...
 
             // The box is centred on the screen using the bottom image's width for X and the sum of
             // top, content and bottom heights for Y; the top and middle images are assumed to
@@ -62,11 +62,11 @@ namespace BribeRia.SenseSDK.DrawingCE {
 
             contentRect = new Rectangle(_x, _y, _w, contentHeight);
 
-            button1X = Resolution.ScreenIsVGA ? 174 : 87; //button width
+            button1X = Resolution.ScreenIsVGA ? (int)SenseMessageBox.Button_Width_VGA : (int)SenseMessageBox.Button_Width_QVGA; //button width
 
             // Top is the button height; bottomButtons centres a button of that height vertically
             // within the visible part of the bottom image.
-            int top = (int)(Resolution.ScreenIsVGA ? 79 : 40),
+            int top = (int)(Resolution.ScreenIsVGA ? (int)SenseMessageBox.Button_Height_VGA : (int)SenseMessageBox.Button_Height_QVGA),
                 bottomButtons = _y + contentHeight + 1
                     + ((size_msgbox_bottom.Height - _bufferDim) / 2) - (top / 2);
 
@@ -120,7 +120,7 @@ namespace BribeRia.SenseSDK.DrawingCE {
             IImage img_msgbox_bottom = SenseAPIs.SenseImage.GetIImageFromResource(String.Format("datebox_bottom{0}", _isLandscape ? "_l" : ""));
             Size size_msgbox_bottom = SenseAPIs.SenseImage.GetIImageSize(img_msgbox_bottom);
 
-            int _bufferDim = Resolution.ScreenIsVGA ? _isLandscape ? 8 : 16 : _isLandscape ? 4 : 8; //negative offset for shadows...
+            int _bufferDim = Resolution.ScreenIsVGA ? _isLandscape ? (int)SenseMessageBox.Shadow_Landscape_VGA : (int)SenseMessageBox.Shadow_VGA : _isLandscape ? (int)SenseMessageBox.Shadow_Landscape_QVGA : (int)SenseMessageBox.Shadow_QVGA; //negative offset for shadows...
 
             int _imgX = _screenW / 2 - size_msgbox_bottom.Width / 2,
                 _imgY = _screenH / 2 - (contentHeight + size_msgbox_top.Height + size_msgbox_day.Height + size_msgbox_bottom.Height) / 2,
@@ -157,12 +157,12 @@ namespace BribeRia.SenseSDK.DrawingCE {
 
             contentRect = new Rectangle(_x, _contentY, _w, contentHeight);
 
-            button1X = Resolution.ScreenIsVGA ? 174 : 87; //button width
+            button1X = Resolution.ScreenIsVGA ? (int)SenseMessageBox.Button_Width_VGA : (int)SenseMessageBox.Button_Width_QVGA; //button width
 
             // Unlike the message box, the calendar buttons are placed upward from the content
             // bottom, so they sit inside the content area that the caller enlarges by the button
             // height.
-            int top = (int)(Resolution.ScreenIsVGA ? 79 : 40),
+            int top = (int)(Resolution.ScreenIsVGA ? (int)SenseMessageBox.Button_Height_VGA : (int)SenseMessageBox.Button_Height_QVGA),
                 bottomButtons = _contentY + contentHeight 
                     - ((size_msgbox_bottom.Height - _bufferDim) / 2)
                     - top - (Resolution.TBMargin / 3);
@@ -468,7 +468,7 @@ namespace BribeRia.SenseSDK.DrawingCE {
             static private void _updateCaption(Graphics g, DateTime Value) {
                 bool _isLandscape = _calCtrl.Width > _calCtrl.Height;
 
-                int _bufferDim = Resolution.ScreenIsVGA ? _isLandscape ? 8 : 16 : _isLandscape ? 4 : 8,
+                int _bufferDim = Resolution.ScreenIsVGA ? _isLandscape ? (int)SenseMessageBox.Shadow_Landscape_VGA : (int)SenseMessageBox.Shadow_VGA : _isLandscape ? (int)SenseMessageBox.Shadow_Landscape_QVGA : (int)SenseMessageBox.Shadow_QVGA,
                     _top = _bufferDim / 2;
 
                 Rectangle r = _captionRect;
@@ -602,7 +602,7 @@ namespace BribeRia.SenseSDK.DrawingCE {
                 object sender, int x, int y) {
                 // Width of one day cell plus one pixel; the caption is hit-tested in day cells
                 // rather than with _dayRect.
-                int dayWidth = (Resolution.ScreenIsVGA ? 63 : 31) + 1; //pad the width to ensure accurate calculation
+                int dayWidth = (Resolution.ScreenIsVGA ? (int)SenseCalendarBox.Day_Width_VGA : (int)SenseCalendarBox.Day_Width_QVGA) + 1; //pad the width to ensure accurate calculation
 
                 if (_captionRect.Contains(x, y)) {
                     // Taps within the first one and a half cells go back a month, taps past five
@@ -632,7 +632,7 @@ namespace BribeRia.SenseSDK.DrawingCE {
                 // The content height adds the button height (79 or 40) and both top-bottom margins
                 // to the calendar height, because _drawCalendarBox places the buttons inside the
                 // content area.
-                SenseDialogs._drawCalendarBox(g, (int)(_calCtrl.Height + (Resolution.ScreenIsVGA ? 79 : 40) + (Resolution.TBMargin * 2)), ref captionRect, ref dayRect, ref _contentRect, ref _button1Point, ref _buton2Point);
+                SenseDialogs._drawCalendarBox(g, (int)(_calCtrl.Height + (Resolution.ScreenIsVGA ? (int)SenseMessageBox.Button_Height_VGA : (int)SenseMessageBox.Button_Height_QVGA) + (Resolution.TBMargin * 2)), ref captionRect, ref dayRect, ref _contentRect, ref _button1Point, ref _buton2Point);
 
                 _captionRect = captionRect;
                 _dayRect = dayRect;
@@ -784,7 +784,7 @@ namespace BribeRia.SenseSDK.DrawingCE {
                     // content is 4 lines high.
                     int rows = (int)Math.Ceiling(
                         ((double)size.Width + 1) /
-                        (double)(Resolution.ScreenIsVGA ? 425 : 212));
+                        (double)(Resolution.ScreenIsVGA ? (int)SenseMessageBox.Content_Width_VGA : (int)SenseMessageBox.Content_Width_QVGA));
                     
                     SenseDialogs._drawMessageBox(g, (int)(((rows + 2) * size.Height)), ref _captionRect, ref _messageRect, ref _button1Point, ref _buton2Point);
 
@@ -984,7 +984,7 @@ namespace BribeRia.SenseSDK.DrawingCE {
             /// fixed msgbox_top skin and the non-landscape border.
             /// </summary>
             static private void _updateCaption(Graphics g, Time t) {
-                int _bufferDim = Resolution.ScreenIsVGA ? 16 : 8,
+                int _bufferDim = Resolution.ScreenIsVGA ? (int)SenseMessageBox.Shadow_VGA : (int)SenseMessageBox.Shadow_QVGA,
                     _top = _bufferDim / 2;
 
                 Rectangle r = _captionRect;

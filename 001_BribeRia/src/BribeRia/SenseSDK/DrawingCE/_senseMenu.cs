@@ -29,7 +29,7 @@ namespace BribeRia.SenseSDK.DrawingCE
         internal static DialogResult Show(SenseAPIs.SenseMenu.MenuItem[] menuItems, ref string menuItem)
         {
             // Row height in pixels for each item: 75 on VGA and 37 on QVGA.
-            int itemHeight = Resolution.ScreenIsVGA ? 75 : 37;
+            int itemHeight = Resolution.ScreenIsVGA ? (int)SensePanels.Default_Height_VGA : (int)SensePanels.Default_Height_QVGA;
             // A menu closed without either handler reports no earlier choice.
             _dr = DialogResult.None;
             _mnuItemString = null;
