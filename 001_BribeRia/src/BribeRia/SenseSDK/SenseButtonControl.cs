@@ -117,13 +117,13 @@ namespace BribeRia.SenseSDK
                 {
                     defaultheight = 28;
                     defaultwidth = 20;
-                    this.ClientSize = this.ClientSize = new Size(defaultwidth > base.Width ? defaultwidth : base.Width, defaultheight);
+                    this.ClientSize = new Size(defaultwidth > base.Width ? defaultwidth : base.Width, defaultheight);
                 }
                 else
                 {
                     height = Resolution.ScreenIsVGA ? (int)SenseControls.Button_Image_Height_VGA : (int)SenseControls.Button_Image_Height_QVGA;
                     width = Resolution.ScreenIsVGA ? (int)SenseControls.Button_Image_Width_VGA : (int)SenseControls.Button_Image_Width_QVGA;
-                    this.ClientSize = this.ClientSize = new Size(width > base.Width ? width : base.Width, height);
+                    this.ClientSize = new Size(width > base.Width ? width : base.Width, height);
                 }
 
                 this.Invalidate();

@@ -1127,14 +1127,13 @@ namespace BribeRia.SenseSDK
                 {
                     defaultheight = 28;
                     defaultwidth = 20;
-                    // Assigned twice in a row; the second assignment sets the same value again.
-                    this.ClientSize = this.ClientSize = new Size(defaultwidth > base.Width ? defaultwidth : base.Width, defaultheight);
+                    this.ClientSize = new Size(defaultwidth > base.Width ? defaultwidth : base.Width, defaultheight);
                 }
                 else
                 {
                     height = Resolution.ScreenIsVGA ? (int)SenseControls.Combo_Image_Height_VGA : (int)SenseControls.Combo_Image_Height_QVGA;
                     width = Resolution.ScreenIsVGA ? (int)SenseControls.Combo_Image_Width_VGA : (int)SenseControls.Combo_Image_Width_QVGA;
-                    this.ClientSize = this.ClientSize = new Size(width > base.Width ? width : base.Width, height);
+                    this.ClientSize = new Size(width > base.Width ? width : base.Width, height);
                     // Keeps the dropdown directly below the combo and exactly as wide as the
                     // combo. This is redone on every resize.
                     this._dropdown.Location = new Point(base.Left, this.Top + base.Height);

@@ -108,7 +108,7 @@ namespace BribeRia.SenseSDK
                 // for a 160 by 16 label; any other size is kept.
                 if (this._isDesignerHosted() && this.Height == this.Width && this.Width == 200)
                 {
-                    this.ClientSize = this.ClientSize = new Size(160, 16);
+                    this.ClientSize = new Size(160, 16);
                 }
 
                 this.Invalidate();

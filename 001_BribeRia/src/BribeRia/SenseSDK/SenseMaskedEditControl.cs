@@ -230,7 +230,7 @@ namespace BribeRia.SenseSDK
                     // run time, whatever size is requested.
                     int h = 26;
                     int w = 10;
-                    this.ClientSize = this.ClientSize = new System.Drawing.Size(this.Width < w ? w : this.Width, this.Height < h ? h : h);
+                    this.ClientSize = new System.Drawing.Size(this.Width < w ? w : this.Width, this.Height < h ? h : h);
                     // The real box is parked off-screen in the designer; its text is painted in
                     // OnPaint instead.
                     _tb.Location = new Point(1000, 1000);
@@ -239,7 +239,7 @@ namespace BribeRia.SenseSDK
                 {
                     int h = Resolution.ScreenIsVGA ? 50 : 26;
                     int w = Resolution.ScreenIsVGA ? 20 : 10;
-                    this.ClientSize = this.ClientSize = new System.Drawing.Size(this.Width < w ? w : this.Width, this.Height < h ? h : h);
+                    this.ClientSize = new System.Drawing.Size(this.Width < w ? w : this.Width, this.Height < h ? h : h);
                     // Horizontal inset is matched on both sides, and the box is centred vertically
                     // within the fixed height.
                     _tb.Left = Resolution.ScreenIsVGA ? 10 : 4;

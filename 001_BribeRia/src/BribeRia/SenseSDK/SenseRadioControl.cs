@@ -166,13 +166,13 @@ namespace BribeRia.SenseSDK
                     Int32 width = 18;
                     // With empty Text the control shrinks to the bare radio. With text, the height
                     // is fixed and the width is kept at least as wide as the radio.
-                    ClientSize = Text.Equals("") ? new Size(width, height) : ClientSize = new Size(width > base.Width ? width : base.Width, height);
+                    ClientSize = Text.Equals("") ? new Size(width, height) : new Size(width > base.Width ? width : base.Width, height);
                 }
                 else
                 {
                     Int32 height = Resolution.ScreenIsVGA ? (int)SenseControls.Radio_Image_Height_VGA : (int)SenseControls.Radio_Image_Height_QVGA;
                     Int32 width = Resolution.ScreenIsVGA ? (int)SenseControls.Radio_Image_Width_VGA : (int)SenseControls.Radio_Image_Width_QVGA;
-                    ClientSize = Text.Equals("") ? new Size(width, height) : ClientSize = new Size(width > base.Width ? width : base.Width, height);
+                    ClientSize = Text.Equals("") ? new Size(width, height) : new Size(width > base.Width ? width : base.Width, height);
                 }
                 Invalidate();
             }

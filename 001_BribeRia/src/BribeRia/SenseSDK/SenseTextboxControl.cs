@@ -583,7 +583,7 @@ namespace BribeRia.SenseSDK
                     // Width is at least the minimum. Height is forced to the minimum unless the
                     // box is multiline and already taller. For example, single-line 40 becomes 26,
                     // multiline 80 stays 80, and 20 becomes 26.
-                    base.ClientSize = base.ClientSize = new Size((itmpw > base.Width ? itmpw : base.Width), ((itmpz) > base.Height ? itmpz : (Multiline ? base.Height : itmpz)));
+                    base.ClientSize = new Size((itmpw > base.Width ? itmpw : base.Width), ((itmpz) > base.Height ? itmpz : (Multiline ? base.Height : itmpz)));
                     // Parked outside the bounds, so the designer shows the painted image instead
                     // of the live box.
                     _tb.Location = new Point(1000, 1000);
@@ -593,7 +593,7 @@ namespace BribeRia.SenseSDK
                     // VGA values are double the QVGA ones: 50/20 against 26/10.
                     int itmpz = BribeRia.SenseSDK.DrawingCE.Resolution.ScreenIsVGA ? (int)BribeRia.SenseSDK.DrawingCE.SenseControls.Textbox_Image_Height_VGA : (int)BribeRia.SenseSDK.DrawingCE.SenseControls.Textbox_Image_Height_QVGA;
                     int itmpw = BribeRia.SenseSDK.DrawingCE.Resolution.ScreenIsVGA ? (int)BribeRia.SenseSDK.DrawingCE.SenseControls.Textbox_Image_Width_VGA : (int)BribeRia.SenseSDK.DrawingCE.SenseControls.Textbox_Image_Width_QVGA;
-                    base.ClientSize = base.ClientSize = new Size((itmpw > base.Width ? itmpw : base.Width), ((itmpz) > base.Height ? itmpz : (Multiline ? base.Height : itmpz)));
+                    base.ClientSize = new Size((itmpw > base.Width ? itmpw : base.Width), ((itmpz) > base.Height ? itmpz : (Multiline ? base.Height : itmpz)));
 
                     // Inset that keeps the inner box inside the painted frame: 10 px on VGA and 4
                     // px on QVGA.

@@ -192,13 +192,13 @@ namespace BribeRia.SenseSDK
                     // The height is fixed and the width is kept at or above a minimum. Setting
                     // ClientSize raises OnResize again, and that repeat call does not change the
                     // size any further.
-                    base.ClientSize = base.ClientSize = new Size(width > base.Width ? width : base.Width, height);
+                    base.ClientSize = new Size(width > base.Width ? width : base.Width, height);
                 }
                 else
                 {
                     int height = Resolution.ScreenIsVGA ? (int)SenseControls.Trackbar_Image_Height_VGA : (int)SenseControls.Trackbar_Image_Height_QVGA;
                     int width = Resolution.ScreenIsVGA ? (int)SenseControls.Trackbar_Image_Width_VGA : (int)SenseControls.Trackbar_Image_Width_QVGA;
-                    base.ClientSize = base.ClientSize = new Size(width > base.Width ? width : base.Width, height);
+                    base.ClientSize = new Size(width > base.Width ? width : base.Width, height);
                 }
                 base.Invalidate();
             }

@@ -159,7 +159,7 @@ namespace Microsoft.Drawing
 					{
 						// Blue, green and red bytes are each mapped through the same table
 						// independently.
-						p[0] = (byte)data[p[0]];
+						p[0] = data[p[0]];
 						++p;
 					}
 					p += nOffset;

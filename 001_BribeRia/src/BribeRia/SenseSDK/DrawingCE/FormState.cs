@@ -91,7 +91,7 @@ namespace BribeRia.SenseSDK.DrawingCE
             // Covers the whole screen from 0,0, including the taskbar area.
             SetWindowPos(hwnd, 
                 (int)HWND_TOP,
-                0, 0, (int)ScreenX, (int)ScreenY, SWP_SHOWWINDOW);
+                0, 0, ScreenX, ScreenY, SWP_SHOWWINDOW);
         }
 
         /// <summary>Internal maximize function for forms</summary>

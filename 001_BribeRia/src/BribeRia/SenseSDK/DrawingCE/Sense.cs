@@ -714,7 +714,7 @@ namespace BribeRia.SenseSDK.DrawingCE
                             r.Inflate(-(tW + (Resolution.LRMargin * ((tW.Equals(0) ? 1 : 2))) + cW), 0);
                             if (pT)
                             {
-                                r.Height = (int)(r.Height / 2);
+                                r.Height = r.Height / 2;
                                 // Under primary text the secondary line takes the lower half,
                                 // pushed down 4 pixels on VGA or 2 on QVGA as a gap.
                                 r.Y = r.Y + (r.Height + (Resolution.ScreenIsVGA ? 4 : 2));
@@ -1112,12 +1112,12 @@ namespace BribeRia.SenseSDK.DrawingCE
             {
                 // The track starts at a quarter of the panel width and is centred in the third
                 // quarter of the height; e.g. VGA height 75: padding 37, y = 37 + 18 - 16 = 39.
-                int padding = (int)(r.Height / 2);
-                int x = (int)(r.Width / 4);
+                int padding = r.Height / 2;
+                int x = r.Width / 4;
                 int trackX = x;
                 int trackWidth = r.Width - trackX - Resolution.LRMargin;
                 int trackHeight = Resolution.ScreenIsVGA ? Sense.SenseControls_Trackbar_Image_Height_VGA : Sense.SenseControls_Trackbar_Image_Height_QVGA;
-                int trackY = r.Y + padding + ((int)(padding/2) - (Resolution.ScreenIsVGA ? Sense.SenseControls_Trackbar_Image_Height_VGA : Sense.SenseControls_Trackbar_Image_Height_QVGA)/2);
+                int trackY = r.Y + padding + ((padding/2) - (Resolution.ScreenIsVGA ? Sense.SenseControls_Trackbar_Image_Height_VGA : Sense.SenseControls_Trackbar_Image_Height_QVGA)/2);
                 return new Rectangle(trackX, trackY, trackWidth, trackHeight);
             }
             #endregion

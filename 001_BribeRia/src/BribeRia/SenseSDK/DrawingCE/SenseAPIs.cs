@@ -1016,7 +1016,7 @@ namespace BribeRia.SenseSDK.DrawingCE {
 						SenseAPIs.SenseImage.ReleaseIImage(left);
 					}
 					public static Rectangle TrackbarImageValue(Graphics g, Rectangle r, bool e, int v) {
-						int x = (int)((int)r.Width * (float)((float)v / 100));
+						int x = (int)(r.Width * ((float)v / 100));
 						x = x - (((Resolution.ScreenIsVGA) ? (int)SenseControls.Trackbar_Image_Height_VGA : (int)SenseControls.Trackbar_Image_Height_QVGA) / 2);
 						x = (x < 0) ? 0 : x;
 						IntPtr hdc = g.GetHdc();
@@ -1133,7 +1133,7 @@ namespace BribeRia.SenseSDK.DrawingCE {
 								for (int i = r.X + 5; i < r.Width; i++)
 									g.DrawImage(center, i, r.Y);
 
-							int x = (int)((int)r.Width * (float)((float)v / 100)) - 3;
+							int x = (int)(r.Width * ((float)v / 100)) - 3;
 							using (Image fill_left = SenseAPIs.SenseImage.GetImageFromResource(
 								string.Format("trackbar_fill_left{0}", e ? "_enabled" : "_disabled")))
 								g.DrawImage(fill_left, r.X, r.Y);
@@ -1481,12 +1481,12 @@ namespace BribeRia.SenseSDK.DrawingCE {
 						return new Rectangle(x, y, w, h);
 					}
 					public static Rectangle TrackbarRect(Rectangle r) {
-						int h = (int)(r.Height / 2);
-						int w = (int)(r.Width / 4);
+						int h = r.Height / 2;
+						int w = r.Width / 4;
 						int x = w;
 						int rw = r.Width - x - Resolution.LRMargin;
 						int rh = ((Resolution.ScreenIsVGA) ? (int)SenseControls.Trackbar_Image_Height_VGA : (int)SenseControls.Trackbar_Image_Height_QVGA);
-						int ry = r.Y + h + (int)((int)(h / 2) - (((Resolution.ScreenIsVGA) ? (int)SenseControls.Trackbar_Image_Height_VGA : (int)SenseControls.Trackbar_Image_Height_QVGA) / 2));
+						int ry = r.Y + h + ((h / 2) - (((Resolution.ScreenIsVGA) ? (int)SenseControls.Trackbar_Image_Height_VGA : (int)SenseControls.Trackbar_Image_Height_QVGA) / 2));
 						return new Rectangle(x, ry, rw, rh);
 					}
 				}

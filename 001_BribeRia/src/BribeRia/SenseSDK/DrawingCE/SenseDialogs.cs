@@ -66,7 +66,7 @@ namespace BribeRia.SenseSDK.DrawingCE {
 
             // Top is the button height; bottomButtons centres a button of that height vertically
             // within the visible part of the bottom image.
-            int top = (int)(Resolution.ScreenIsVGA ? (int)SenseMessageBox.Button_Height_VGA : (int)SenseMessageBox.Button_Height_QVGA),
+            int top = Resolution.ScreenIsVGA ? (int)SenseMessageBox.Button_Height_VGA : (int)SenseMessageBox.Button_Height_QVGA,
                 bottomButtons = _y + contentHeight + 1
                     + ((size_msgbox_bottom.Height - _bufferDim) / 2) - (top / 2);
 
@@ -79,7 +79,7 @@ namespace BribeRia.SenseSDK.DrawingCE {
                 // Example on a 480 wide VGA screen with a 448 wide bottom image: _imgX = 240 - 224
                 // = 16, padding = (240 - 16 - 16) / 2 = 104, giving button lefts of 240 - 104 - 87
                 // = 49 and 240 + 104 - 87 = 257.
-                int padding = ((_screenW / 2) - _imgX - (int)_bufferDim) / 2;
+                int padding = ((_screenW / 2) - _imgX - _bufferDim) / 2;
                 button1Point = new Point((_screenW / 2) - padding - (button1X / 2), bottomButtons);
                 button2Point = new Point((_screenW / 2) + padding - (button1X / 2), bottomButtons);
             } else {
@@ -162,13 +162,13 @@ namespace BribeRia.SenseSDK.DrawingCE {
             // Unlike the message box, the calendar buttons are placed upward from the content
             // bottom, so they sit inside the content area that the caller enlarges by the button
             // height.
-            int top = (int)(Resolution.ScreenIsVGA ? (int)SenseMessageBox.Button_Height_VGA : (int)SenseMessageBox.Button_Height_QVGA),
+            int top = Resolution.ScreenIsVGA ? (int)SenseMessageBox.Button_Height_VGA : (int)SenseMessageBox.Button_Height_QVGA,
                 bottomButtons = _contentY + contentHeight 
                     - ((size_msgbox_bottom.Height - _bufferDim) / 2)
                     - top - (Resolution.TBMargin / 3);
 
             if (button2Point.Equals(Point.Empty)) {
-                int padding = ((_screenW / 2) - _imgX - (int)_bufferDim) / 2;
+                int padding = ((_screenW / 2) - _imgX - _bufferDim) / 2;
                 button1Point = new Point((_screenW / 2) - padding - (button1X / 2), bottomButtons);
                 button2Point = new Point((_screenW / 2) + padding - (button1X / 2), bottomButtons);
             } else {
@@ -198,8 +198,8 @@ namespace BribeRia.SenseSDK.DrawingCE {
             IImage img_arrow_up = SenseAPIs.SenseImage.GetIImageFromResource("arrow_up");
             Size size_arrow = SenseAPIs.SenseImage.GetIImageSize(img_arrow_up);
 
-            int left = (int)Math.Round(((double)u.Width / (double)2 - (double)size_arrow.Width / (double)2)),
-                top = (int)Math.Round(((double)u.Height / (double)2 - (double)size_arrow.Height / (double)2));
+            int left = (int)Math.Round((double)u.Width / 2 - (double)size_arrow.Width / 2),
+                top = (int)Math.Round((double)u.Height / 2 - (double)size_arrow.Height / 2);
 
             Microsoft.Drawing.GraphicsExtension.DrawImageAlphaChannel(
                 g,
@@ -312,7 +312,7 @@ namespace BribeRia.SenseSDK.DrawingCE {
             static void OnRender(Graphics g) {
                 int _screenH = Screen.PrimaryScreen.Bounds.Height, 
                     _screenW = Screen.PrimaryScreen.Bounds.Width,
-                    _textH = (int)(_screenH / 2);
+                    _textH = _screenH / 2;
 
                 IImage img_msgbox_top = SenseAPIs.SenseImage.GetIImageFromResource("about");
                 Size msgbox_w_h = SenseAPIs.SenseImage.GetIImageSize(img_msgbox_top);
@@ -345,7 +345,7 @@ namespace BribeRia.SenseSDK.DrawingCE {
                         .GetExecutingAssembly().GetName().Version;
                     SizeF size = g.MeasureString(strVersion, fontVersion);
                     Rectangle rectVersion = new Rectangle(imgX,
-                        imgY + (int)msgbox_w_h.Height / 2 + 5,
+                        imgY + msgbox_w_h.Height / 2 + 5,
                         msgbox_w_h.Width - 10, (int)size.Height);
                     using (Brush brushText = new SolidBrush(Color.White)) {
                         //right align the text within the RectangleF
@@ -381,7 +381,7 @@ namespace BribeRia.SenseSDK.DrawingCE {
                     string strRights = "All Rights Reserved.";
                     SizeF size = g.MeasureString(strRights, fontRights);
                     Rectangle rectRights = new Rectangle(Resolution.LRMargin,
-                        _textH, (int)_screenW - (Resolution.LRMargin * 2), (int)size.Height);
+                        _textH, _screenW - (Resolution.LRMargin * 2), (int)size.Height);
                     using (Brush brushText = new SolidBrush(Color.White)) {
                         //center align the text within the RectangleF
                         using (StringFormat strFormat = new StringFormat()) {
@@ -632,7 +632,7 @@ namespace BribeRia.SenseSDK.DrawingCE {
                 // The content height adds the button height (79 or 40) and both top-bottom margins
                 // to the calendar height, because _drawCalendarBox places the buttons inside the
                 // content area.
-                SenseDialogs._drawCalendarBox(g, (int)(_calCtrl.Height + (Resolution.ScreenIsVGA ? (int)SenseMessageBox.Button_Height_VGA : (int)SenseMessageBox.Button_Height_QVGA) + (Resolution.TBMargin * 2)), ref captionRect, ref dayRect, ref _contentRect, ref _button1Point, ref _buton2Point);
+                SenseDialogs._drawCalendarBox(g, _calCtrl.Height + (Resolution.ScreenIsVGA ? (int)SenseMessageBox.Button_Height_VGA : (int)SenseMessageBox.Button_Height_QVGA) + (Resolution.TBMargin * 2), ref captionRect, ref dayRect, ref _contentRect, ref _button1Point, ref _buton2Point);
 
                 _captionRect = captionRect;
                 _dayRect = dayRect;
@@ -784,7 +784,7 @@ namespace BribeRia.SenseSDK.DrawingCE {
                     // content is 4 lines high.
                     int rows = (int)Math.Ceiling(
                         ((double)size.Width + 1) /
-                        (double)(Resolution.ScreenIsVGA ? (int)SenseMessageBox.Content_Width_VGA : (int)SenseMessageBox.Content_Width_QVGA));
+                        (Resolution.ScreenIsVGA ? (int)SenseMessageBox.Content_Width_VGA : (int)SenseMessageBox.Content_Width_QVGA));
                     
                     SenseDialogs._drawMessageBox(g, (int)(((rows + 2) * size.Height)), ref _captionRect, ref _messageRect, ref _button1Point, ref _buton2Point);
 
@@ -928,7 +928,7 @@ namespace BribeRia.SenseSDK.DrawingCE {
 
                 // Both points start as Point.Empty, so two buttons are laid out.
                 SenseDialogs._drawMessageBox(g, 
-                    _numCtrl.Height + (int)(Resolution.TBMargin * 2),
+                    _numCtrl.Height + Resolution.TBMargin * 2,
                     ref _captionRect, ref _msgRect, ref _pntButton1,
                     ref _pntButton2);
 
@@ -1101,7 +1101,7 @@ namespace BribeRia.SenseSDK.DrawingCE {
                 // This writes straight into the static _captionRect that _updateCaption later uses
                 // to place the cached caption.
                 SenseDialogs._drawMessageBox(g,
-                    _timeCtrl.Height + (int)(Resolution.TBMargin * 2),
+                    _timeCtrl.Height + Resolution.TBMargin * 2,
                     ref _captionRect, ref _timeRect, ref _pntButton1,
                     ref _pntButton2);
 
