@@ -304,12 +304,6 @@ namespace BribeRia.SenseSDK
 			//
 			if (_bitmap == null)
 			{
-				Rectangle rectLocal = new Rectangle(
-					0,
-					0,
-					this.Width,
-					this.Height);
-
 				_createBufferGraphics();
 
 				_graphics.Clear(
@@ -359,11 +353,6 @@ namespace BribeRia.SenseSDK
 										imgWhite),
 								rect.X,
 								rect.Y + 1);
-
-							// This measured size is not used by the day drawing below.
-							SizeF sz = _graphics.MeasureString(
-								dtCurr.Day.ToString(),
-								SenseAPIs.SenseFont.Control.DefaultFont);
 
 							//
 							// Draw the date.
