@@ -560,11 +560,11 @@ namespace BribeRia.SenseSDK
             /// </summary>
             private void _notifyRequestAction(string action)
             {
-                SenseListControl.RequestActionHandler reqestActionHandler = this.RequestAction;
+                SenseListControl.RequestActionHandler requestActionHandler = this.RequestAction;
 
-                if (reqestActionHandler != null)
+                if (requestActionHandler != null)
                 {
-                    reqestActionHandler(this, new SenseListControl.RequestActionEventArgs(action));
+                    requestActionHandler(this, new SenseListControl.RequestActionEventArgs(action));
                 }
             }
 
@@ -577,12 +577,12 @@ namespace BribeRia.SenseSDK
 
                 // The handler's Target is used as the parent list. This returns null when no
                 // handler is attached or when the target is not a SenseListControl.
-                SenseListControl.RequestParentHandler reqestParentHandler = this.RequestParent;
+                SenseListControl.RequestParentHandler requestParentHandler = this.RequestParent;
 
                 // the receiver is guaranteed to be of type SenseListControl...
-                if (reqestParentHandler != null)
+                if (requestParentHandler != null)
                 {
-                    slc = reqestParentHandler.Target as SenseListControl;
+                    slc = requestParentHandler.Target as SenseListControl;
                 }
 
                 return slc;

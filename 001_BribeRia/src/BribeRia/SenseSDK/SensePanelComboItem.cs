@@ -1132,11 +1132,11 @@ namespace BribeRia.SenseSDK
             {
                 if (_maxListHeight.Equals(-1))
                 {
-                    int dividerIemHeight = Resolution.ScreenIsVGA ? 31 : 15;
+                    int dividerItemHeight = Resolution.ScreenIsVGA ? 31 : 15;
                     int dropdownItemHeight = Resolution.ScreenIsVGA ? 55 : 27;
                     int topPartialItemHeight = Resolution.ScreenIsVGA ? 8 : 4;
 
-                    _maxListHeight = (_ddCount * dropdownItemHeight) + (_dddCount * dividerIemHeight) + topPartialItemHeight;
+                    _maxListHeight = (_ddCount * dropdownItemHeight) + (_dddCount * dividerItemHeight) + topPartialItemHeight;
                     _slc.ShowScrollIndicator = false;
 
                     // The cut-down height counts whole selectable entries only. Dividers are not

@@ -627,12 +627,12 @@ namespace BribeRia.SenseSDK.DrawingCE {
                           _contentRect = Rectangle.Empty;
 
                 Point _button1Point = Point.Empty,
-                      _buton2Point = Point.Empty;
+                      _button2Point = Point.Empty;
 
                 // The content height adds the button height (79 or 40) and both top-bottom margins
                 // to the calendar height, because _drawCalendarBox places the buttons inside the
                 // content area.
-                SenseDialogs._drawCalendarBox(g, _calCtrl.Height + (Resolution.ScreenIsVGA ? (int)SenseMessageBox.Button_Height_VGA : (int)SenseMessageBox.Button_Height_QVGA) + (Resolution.TBMargin * 2), ref captionRect, ref dayRect, ref _contentRect, ref _button1Point, ref _buton2Point);
+                SenseDialogs._drawCalendarBox(g, _calCtrl.Height + (Resolution.ScreenIsVGA ? (int)SenseMessageBox.Button_Height_VGA : (int)SenseMessageBox.Button_Height_QVGA) + (Resolution.TBMargin * 2), ref captionRect, ref dayRect, ref _contentRect, ref _button1Point, ref _button2Point);
 
                 _captionRect = captionRect;
                 _dayRect = dayRect;
@@ -651,7 +651,7 @@ namespace BribeRia.SenseSDK.DrawingCE {
                 _b1.Location = _button1Point;
                 _b1.Visible = true;
 
-                _b2.Location = _buton2Point;
+                _b2.Location = _button2Point;
                 _b2.Visible = true;
             }
             #endregion
@@ -774,7 +774,7 @@ namespace BribeRia.SenseSDK.DrawingCE {
                               _messageRect = Rectangle.Empty;
 
                     Point _button1Point = Point.Empty,
-                          _buton2Point = _buttons.Equals(SenseMessageBoxButtons.OK)
+                          _button2Point = _buttons.Equals(SenseMessageBoxButtons.OK)
                               ? new Point(-1, -1)
                               : Point.Empty;
 
@@ -786,7 +786,7 @@ namespace BribeRia.SenseSDK.DrawingCE {
                         ((double)size.Width + 1) /
                         (Resolution.ScreenIsVGA ? (int)SenseMessageBox.Content_Width_VGA : (int)SenseMessageBox.Content_Width_QVGA));
                     
-                    SenseDialogs._drawMessageBox(g, (int)(((rows + 2) * size.Height)), ref _captionRect, ref _messageRect, ref _button1Point, ref _buton2Point);
+                    SenseDialogs._drawMessageBox(g, (int)(((rows + 2) * size.Height)), ref _captionRect, ref _messageRect, ref _button1Point, ref _button2Point);
 
                     SenseAPIs.SenseFont.MessageBox.Draw.
                         CaptionText(g, _caption, _captionRect);
@@ -804,7 +804,7 @@ namespace BribeRia.SenseSDK.DrawingCE {
                         _b1.Location = _button1Point;
                         _b1.Visible = true;
 
-                        _b2.Location = _buton2Point;
+                        _b2.Location = _button2Point;
                         _b2.Visible = true;
                     }
                 }
