@@ -578,12 +578,12 @@ namespace BribeRia.SenseSDK
                 if (_isDesignerHosted())
                 {
                     // Designer minimums: 26 px high and 10 px wide.
-                    int itmpz = 26;
-                    int itmpw = 10;
+                    int minHeight = 26;
+                    int minWidth = 10;
                     // Width is at least the minimum. Height is forced to the minimum unless the
                     // box is multiline and already taller. For example, single-line 40 becomes 26,
                     // multiline 80 stays 80, and 20 becomes 26.
-                    base.ClientSize = new Size((itmpw > base.Width ? itmpw : base.Width), ((itmpz) > base.Height ? itmpz : (Multiline ? base.Height : itmpz)));
+                    base.ClientSize = new Size((minWidth > base.Width ? minWidth : base.Width), ((minHeight) > base.Height ? minHeight : (Multiline ? base.Height : minHeight)));
                     // Parked outside the bounds, so the designer shows the painted image instead
                     // of the live box.
                     _tb.Location = new Point(1000, 1000);
@@ -591,9 +591,9 @@ namespace BribeRia.SenseSDK
                 else
                 {
                     // VGA values are double the QVGA ones: 50/20 against 26/10.
-                    int itmpz = BribeRia.SenseSDK.DrawingCE.Resolution.ScreenIsVGA ? (int)BribeRia.SenseSDK.DrawingCE.SenseControls.Textbox_Image_Height_VGA : (int)BribeRia.SenseSDK.DrawingCE.SenseControls.Textbox_Image_Height_QVGA;
-                    int itmpw = BribeRia.SenseSDK.DrawingCE.Resolution.ScreenIsVGA ? (int)BribeRia.SenseSDK.DrawingCE.SenseControls.Textbox_Image_Width_VGA : (int)BribeRia.SenseSDK.DrawingCE.SenseControls.Textbox_Image_Width_QVGA;
-                    base.ClientSize = new Size((itmpw > base.Width ? itmpw : base.Width), ((itmpz) > base.Height ? itmpz : (Multiline ? base.Height : itmpz)));
+                    int minHeight = BribeRia.SenseSDK.DrawingCE.Resolution.ScreenIsVGA ? (int)BribeRia.SenseSDK.DrawingCE.SenseControls.Textbox_Image_Height_VGA : (int)BribeRia.SenseSDK.DrawingCE.SenseControls.Textbox_Image_Height_QVGA;
+                    int minWidth = BribeRia.SenseSDK.DrawingCE.Resolution.ScreenIsVGA ? (int)BribeRia.SenseSDK.DrawingCE.SenseControls.Textbox_Image_Width_VGA : (int)BribeRia.SenseSDK.DrawingCE.SenseControls.Textbox_Image_Width_QVGA;
+                    base.ClientSize = new Size((minWidth > base.Width ? minWidth : base.Width), ((minHeight) > base.Height ? minHeight : (Multiline ? base.Height : minHeight)));
 
                     // Inset that keeps the inner box inside the painted frame: 10 px on VGA and 4
                     // px on QVGA.
