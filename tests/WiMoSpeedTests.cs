@@ -12,7 +12,7 @@ using Xunit;
 namespace Tests
 {
 	/// <summary>
-	/// WiMoSpeed's jobs, through MainForm as Main builds it, on the clock-driver stand-in whose
+	/// What WiMoSpeed does, through MainForm as Main builds it, on the clock-driver stand-in whose
 	/// state file each test makes anew.
 	/// </summary>
 	public class WiMoSpeedTests : IDisposable
